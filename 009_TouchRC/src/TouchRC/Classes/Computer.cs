@@ -1,0 +1,19 @@
+using System.Windows.Forms;
+using TouchRC.Controls;
+
+namespace TouchRC.Classes
+{
+    public class Computer : ComputerListBoxItem
+    {
+        #region Overrides
+
+        /// <summary>
+        /// The computer list shows each entry by this text, its Name.
+        /// </summary>
+        public override string ToString()
+        {
+            return Name;
+        }
+        #endregion
+    }
+}

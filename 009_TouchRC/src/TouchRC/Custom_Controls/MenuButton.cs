@@ -1,0 +1,98 @@
+using Fluid.Controls;
+using TouchRC.Classes;
+using TouchRC.Logic;
+using TouchRC.Logic.RemoteCommands;
+using TouchRC.MetadataCaching;
+using System.Windows.Forms;
+
+namespace TouchRC.Custom_Controls
+{
+    /// <summary>
+    /// Button for main menu options
+    /// </summary>
+    public class MenuButton : TouchButton
+    {
+        /// <summary>
+        /// Associated <see cref="MenuItemOption"/>
+        /// </summary>
+        private MenuItemOption m_MenuItemOption;
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        /// <param name="option"><see cref="MenuItemOption"/></param>
+        public MenuButton(MenuItemOption option)
+        {
+            m_MenuItemOption = option;
+        }
+
+        ///<inheritdoc/>
+        public override bool OnClick(PointEventArgs e)
+        {
+            // Each branch that handles its option sets ok. Any option left with ok false gets the
+            // not-implemented message.
+            VmcControllerRemote remote;
+            bool ok = false;
+            if (m_MenuItemOption == MenuItemOption.DVD)
+            {
+                remote = new VmcControllerRemote(MainMenuPanel.CurrentComputer);
+                remote.PressButton(ButtonCommands.Dvdmenu);
+                ok = true;
+            }
+            else if (
+                m_MenuItemOption == MenuItemOption.MusicLibrary ||
+                m_MenuItemOption == MenuItemOption.MusicQueue ||
+                m_MenuItemOption == MenuItemOption.TvGuide ||
+                m_MenuItemOption == MenuItemOption.TvRecorded ||
+                m_MenuItemOption == MenuItemOption.PictureLibrary)
+            {
+            }
+            else if (m_MenuItemOption == MenuItemOption.NowPlaying)
+            {
+                NowPlayingPanel nowPlaying = new NowPlayingPanel();
+                nowPlaying.ShowNowPlaying();
+                ok = true;
+            }
+            else if (m_MenuItemOption == MenuItemOption.TvLive)
+            {
+                remote = new VmcControllerRemote(MainMenuPanel.CurrentComputer);
+                remote.GoToScreen(GoToPlaces.LiveTV);
+                ok = true;
+            }
+            else if (m_MenuItemOption == MenuItemOption.VideoLibrary)
+            {
+                // The wait cursor covers only the fetch of the current computer's metadata
+                // collection.
+                Cursor.Current = Cursors.WaitCursor;
+
+                MetadataCollection col = MainMenuPanel.CurrentComputer.MetadataCollection;
+                
+                Cursor.Current = Cursors.Default;
+
+                // An empty collection names the cache folder in a message instead of opening an
+                // empty browser.
+                if (col.Count > 0)
+                {
+                    MediaBrowserPanel browser = new MediaBrowserPanel(col);
+                    browser.ShowMaximized();
+                }
+                else
+                {
+                    MessageDialog.Show(string.Format("No media found in {0}",
+                        MainMenuPanel.CurrentComputer.MetadataCacheDir), "Ok", null);
+                }
+                // Counts as handled even when nothing was found, so the not-implemented message is
+                // skipped.
+                ok = true;
+            }
+
+            if (!ok)
+            {
+                MessageDialog.Show(string.Format("Not Implemented {0} Yet", m_MenuItemOption), "Ok", null);
+            }
+
+            // Returns false for every option.
+            return false;
+        }
+    }
+}
