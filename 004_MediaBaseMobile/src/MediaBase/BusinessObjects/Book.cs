@@ -50,6 +50,10 @@ namespace MediaBase.BusinessObjects
             this.DataContainer.Add("DataNotes", string.Empty);
             this.DataContainer.Add("DataSeen", string.Empty);
             this.DataContainer.Add("DataRating", string.Empty);
+            this.DataContainer.Add("DataCoverArtist", string.Empty);
+            this.DataContainer.Add("DataPremiereDate", string.Empty);
+            this.DataContainer.Add("DataPrintSource", string.Empty);
+            this.DataContainer.Add("DataWebsite", string.Empty);
         }
 
         public Book Clone()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Resources;
 using MediaBaseMobile.UI;
 
 namespace MediaBase.BusinessObjects
@@ -8,10 +9,31 @@ namespace MediaBase.BusinessObjects
     /// <summary>
     /// Entry base class
     /// </summary>
+    [Serializable]
     public class EntryBase
     {
+        /// <summary>
+        /// Shared by all entries; it looks up the "MediaBaseMobile.Resource" resources in this
+        /// assembly.
+        /// </summary>
+        public static ResourceManager rm = new ResourceManager("MediaBaseMobile.Resource", System.Reflection.Assembly.GetExecutingAssembly());
+
         double rating;
+        /// <summary>
+        /// NonSerialized fields are skipped by binary serialization. After deserializing, Category
+        /// is null and Visible is false, because field initializers do not run.
+        /// </summary>
+        [NonSerializedAttribute]
         MediaCategory category;
+
+        [NonSerializedAttribute]
+        public bool Visible = true;
+
+        //file containing this entry
+        private string dataFile;
+        //can be synched
+        private bool canSync;
+
         Dictionary<string, object> dataContainer = new Dictionary<string,object>();
         Guid id;
         string originalTitle;
@@ -225,6 +247,29 @@ namespace MediaBase.BusinessObjects
         }
         public virtual void UpdateDataContainer()
         {
+        }
+
+        public string getDataFile()
+        {
+            return dataFile;
+        }
+
+        public string DataTitle
+        {
+            get
+            {
+                // The indexer throws if "DataTitle" was never added. The "DataSonglist" fallback
+                // applies only when the stored title is null or not a string, not when it is
+                // empty, and only for types that have that key.
+                string data = this.DataContainer["DataTitle"] as string;
+                if ( data == null && this.DataContainer.ContainsKey( "DataSonglist" ))
+                    data = this.DataContainer["DataSonglist"] as string;
+                return data;
+            }
+            set
+            {
+                this.DataContainer["DataTitle"] = value;
+            }
         }
     }
 }

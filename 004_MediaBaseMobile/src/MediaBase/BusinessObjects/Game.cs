@@ -65,6 +65,13 @@ namespace MediaBase.BusinessObjects
             this.DataContainer.Add("DataSystem", string.Empty);
             this.DataContainer.Add("DataTrailer", string.Empty);
             this.DataContainer.Add("DataWebsite", string.Empty);
+            this.DataContainer.Add("DataPlayers", string.Empty);
+            this.DataContainer.Add("DataKeyboard", string.Empty);
+            this.DataContainer.Add("DataJoystick", string.Empty);
+            this.DataContainer.Add("DataMouse", string.Empty);
+            this.DataContainer.Add("DataGamepad", string.Empty);
+            this.DataContainer.Add("DataLAN", string.Empty);
+            this.DataContainer.Add("DataInternet", string.Empty);
         }
 
 

@@ -51,6 +51,14 @@ namespace MediaBase.BusinessObjects
             this.DataContainer.Add("DataSeen", string.Empty);
             this.DataContainer.Add("DataRating", string.Empty);
             this.DataContainer.Add("DataTrailer", string.Empty);
+            this.DataContainer.Add("DataAspectratio", string.Empty);
+            this.DataContainer.Add("DataSoundmix", string.Empty);
+            this.DataContainer.Add("DataColorFormat", string.Empty);
+            this.DataContainer.Add("DataDistribution", string.Empty);
+            this.DataContainer.Add("DataSeries", string.Empty);
+            this.DataContainer.Add("DataBackTitle", string.Empty);
+            this.DataContainer.Add("DataWebsite", string.Empty);
+            this.DataContainer.Add("DataAwards", string.Empty);
         }
 
         public Movie Clone()

@@ -19,8 +19,8 @@ namespace MediaBaseMobile.UI
 		{
 			base.InitControl();
 
-			ItemHeight = 32;
 			ItemTemplate = new EntryTemplate();
+			ItemHeight = ItemTemplate.Height;
 		}
 		#endregion
 

@@ -100,7 +100,7 @@ namespace MediaBaseMobile.UI
         {
             try
             {
-                if (entry.GetType() == typeof(Game)) return (string)((Game)entry).DataContainer["DataPlatform"];
+                if (entry.GetType() == typeof(Game)) return (string)((Game)entry).DataContainer["DataSystem"];
                 else if (entry.GetType() == typeof(Music)) return (string)((Music)entry).DataContainer["DataArtist"];
                 else if (entry.GetType() == typeof(Book)) return (string)((Book)entry).DataContainer["DataAuthor"];
                 else return string.Empty;
