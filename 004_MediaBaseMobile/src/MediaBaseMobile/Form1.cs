@@ -95,6 +95,8 @@ namespace MediaBaseMobile
             this.fluidHost1.Size = new System.Drawing.Size(240, 268);
             this.fluidHost1.TabIndex = 0;
             this.fluidHost1.Text = "fluidHost1";
+            // The device's form always filled the screen; a desktop window is sized by its manager.
+            this.fluidHost1.Dock = System.Windows.Forms.DockStyle.Fill;
             // 
             // Form1
             // 
