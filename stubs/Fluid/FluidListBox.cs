@@ -310,6 +310,14 @@ namespace Fluid.Controls
             }
         }
 
+        /// <summary>A tap on a control of row index works on that row: select it and bind the template there.</summary>
+        internal void TapRow(int index)
+        {
+            SelectedItemIndex = index;
+            LiveIndex = index;
+            BindTemplate(index);
+        }
+
         internal bool HasTemplate
         {
             get { return template != null; }
@@ -323,17 +331,7 @@ namespace Fluid.Controls
             {
                 BindTemplate(index);
                 FluidControl hit = template.HitTest(new Point(p.X - template.Left, p.Y - template.Top), tap);
-                if (hit != null)
-                {
-                    if (tap)
-                    {
-                        // A tap on a control of the row works on that row.
-                        SelectedItemIndex = index;
-                        LiveIndex = index;
-                        BindTemplate(index);
-                    }
-                    return hit;
-                }
+                if (hit != null) return hit;
             }
             return base.HitTest(p, tap);
         }
