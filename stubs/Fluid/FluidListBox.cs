@@ -214,11 +214,14 @@ namespace Fluid.Controls
         {
         }
 
-        /// <summary>Up and Down move the selection.</summary>
+        /// <summary>Up and Down move the selection (taking focus back from a row's control).</summary>
         public override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
             int count = ItemCount;
+            if ((e.KeyCode == Keys.Down || e.KeyCode == Keys.Up) && CurrentHost != null)
+                for (FluidControl c = CurrentHost.FocusedControl; c != null; c = c.Parent)
+                    if (c == template) { Focus(); break; }
             if (e.KeyCode == Keys.Down && count > 0)
             {
                 SelectedItemIndex = Math.Min(count - 1, selectedIndex + 1);
@@ -229,11 +232,6 @@ namespace Fluid.Controls
             {
                 SelectedItemIndex = Math.Max(0, selectedIndex - 1);
                 EnsureVisible(selectedIndex);
-                e.Handled = true;
-            }
-            else if (e.KeyCode == Keys.Return && selectedIndex >= 0)
-            {
-                OnItemClick(selectedIndex);
                 e.Handled = true;
             }
         }
