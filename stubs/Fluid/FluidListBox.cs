@@ -214,11 +214,14 @@ namespace Fluid.Controls
         {
         }
 
-        /// <summary>Up and Down move the selection.</summary>
+        /// <summary>Up and Down move the selection (taking focus back from a row's control).</summary>
         public override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
             int count = ItemCount;
+            if ((e.KeyCode == Keys.Down || e.KeyCode == Keys.Up) && CurrentHost != null)
+                for (FluidControl c = CurrentHost.FocusedControl; c != null; c = c.Parent)
+                    if (c == template) { Focus(); break; }
             if (e.KeyCode == Keys.Down && count > 0)
             {
                 SelectedItemIndex = Math.Min(count - 1, selectedIndex + 1);
@@ -229,11 +232,6 @@ namespace Fluid.Controls
             {
                 SelectedItemIndex = Math.Max(0, selectedIndex - 1);
                 EnsureVisible(selectedIndex);
-                e.Handled = true;
-            }
-            else if (e.KeyCode == Keys.Return && selectedIndex >= 0)
-            {
-                OnItemClick(selectedIndex);
                 e.Handled = true;
             }
         }
@@ -310,6 +308,14 @@ namespace Fluid.Controls
             }
         }
 
+        /// <summary>A tap on a control of row index works on that row: select it and bind the template there.</summary>
+        internal void TapRow(int index)
+        {
+            SelectedItemIndex = index;
+            LiveIndex = index;
+            BindTemplate(index);
+        }
+
         internal bool HasTemplate
         {
             get { return template != null; }
@@ -323,17 +329,7 @@ namespace Fluid.Controls
             {
                 BindTemplate(index);
                 FluidControl hit = template.HitTest(new Point(p.X - template.Left, p.Y - template.Top), tap);
-                if (hit != null)
-                {
-                    if (tap)
-                    {
-                        // A tap on a control of the row works on that row.
-                        SelectedItemIndex = index;
-                        LiveIndex = index;
-                        BindTemplate(index);
-                    }
-                    return hit;
-                }
+                if (hit != null) return hit;
             }
             return base.HitTest(p, tap);
         }
