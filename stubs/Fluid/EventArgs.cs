@@ -11,7 +11,7 @@ namespace Fluid.Controls
 
     public enum ButtonShape { Flat, Ellipse, None, Pill, Circle }
 
-    public enum Gesture { RightSweep, FlickLeft, Hold3 }
+    public enum Gesture { RightSweep, FlickLeft, Hold3, LeftSweep, FlickRight }
 
     /// <summary>Implemented by panels that take commands from their buttons.</summary>
     public interface ICommandContainer { }

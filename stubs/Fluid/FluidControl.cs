@@ -248,6 +248,7 @@ namespace Fluid.Controls
         /// <summary>Paints this control with the Graphics origin at its parent's client origin.</summary>
         internal void PaintControl(Graphics g)
         {
+            if (bounds.Width <= 0 || bounds.Height <= 0) return;
             var state = g.Save();
             g.IntersectClip(bounds);
             var e = new FluidPaintEventArgs(g, bounds);

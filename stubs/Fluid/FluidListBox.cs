@@ -277,7 +277,7 @@ namespace Fluid.Controls
                 }
             }
             if (template != null && LiveIndex >= 0 && LiveIndex < count) BindTemplate(LiveIndex);
-            if (count * h > b.Height)
+            if (count * h > b.Height && b.Height > 0)
             {
                 int barH = Math.Max(12, b.Height * b.Height / (count * h));
                 int barY = (b.Height - barH) * scrollTop / Math.Max(1, count * h - b.Height);

@@ -69,6 +69,9 @@ namespace Fluid.Controls
 
         internal bool IsModal;
 
+        /// <summary>Shown with ShowMaximized: follows the host's size.</summary>
+        internal bool IsMaximized;
+
         #region Show and close
 
         public void ShowMaximized()
@@ -78,6 +81,7 @@ namespace Fluid.Controls
 
         public void ShowMaximized(ShowTransition transition)
         {
+            IsMaximized = true;
             if (Host != null) Bounds = Host.ClientBounds;
             Show(transition);
         }
@@ -134,7 +138,7 @@ namespace Fluid.Controls
         protected override void OnSizeChanged(Size oldSize, Size newSize)
         {
             base.OnSizeChanged(oldSize, newSize);
-            if (controls == null || oldSize.IsEmpty) return;
+            if (controls == null) return;
             int dw = newSize.Width - oldSize.Width, dh = newSize.Height - oldSize.Height;
             foreach (FluidControl c in controls)
             {
