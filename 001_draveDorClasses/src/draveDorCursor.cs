@@ -98,7 +98,7 @@ namespace draveDor.Classes
                
            // This bitmap is read only for its dimensions; the picture that is drawn is loaded
            // separately below.
-           Bitmap bmp = new Bitmap(draveDorUtils.ApplicationDirectory + "\\Images\\cursor.png");
+           Bitmap bmp = new Bitmap(System.IO.Path.Combine(draveDorUtils.ApplicationDirectory, "Images/cursor.png"));
            
            Size = new System.Drawing.Size(bmp.Width, bmp.Height);
            // Disposed at once, so only the picture loaded below stays in memory.

@@ -13,7 +13,7 @@ namespace draveDor.Classes
 			Image = new AlphaPictureBox();
 			// The file is decoded once only to size the box to the picture's pixels, then released
 			// before the picture itself is loaded.
-			Bitmap imageBitmap = new Bitmap(p_sPath);
+			Bitmap imageBitmap = new Bitmap(p_sPath.Replace('\\', System.IO.Path.DirectorySeparatorChar));
 			Image.Size = imageBitmap.Size;
 			imageBitmap.Dispose();
 			imageBitmap = null;

@@ -186,8 +186,8 @@ namespace draveDor.Classes
 			{
 				if (p_oLocationPoint.Longitude.DegreesValue >= draveDorMap.Instance.LocationBottomLeft.Longitude.DegreesValue &&
 					p_oLocationPoint.Longitude.DegreesValue <= draveDorMap.Instance.LocationTopRight.Longitude.DegreesValue &&
-					p_oLocationPoint.Latitude.DegreesValue >= draveDorMap.Instance.LocationTopRight.Latitude.DegreesValue &&
-					p_oLocationPoint.Latitude.DegreesValue <= draveDorMap.Instance.LocationBottomLeft.Latitude.DegreesValue)
+					p_oLocationPoint.Latitude.DegreesValue >= draveDorMap.Instance.LocationBottomLeft.Latitude.DegreesValue &&
+					p_oLocationPoint.Latitude.DegreesValue <= draveDorMap.Instance.LocationTopRight.Latitude.DegreesValue)
 				{
 					p_bLocationIsOnMap = true;
 					upperLeftLocationPoint = new draveDorLocationPoint(draveDorMap.Instance.LocationTopRight.Latitude,

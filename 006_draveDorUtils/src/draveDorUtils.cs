@@ -14,9 +14,8 @@ namespace draveDor.Utils
         {
             get
             {
-                // CodeBase is a URI; after GetDirectoryName the "file:" prefix is left with a
-                // backslash and is stripped here.
-                string sRet = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", "");
+                // CodeBase is a URI ("file:///..."); its local path is the assembly file.
+                string sRet = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
                 return sRet;
             }
         }
@@ -141,7 +140,7 @@ namespace draveDor.Utils
             foreach (FileInfo oFile in oDirectory.GetFiles())
             {
                 if (oFile.Name.EndsWith(p_sExtension, StringComparison.OrdinalIgnoreCase))
-                    p_oFilesList.Add(oDirectory.FullName + @"\" + oFile.Name);
+                    p_oFilesList.Add(Path.Combine(oDirectory.FullName, oFile.Name));
             }
             System.Windows.Forms.TreeNode oNode;
             foreach (DirectoryInfo oSubDirectory in oDirectory.GetDirectories())
@@ -192,8 +191,7 @@ namespace draveDor.Utils
         public ArrayList LanguagesInFileSystem { get; private set; }
 
         /// <summary>
-        /// Sets the shared Instance and scans for maps from the filesystem root and for languages
-        /// in the application folder, which can be slow.
+        /// Sets the shared Instance and scans the application folder for maps and for languages.
         /// </summary>
         public draveDorOptimizer()
         {
@@ -205,7 +203,7 @@ namespace draveDor.Utils
         private void FindAllMapsFromsFileSystem()
         {
             //List all maps
-            MapsInFileSystem = draveDorUtils.FindAllFilesFromExtension(@"\", new System.Windows.Forms.TreeNode(), ".map.xml", new System.Collections.ArrayList());
+            MapsInFileSystem = draveDorUtils.FindAllFilesFromExtension(draveDorUtils.ApplicationDirectory, new System.Windows.Forms.TreeNode(), ".map.xml", new System.Collections.ArrayList());
         }
 
         private void FindAllLanguagesInFileSystem()

@@ -79,6 +79,9 @@ namespace draveDor.GPS
             this.interpreter.FixAcquired += new EventHandler(Devices_FixAcquired);
             this.interpreter.FixLost += new EventHandler(Devices_FixLost);
             this.interpreter.PositionChanged += new EventHandler<PositionEventArgs>(Devices_PositionChanged);
+            this.interpreter.SpeedChanged += new EventHandler<SpeedEventArgs>(Devices_SpeedChanged);
+            this.interpreter.AltitudeChanged += new EventHandler<DistanceEventArgs>(Devices_AltitudeChanged);
+            this.interpreter.SatellitesChanged += new EventHandler<GeoFramework.Gps.SatelliteListEventArgs>(Devices_SatellitesChanged);
         }
 
         private void Devices_SpeedChanged(object p_oSender, GeoFramework.SpeedEventArgs p_oEventArgs)

@@ -60,6 +60,8 @@ namespace draveDor.UI.Forms
 
 			// Initialize componenets.
 			this.InitializeComponent();
+			// The window exists from here, as on the device, so the handler below can BeginInvoke at once.
+			this.CreateHandle();
 
 			// Hang on draveDorGpsLogger event.
 			draveDorGpsLogger.Instance.TextChanged += this.draveDorGpsLogger_TextChanged;
@@ -168,7 +170,8 @@ namespace draveDor.UI.Forms
         {
             // BeginInvoke queues the update onto this form's UI thread and returns at once, so the
             // event can be raised from any thread without touching the text box directly. The
-            // logger text is read when the queued delegate runs, not when the event fired.
+            // logger text is read when the event fired, so each line is queued once.
+            string l_sText = draveDorGpsLogger.Instance.Text;
             this.BeginInvoke(new draveDor.Utils.draveDorUtils.MethodInvoker(new draveDor.Utils.draveDorUtils.MethodInvoker(
                     delegate
                     {
@@ -176,12 +179,12 @@ namespace draveDor.UI.Forms
                         // runs still routes that update to the buffer.
                         if(this._isListenning)
                         {
-                            this.logTextBox.Text += draveDorGpsLogger.Instance.Text;
+                            this.logTextBox.Text += l_sText;
                         }
                         else
                         {
                             // Held until resume so paused text keeps its arrival order.
-                            this._pauseTextBuffer += draveDorGpsLogger.Instance.Text;
+                            this._pauseTextBuffer += l_sText;
                         }
                     })));
         }

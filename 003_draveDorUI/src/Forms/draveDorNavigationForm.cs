@@ -99,6 +99,9 @@ namespace draveDor.UI.Forms
             speedLabelBackground.Text = speedLabelForeground.Text;
             speedLabelBackground.ForeColor = draveDorNavigationFormProperties.TOOLBAR_LABEL_BACK_COLOR;
 
+            Controls.Add(speedLabelForeground);
+            Controls.Add(speedLabelBackground);
+
             positionLabelForeground = new AlphaLabel();
             positionLabelForeground.Text = "Pos.: " + draveDorLanguage.Instance.UnavailableLabel;
             positionLabelForeground.ForeColor = draveDorNavigationFormProperties.TOOLBAR_LABEL_FORE_COLOR;
@@ -134,10 +137,11 @@ namespace draveDor.UI.Forms
                 gpsSignalImages.Add(i, AlphaImage.CreateFromFile(draveDorUtils.ApplicationDirectory + "\\Images\\network" + i + ".png"));
             }
             gpsSignalImage = new AlphaPictureBox();
-            // The signal icon starts at index 0. It is never added to Controls here, and neither
-            // are the speed labels.
+            // The signal icon starts at index 0.
             gpsSignalImage.Image = (AlphaImage)gpsSignalImages[0];
             gpsSignalImage.Size = new Size(48, 48);
+
+            Controls.Add(gpsSignalImage);
 
             toolbarImage = new AlphaPictureBox();
             toolbarImage.Image = AlphaImage.CreateFromFile(draveDorUtils.ApplicationDirectory + "\\Images\\navigationToolbar.png");
@@ -174,6 +178,8 @@ namespace draveDor.UI.Forms
 
             draveDorGpsProvider.Instance.AltitudeChanged += new EventHandler(GpsProvider_AltitudeChanged);
             draveDorGpsProvider.Instance.PositionChanged += new EventHandler(GpsProvider_PositionChanged);
+            draveDorGpsProvider.Instance.SpeedChanged += new EventHandler(GpsProvider_SpeedChanged);
+            draveDorGpsProvider.Instance.NumberOfSatellitesChanged += new EventHandler(GpsProvider_NumberOfSatellitesChanged);
 
             draveDorMap.Instance.MapChanged += new EventHandler(draveDorMap_MapChanged);
             draveDorLanguage.Instance.LanguageChanged += new EventHandler(draveDorLanguage_LanguageChanged);
@@ -243,9 +249,9 @@ namespace draveDor.UI.Forms
                                 SYSTEM_POWER_STATUS_EX2 pwr = new SYSTEM_POWER_STATUS_EX2();
                                 // GetSystemPowerStatusEx2 returns the number of bytes it filled
                                 // in, so a result equal to the structure size means every field is
-                                // valid; any other result leaves the current battery image
-                                // unchanged.
-                                if ((int)GetSystemPowerStatusEx2(pwr, (uint)Marshal.SizeOf(pwr), false) == Marshal.SizeOf(pwr))
+                                // valid; any other result, or an unknown life (255), leaves the
+                                // current battery image unchanged.
+                                if ((int)GetSystemPowerStatusEx2(pwr, (uint)Marshal.SizeOf(pwr), false) == Marshal.SizeOf(pwr) && pwr.BatteryLifePercent <= 100)
                                 {
                                     // An ACLineStatus of 1 picks the power (charging) images;
                                     // every other value, including an unknown status, picks the
@@ -254,10 +260,7 @@ namespace draveDor.UI.Forms
                                     {
                                         // BatteryLifePercent maps to one of five images through
                                         // percent / 100 * 4, truncated: 0-24 gives 0, 25-49 gives
-                                        // 1, 50-74 gives 2, 75-99 gives 3 and 100 gives 4. Only 0
-                                        // to 100 stays inside the five keys; any larger byte value
-                                        // finds no image in the table, and the null that follows
-                                        // ends up in the catch below.
+                                        // 1, 50-74 gives 2, 75-99 gives 3 and 100 gives 4.
                                         if (!batteryImage.Image.Equals((AlphaImage)powerImages[(int)((float)pwr.BatteryLifePercent / (float)100 * 4)]))
                                         {
                                             batteryImage.Image = (AlphaImage)powerImages[(int)((float)pwr.BatteryLifePercent / (float)100 * 4)];
@@ -376,12 +379,10 @@ namespace draveDor.UI.Forms
         {
             BeginInvoke(new draveDorUtils.MethodInvoker(() =>
             {
-                // Integer division runs first, so NumberOfSatellites / 12 is 0 below 12 satellites
-                // and 1 from 12 to 23; multiplied by 4 the index is only ever 0, 4, 8 and so on,
-                // never 1 to 3. Only indexes 0 to 4 exist in gpsSignalImages.
-                int iPosition = draveDorGpsProvider.Instance.NumberOfSatellites / 12 * 4;
+                // 0 to 12 satellites map to the five images 0 to 4 (3 satellites per step).
+                int iPosition = draveDorGpsProvider.Instance.NumberOfSatellites * 4 / 12;
 
-                if (gpsSignalImage.Image.Equals(gpsSignalImages[iPosition] as AlphaImage))
+                if (!gpsSignalImage.Image.Equals(gpsSignalImages[iPosition] as AlphaImage))
                 {
                     gpsSignalImage.Image = gpsSignalImages[iPosition] as AlphaImage;
                 }
@@ -475,13 +476,13 @@ namespace draveDor.UI.Forms
             altitudeLabelBackground.Location = new Point(altitudeLabelForeground.Left + 1, altitudeLabelForeground.Top + 1);
             altitudeLabelBackground.Size = altitudeLabelForeground.Size;
 
-            speedLabelForeground.Location = new Point(10, toolbarImage.Height / 2);
+            speedLabelForeground.Location = new Point(10, toolbarImage.Height / 3);
             speedLabelForeground.Size = new Size(gpsSignalImage.Left - 2 * 10 - 1, speedLabelForeground.Height);
 
             speedLabelBackground.Location = new Point(speedLabelForeground.Left + 1, speedLabelForeground.Top + 1);
             speedLabelBackground.Size = speedLabelForeground.Size;
 
-            positionLabelForeground.Location = new Point(10, toolbarImage.Height / 2 - 3);
+            positionLabelForeground.Location = new Point(10, toolbarImage.Height * 2 / 3);
             positionLabelForeground.Size = new Size(batteryImage.Left - 2 * 10 - 1, positionLabelForeground.Height);
 
             positionLabelBackground.Location = new Point(positionLabelForeground.Left + 1, positionLabelForeground.Top + 1);
@@ -541,6 +542,7 @@ namespace draveDor.UI.Forms
         /// A class passed by reference to native code; field order and sizes must match the native
         /// layout, because the call compares the filled size with Marshal.SizeOf.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         public class SYSTEM_POWER_STATUS_EX2
         {
             // Fields
