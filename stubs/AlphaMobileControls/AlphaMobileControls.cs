@@ -260,7 +260,8 @@ namespace AlphaMobileControls
 
     /// <summary>
     /// The form the alpha controls sit on. As on the devices, its window exists from construction (so
-    /// BeginInvoke works before it is shown), and Menu is a menu of its own that is never attached.
+    /// BeginInvoke works before it is shown) and it is laid out (Resize) when first shown; Menu is a menu
+    /// of its own that is never attached.
     /// </summary>
     public class AlphaForm : Form
     {
@@ -269,6 +270,21 @@ namespace AlphaMobileControls
         public AlphaForm()
         {
             CreateHandle();
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            OnResize(EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The alpha controls are drawn where they are put: the form never scrolls to them.
+        /// </summary>
+        public override bool AutoScroll
+        {
+            get { return false; }
+            set { }
         }
 
         public new MainMenu Menu

@@ -3,8 +3,8 @@
 # named pipe, one second's group at a time (a pause after each RMC), from the start again at its end and
 # whenever the reader opens the pipe anew. The GeoFramework replacement reads that pipe as the device
 # named by GPS_DEVICE.
-# Usage: GPS_DEVICE=/tmp/gps.nmea sh gpsreceiver.sh [sentences.nmea]   (default: sample.nmea beside it)
-dev=${GPS_DEVICE:-/tmp/gps.nmea}
+# Usage: GPS_DEVICE=/tmp/draveDor-gps.nmea sh gpsreceiver.sh [sentences.nmea]   (default: sample.nmea beside it)
+dev=${GPS_DEVICE:-/tmp/draveDor-gps.nmea}
 file=${1:-$(dirname "$0")/sample.nmea}
 [ -p "$dev" ] || mkfifo "$dev" || exit 1
 child=

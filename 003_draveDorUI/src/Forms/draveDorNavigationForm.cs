@@ -458,15 +458,14 @@ namespace draveDor.UI.Forms
             toolbarImage.Location = new Point(0, 0);
             toolbarImage.Size = new Size(Width, 64);
 
-            // The battery and signal icons sit to the left of the hour label, 10 px apart and 48
-            // px wide. They read hourLabelForeground.Left before it is moved below, so they use
-            // the hour label's previous position.
-            batteryImage.Location = new Point(hourLabelForeground.Left - 10 - 48, 8);
-            gpsSignalImage.Location = new Point(batteryImage.Left - 10 - 48, 8);
             hourLabelForeground.Location = new Point(Width - 70 - 10, 14);
             // Each background label sits 1 px right and 1 px down from its foreground label,
             // drawing a shadow.
             hourLabelBackground.Location = new Point(Width - 70 - 10 + 1, 15);
+            // The battery and signal icons sit to the left of the hour label, 10 px apart and 48
+            // px wide.
+            batteryImage.Location = new Point(hourLabelForeground.Left - 10 - 48, 8);
+            gpsSignalImage.Location = new Point(batteryImage.Left - 10 - 48, 8);
 
             altitudeLabelForeground.Location = new Point(10, 0);
             // The left labels end 10 px before the signal icon, while the position label ends 10
