@@ -17,6 +17,8 @@ namespace draveDor
 		{
 			draveDorLanguage.Instance.LoadLanguage(Path.Combine(Path.Combine(draveDorUtils.ApplicationDirectory, "Languages"), "english.language.xml"));
 			Application.Run(new draveDorMainForm());
+			// Closing the splash ends the program, with the refresh threads the screens leave running.
+			Environment.Exit(0);
 		}
 	}
 }
