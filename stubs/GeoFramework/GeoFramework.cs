@@ -357,13 +357,14 @@ namespace GeoFramework.Gps.Nmea
             {
                 case "GGA":
                     SetFix(sentence.Number(6) > 0);
-                    SetPosition(sentence.Angle(2), sentence.Angle(4));
+                    // The altitude comes first, so that it is current when the position is announced.
                     double altitude = sentence.Number(9);
                     if (!double.IsNaN(altitude) && altitude != Altitude.Value)
                     {
                         Altitude = new Distance(altitude);
                         if (AltitudeChanged != null) AltitudeChanged(this, new DistanceEventArgs(Altitude));
                     }
+                    SetPosition(sentence.Angle(2), sentence.Angle(4));
                     break;
                 case "RMC":
                     SetFix(sentence.Fields.Length > 2 && sentence.Fields[2] == "A");

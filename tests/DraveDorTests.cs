@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using draveDor.Classes;
+using draveDor.GPS;
+using draveDor.Properties;
+using draveDor.Utils;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// draveDor: one test a job through the program's own classes, then the rules they rest on. One class,
+    /// so the shared instances (map, language, GPS provider) are used by one test at a time.
+    /// </summary>
+    public class DraveDorTests
+    {
+        private static readonly string Data = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../data/dravedor"));
+
+        private static draveDorLocationPoint Point(double latitude, double longitude)
+        {
+            return new draveDorLocationPoint(latitude, longitude);
+        }
+
+        /// <summary>
+        /// Loads a test map as the maps form does: map, image grid, cursor.
+        /// </summary>
+        private static void LoadMap(string name)
+        {
+            draveDorMap.Instance.LoadMap(Path.Combine(Data, name));
+            new draveDorMapImageGrid();
+            new draveDorCursor();
+        }
+
+        [Fact]
+        public void StartFindsPropertiesLanguagesAndMapsInTheAppFolder()
+        {
+            Assert.Equal(Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory).TrimEnd('/'), draveDorUtils.ApplicationDirectory);
+            new draveDorProperties(Path.Combine(draveDorUtils.ApplicationDirectory, "properties.xml"));
+            Assert.Equal("0.1", draveDorProperties.Instance.PropertiesVersion);
+
+            new draveDorOptimizer();
+            List<string> mapNames = new List<string>();
+            foreach (string file in draveDorOptimizer.Instance.MapsInFileSystem) mapNames.Add(draveDorMap.GetNameFromXml(file));
+            Assert.Contains("Lisboa - Baixa", mapNames);
+            Assert.Contains("Lisboa - Avenidas", mapNames);
+            List<string> languageNames = new List<string>();
+            foreach (string file in draveDorOptimizer.Instance.LanguagesInFileSystem) languageNames.Add(draveDorLanguage.GetNameFromXml(file));
+            Assert.Contains("English", languageNames);
+            Assert.Contains("Português", languageNames);
+        }
+
+        [Fact]
+        public void LoadedMapIsCentredOnTheFixWithTheCursorOnIt()
+        {
+            bool changed = false;
+            EventHandler handler = delegate { changed = true; };
+            draveDorMap.Instance.MapChanged += handler;
+            LoadMap("corners.map.xml");
+            draveDorMap.Instance.MapChanged -= handler;
+            Assert.True(changed);
+            Assert.Equal(Data, draveDorMap.Instance.MapPath);
+            Assert.Equal(".png", draveDorMap.Instance.BitmapExtension);
+
+            // (10.25, 20.25) is the middle of the 2000 px map: pixel (1000, 1000).
+            draveDorMapImageGrid.Instance.UpdateGrid(Point(10.25, 20.25));
+            Rectangle screen = Screen.PrimaryScreen.Bounds;
+            Assert.True(draveDorMapImageGrid.Instance.LocationIsOnMap);
+            Assert.Equal(new Point(screen.Width / 2 - 1000, screen.Height / 2 - 1000), draveDorMapImageGrid.Instance.NormalImageGrid.Image.Location);
+            Assert.Equal(new Point(screen.Width / 2 - 12, screen.Height / 2 - 12), draveDorCursor.Instance.Location);
+        }
+
+        [Fact]
+        public void MapGivenByTopRightAndBottomLeftPlacesTheFix()
+        {
+            LoadMap("sides.map.xml");
+            draveDorMapImageGrid.Instance.UpdateGrid(Point(10.25, 20.25));
+            Rectangle screen = Screen.PrimaryScreen.Bounds;
+            Assert.True(draveDorMapImageGrid.Instance.LocationIsOnMap);
+            Assert.Equal(new Point(screen.Width / 2 - 1000, screen.Height / 2 - 1000), draveDorMapImageGrid.Instance.NormalImageGrid.Image.Location);
+        }
+
+        [Fact]
+        public void FixOffTheMapLeavesMapAndCursorWhereTheyWere()
+        {
+            LoadMap("corners.map.xml");
+            draveDorMapImageGrid.Instance.UpdateGrid(Point(10.25, 20.25));
+            Point map = draveDorMapImageGrid.Instance.NormalImageGrid.Image.Location;
+            Point cursor = draveDorCursor.Instance.Location;
+
+            draveDorMapImageGrid.Instance.UpdateGrid(Point(10.6, 20.25));
+            Assert.False(draveDorMapImageGrid.Instance.LocationIsOnMap);
+            Assert.Equal(map, draveDorMapImageGrid.Instance.NormalImageGrid.Image.Location);
+            Assert.Equal(cursor, draveDorCursor.Instance.Location);
+        }
+
+        [Fact]
+        public void MapNumbersAreReadWithADotAndAnEmptyOneIsNaN()
+        {
+            XmlTextReader reader = new XmlTextReader(new StringReader("<m><a>-9.125</a><b></b></m>"));
+            while (reader.LocalName != "a") reader.Read();
+            Assert.Equal(-9.125, draveDorUtils.LoadDoubleValueFromXml(ref reader));
+            while (reader.LocalName != "b") reader.Read();
+            Assert.True(double.IsNaN(draveDorUtils.LoadDoubleValueFromXml(ref reader)));
+        }
+
+        [Fact]
+        public void LoadingALanguageReplacesTheTextsAndTellsTheScreens()
+        {
+            string languages = Path.Combine(draveDorUtils.ApplicationDirectory, "Languages");
+            bool changed = false;
+            EventHandler handler = delegate { changed = true; };
+            draveDorLanguage.Instance.LanguageChanged += handler;
+            try
+            {
+                draveDorLanguage.Instance.LoadLanguage(Path.Combine(languages, "portugues.language.xml"));
+                Assert.True(changed);
+                Assert.Equal("Carregar mapa", draveDorLanguage.Instance.LoadMapLabel);
+                Assert.Equal('O', draveDorLanguage.Instance.LocationAxisWest);
+                Assert.Equal("A carregar interface...", draveDorLanguage.Instance.LoadingDraveDorInterfaceField);
+            }
+            finally
+            {
+                draveDorLanguage.Instance.LanguageChanged -= handler;
+                draveDorLanguage.Instance.LoadLanguage(Path.Combine(languages, "english.language.xml"));
+            }
+        }
+
+        [Fact]
+        public void LanguageOfAnotherVersionIsNotListed()
+        {
+            Assert.Null(draveDorLanguage.GetNameFromXml(Path.Combine(Data, "future.language.xml")));
+        }
+
+        [Fact]
+        public void ReceiverSentencesBecomePositionAltitudeSpeedAndSatellites()
+        {
+            string previous = Environment.GetEnvironmentVariable("GPS_DEVICE");
+            Environment.SetEnvironmentVariable("GPS_DEVICE", Path.Combine(Data, "track.nmea"));
+            try
+            {
+                ManualResetEvent lastFix = new ManualResetEvent(false);
+                draveDorGpsProvider provider = new draveDorGpsProvider();
+                EventHandler check = delegate
+                {
+                    if (provider.Position != null && provider.Position.Longitude.DegreesValue < 0) lastFix.Set();
+                };
+                provider.PositionChanged += check;
+                check(null, EventArgs.Empty);
+                Assert.True(lastFix.WaitOne(15000));
+                Assert.Equal(10.26, provider.Position.Latitude.DegreesValue, 6);
+                Assert.Equal(-20.255, provider.Position.Longitude.DegreesValue, 6);
+                Assert.Equal(20.0, provider.Altitude, 6);
+                Assert.Equal(18.52, provider.Speed, 6);
+                Assert.Equal(5, provider.NumberOfSatellites);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GPS_DEVICE", previous);
+            }
+        }
+    }
+}
