@@ -8,6 +8,7 @@ using System.Xml;
 using draveDor.Classes;
 using draveDor.GPS;
 using draveDor.Properties;
+using draveDor.UI.Forms;
 using draveDor.Utils;
 using Xunit;
 
@@ -160,6 +161,48 @@ namespace Tests
             }
             finally
             {
+                Environment.SetEnvironmentVariable("GPS_DEVICE", previous);
+            }
+        }
+
+        /// <summary>
+        /// Runs the form's queued updates until the condition holds or the time is up.
+        /// </summary>
+        private static bool PumpUntil(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(15);
+            while (!condition() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return condition();
+        }
+
+        [Fact]
+        public void GpsLoggerShowsDetectionAndPositionsAndHoldsThemWhilePaused()
+        {
+            string previous = Environment.GetEnvironmentVariable("GPS_DEVICE");
+            Environment.SetEnvironmentVariable("GPS_DEVICE", Path.Combine(Data, "track.nmea"));
+            draveDorExtraGpsLoggerForm form = null;
+            try
+            {
+                form = new draveDorExtraGpsLoggerForm();
+                TextBox log = (TextBox)form.Controls[0];
+                Assert.True(PumpUntil(() => log.Text.Contains("New position: 10.26 ; -20.255")), log.Text);
+                Assert.Contains("Device " + Path.Combine(Data, "track.nmea") + " has been detected", log.Text);
+                Assert.Contains("Fix is acquired", log.Text);
+
+                form.Menu.MenuItems[1].PerformClick();
+                draveDorGpsLogger.Instance.Text = "held\r\n";
+                for (int i = 0; i < 10; i++) Application.DoEvents();
+                Assert.DoesNotContain("held", log.Text);
+                form.Menu.MenuItems[1].PerformClick();
+                Assert.EndsWith("held\r\n", log.Text);
+            }
+            finally
+            {
+                if (form != null) form.Close();
                 Environment.SetEnvironmentVariable("GPS_DEVICE", previous);
             }
         }
