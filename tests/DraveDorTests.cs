@@ -110,24 +110,31 @@ namespace Tests
         }
 
         [Fact]
-        public void LoadingALanguageReplacesTheTextsAndTellsTheScreens()
+        public void SettingsListsTheLanguagesAndSwitchesToTheChosenOne()
         {
-            string languages = Path.Combine(draveDorUtils.ApplicationDirectory, "Languages");
+            new draveDorOptimizer();
+            draveDorSettingsForm form = new draveDorSettingsForm();
+            form.Show();
             bool changed = false;
             EventHandler handler = delegate { changed = true; };
             draveDorLanguage.Instance.LanguageChanged += handler;
             try
             {
-                draveDorLanguage.Instance.LoadLanguage(Path.Combine(languages, "portugues.language.xml"));
+                ListBox languages = (ListBox)form.Controls[0];
+                Button load = (Button)form.Controls[1];
+                Assert.Equal("Load language", load.Text);
+                languages.SelectedIndex = languages.Items.IndexOf("Português");
+                load.PerformClick();
                 Assert.True(changed);
                 Assert.Equal("Carregar mapa", draveDorLanguage.Instance.LoadMapLabel);
                 Assert.Equal('O', draveDorLanguage.Instance.LocationAxisWest);
-                Assert.Equal("A carregar interface...", draveDorLanguage.Instance.LoadingDraveDorInterfaceField);
+                Assert.Equal("Carregar língua", load.Text);
             }
             finally
             {
                 draveDorLanguage.Instance.LanguageChanged -= handler;
-                draveDorLanguage.Instance.LoadLanguage(Path.Combine(languages, "english.language.xml"));
+                form.Dispose();
+                draveDorLanguage.Instance.LoadLanguage(Path.Combine(Path.Combine(draveDorUtils.ApplicationDirectory, "Languages"), "english.language.xml"));
             }
         }
 
