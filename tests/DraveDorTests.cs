@@ -112,6 +112,8 @@ namespace Tests
         [Fact]
         public void SettingsListsTheLanguagesAndSwitchesToTheChosenOne()
         {
+            string english = Path.Combine(Path.Combine(draveDorUtils.ApplicationDirectory, "Languages"), "english.language.xml");
+            draveDorLanguage.Instance.LoadLanguage(english);
             new draveDorOptimizer();
             draveDorSettingsForm form = new draveDorSettingsForm();
             form.Show();
@@ -134,7 +136,7 @@ namespace Tests
             {
                 draveDorLanguage.Instance.LanguageChanged -= handler;
                 form.Dispose();
-                draveDorLanguage.Instance.LoadLanguage(Path.Combine(Path.Combine(draveDorUtils.ApplicationDirectory, "Languages"), "english.language.xml"));
+                draveDorLanguage.Instance.LoadLanguage(english);
             }
         }
 
