@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using draveDor.Classes;
+using draveDor.GPS;
+using draveDor.Properties;
+using draveDor.UI.Forms;
+using draveDor.Utils;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// draveDor: one test a job through the program's own classes, then the rules they rest on. One class,
+    /// so the shared instances (map, language, GPS provider) are used by one test at a time.
+    /// </summary>
+    public class DraveDorTests
+    {
+        private static readonly string Data = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../data/dravedor"));
+
+        private static draveDorLocationPoint Point(double latitude, double longitude)
+        {
+            return new draveDorLocationPoint(latitude, longitude);
+        }
+
+        /// <summary>
+        /// Loads a test map as the maps form does: map, image grid, cursor.
+        /// </summary>
+        private static void LoadMap(string name)
+        {
+            draveDorMap.Instance.LoadMap(Path.Combine(Data, name));
+            new draveDorMapImageGrid();
+            new draveDorCursor();
+        }
+
+        [Fact]
+        public void StartFindsPropertiesLanguagesAndMapsInTheAppFolder()
+        {
+            Assert.Equal(Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory).TrimEnd('/'), draveDorUtils.ApplicationDirectory);
+            new draveDorProperties(Path.Combine(draveDorUtils.ApplicationDirectory, "properties.xml"));
+            Assert.Equal("0.1", draveDorProperties.Instance.PropertiesVersion);
+
+            new draveDorOptimizer();
+            List<string> mapNames = new List<string>();
+            foreach (string file in draveDorOptimizer.Instance.MapsInFileSystem) mapNames.Add(draveDorMap.GetNameFromXml(file));
+            Assert.Contains("Lisboa - Baixa", mapNames);
+            Assert.Contains("Lisboa - Avenidas", mapNames);
+            List<string> languageNames = new List<string>();
+            foreach (string file in draveDorOptimizer.Instance.LanguagesInFileSystem) languageNames.Add(draveDorLanguage.GetNameFromXml(file));
+            Assert.Contains("English", languageNames);
+            Assert.Contains("Português", languageNames);
+        }
+
+        [Fact]
+        public void LoadedMapIsCentredOnTheFixWithTheCursorOnIt()
+        {
+            bool changed = false;
+            EventHandler handler = delegate { changed = true; };
+            draveDorMap.Instance.MapChanged += handler;
+            LoadMap("corners.map.xml");
+            draveDorMap.Instance.MapChanged -= handler;
+            Assert.True(changed);
+            Assert.Equal(Data, draveDorMap.Instance.MapPath);
+            Assert.Equal(".png", draveDorMap.Instance.BitmapExtension);
+
+            // (10.25, 20.25) is the middle of the 2000 px map: pixel (1000, 1000).
+            draveDorMapImageGrid.Instance.UpdateGrid(Point(10.25, 20.25));
+            Rectangle screen = Screen.PrimaryScreen.Bounds;
+            Assert.True(draveDorMapImageGrid.Instance.LocationIsOnMap);
+            Assert.Equal(new Point(screen.Width / 2 - 1000, screen.Height / 2 - 1000), draveDorMapImageGrid.Instance.NormalImageGrid.Image.Location);
+            Assert.Equal(new Point(screen.Width / 2 - 12, screen.Height / 2 - 12), draveDorCursor.Instance.Location);
+        }
+
+        [Fact]
+        public void MapGivenByTopRightAndBottomLeftPlacesTheFix()
+        {
+            LoadMap("sides.map.xml");
+            draveDorMapImageGrid.Instance.UpdateGrid(Point(10.25, 20.25));
+            Rectangle screen = Screen.PrimaryScreen.Bounds;
+            Assert.True(draveDorMapImageGrid.Instance.LocationIsOnMap);
+            Assert.Equal(new Point(screen.Width / 2 - 1000, screen.Height / 2 - 1000), draveDorMapImageGrid.Instance.NormalImageGrid.Image.Location);
+        }
+
+        [Fact]
+        public void FixOffTheMapLeavesMapAndCursorWhereTheyWere()
+        {
+            LoadMap("corners.map.xml");
+            draveDorMapImageGrid.Instance.UpdateGrid(Point(10.25, 20.25));
+            Point map = draveDorMapImageGrid.Instance.NormalImageGrid.Image.Location;
+            Point cursor = draveDorCursor.Instance.Location;
+
+            draveDorMapImageGrid.Instance.UpdateGrid(Point(10.6, 20.25));
+            Assert.False(draveDorMapImageGrid.Instance.LocationIsOnMap);
+            Assert.Equal(map, draveDorMapImageGrid.Instance.NormalImageGrid.Image.Location);
+            Assert.Equal(cursor, draveDorCursor.Instance.Location);
+        }
+
+        [Fact]
+        public void MapNumbersAreReadWithADotAndAnEmptyOneIsNaN()
+        {
+            XmlTextReader reader = new XmlTextReader(new StringReader("<m><a>-9.125</a><b></b></m>"));
+            while (reader.LocalName != "a") reader.Read();
+            Assert.Equal(-9.125, draveDorUtils.LoadDoubleValueFromXml(ref reader));
+            while (reader.LocalName != "b") reader.Read();
+            Assert.True(double.IsNaN(draveDorUtils.LoadDoubleValueFromXml(ref reader)));
+        }
+
+        [Fact]
+        public void SettingsListsTheLanguagesAndSwitchesToTheChosenOne()
+        {
+            string english = Path.Combine(Path.Combine(draveDorUtils.ApplicationDirectory, "Languages"), "english.language.xml");
+            draveDorLanguage.Instance.LoadLanguage(english);
+            new draveDorOptimizer();
+            draveDorSettingsForm form = new draveDorSettingsForm();
+            form.Show();
+            bool changed = false;
+            EventHandler handler = delegate { changed = true; };
+            draveDorLanguage.Instance.LanguageChanged += handler;
+            try
+            {
+                ListBox languages = (ListBox)form.Controls[0];
+                Button load = (Button)form.Controls[1];
+                Assert.Equal("Load language", load.Text);
+                languages.SelectedIndex = languages.Items.IndexOf("Português");
+                load.PerformClick();
+                Assert.True(changed);
+                Assert.Equal("Carregar mapa", draveDorLanguage.Instance.LoadMapLabel);
+                Assert.Equal('O', draveDorLanguage.Instance.LocationAxisWest);
+                Assert.Equal("Carregar língua", load.Text);
+            }
+            finally
+            {
+                draveDorLanguage.Instance.LanguageChanged -= handler;
+                form.Dispose();
+                draveDorLanguage.Instance.LoadLanguage(english);
+            }
+        }
+
+        [Fact]
+        public void LanguageOfAnotherVersionIsNotListed()
+        {
+            Assert.Null(draveDorLanguage.GetNameFromXml(Path.Combine(Data, "future.language.xml")));
+        }
+
+        [Fact]
+        public void ReceiverSentencesBecomePositionAltitudeSpeedAndSatellites()
+        {
+            string previous = Environment.GetEnvironmentVariable("GPS_DEVICE");
+            Environment.SetEnvironmentVariable("GPS_DEVICE", Path.Combine(Data, "track.nmea"));
+            try
+            {
+                ManualResetEvent lastFix = new ManualResetEvent(false);
+                draveDorGpsProvider provider = new draveDorGpsProvider();
+                EventHandler check = delegate
+                {
+                    if (provider.Position != null && provider.Position.Longitude.DegreesValue < 0) lastFix.Set();
+                };
+                provider.PositionChanged += check;
+                check(null, EventArgs.Empty);
+                Assert.True(lastFix.WaitOne(15000));
+                Assert.Equal(10.26, provider.Position.Latitude.DegreesValue, 6);
+                Assert.Equal(-20.255, provider.Position.Longitude.DegreesValue, 6);
+                Assert.Equal(20.0, provider.Altitude, 6);
+                Assert.Equal(18.52, provider.Speed, 6);
+                Assert.Equal(5, provider.NumberOfSatellites);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GPS_DEVICE", previous);
+            }
+        }
+
+        /// <summary>
+        /// Runs the form's queued updates until the condition holds or the time is up.
+        /// </summary>
+        private static bool PumpUntil(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(15);
+            while (!condition() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return condition();
+        }
+
+        [Fact]
+        public void GpsLoggerShowsDetectionAndPositionsAndHoldsThemWhilePaused()
+        {
+            string previous = Environment.GetEnvironmentVariable("GPS_DEVICE");
+            Environment.SetEnvironmentVariable("GPS_DEVICE", Path.Combine(Data, "track.nmea"));
+            draveDorExtraGpsLoggerForm form = null;
+            try
+            {
+                form = new draveDorExtraGpsLoggerForm();
+                TextBox log = (TextBox)form.Controls[0];
+                Assert.True(PumpUntil(() => log.Text.Contains("New position: 10.26 ; -20.255")), log.Text);
+                Assert.Contains("Device " + Path.Combine(Data, "track.nmea") + " has been detected", log.Text);
+                Assert.Contains("Fix is acquired", log.Text);
+
+                form.Menu.MenuItems[1].PerformClick();
+                draveDorGpsLogger.Instance.Text = "held\r\n";
+                for (int i = 0; i < 10; i++) Application.DoEvents();
+                Assert.DoesNotContain("held", log.Text);
+                form.Menu.MenuItems[1].PerformClick();
+                Assert.EndsWith("held\r\n", log.Text);
+            }
+            finally
+            {
+                if (form != null) form.Close();
+                Environment.SetEnvironmentVariable("GPS_DEVICE", previous);
+            }
+        }
+    }
+}
