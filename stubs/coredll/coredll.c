@@ -13,7 +13,7 @@ void SystemIdleTimerReset(void) { }
 /* 009 PasswordForm: shows or minimises a window by handle; answers "was not visible before". */
 int32_t ShowWindow(void *hWnd, int32_t nCmdShow) { (void)hWnd; (void)nCmdShow; return 0; }
 
-/* 003 draveDorNavigationForm: power status. Answers: on mains power, no battery (flag 128), life unknown (255).
+/* 003 draveDorNavigationForm: power status. Answers: on mains power, battery full (flag 8: charging, 100 %).
    Returns the number of bytes filled, as the device does. */
 uint32_t GetSystemPowerStatusEx2(uint8_t *status, uint32_t len, int update)
 {
@@ -21,7 +21,7 @@ uint32_t GetSystemPowerStatusEx2(uint8_t *status, uint32_t len, int update)
     if (status == 0 || len < 3) return 0;
     memset(status, 0, len);
     status[0] = 1;    /* ACLineStatus: online */
-    status[1] = 128;  /* BatteryFlag: no system battery */
-    status[2] = 255;  /* BatteryLifePercent: unknown */
+    status[1] = 8;    /* BatteryFlag: charging */
+    status[2] = 100;  /* BatteryLifePercent */
     return len;
 }

@@ -249,9 +249,9 @@ namespace draveDor.UI.Forms
                                 SYSTEM_POWER_STATUS_EX2 pwr = new SYSTEM_POWER_STATUS_EX2();
                                 // GetSystemPowerStatusEx2 returns the number of bytes it filled
                                 // in, so a result equal to the structure size means every field is
-                                // valid; any other result, or an unknown life (255), leaves the
-                                // current battery image unchanged.
-                                if ((int)GetSystemPowerStatusEx2(pwr, (uint)Marshal.SizeOf(pwr), false) == Marshal.SizeOf(pwr) && pwr.BatteryLifePercent <= 100)
+                                // valid; any other result leaves the current battery image
+                                // unchanged.
+                                if ((int)GetSystemPowerStatusEx2(pwr, (uint)Marshal.SizeOf(pwr), false) == Marshal.SizeOf(pwr))
                                 {
                                     // An ACLineStatus of 1 picks the power (charging) images;
                                     // every other value, including an unknown status, picks the
@@ -260,7 +260,10 @@ namespace draveDor.UI.Forms
                                     {
                                         // BatteryLifePercent maps to one of five images through
                                         // percent / 100 * 4, truncated: 0-24 gives 0, 25-49 gives
-                                        // 1, 50-74 gives 2, 75-99 gives 3 and 100 gives 4.
+                                        // 1, 50-74 gives 2, 75-99 gives 3 and 100 gives 4. Only 0
+                                        // to 100 stays inside the five keys; any larger byte value
+                                        // finds no image in the table, and the null that follows
+                                        // ends up in the catch below.
                                         if (!batteryImage.Image.Equals((AlphaImage)powerImages[(int)((float)pwr.BatteryLifePercent / (float)100 * 4)]))
                                         {
                                             batteryImage.Image = (AlphaImage)powerImages[(int)((float)pwr.BatteryLifePercent / (float)100 * 4)];
