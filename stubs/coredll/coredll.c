@@ -25,3 +25,63 @@ uint32_t GetSystemPowerStatusEx2(uint8_t *status, uint32_t len, int update)
     status[2] = 255;  /* BatteryLifePercent: unknown */
     return len;
 }
+
+/* ---- 002 DeviceID ---- */
+#include <stdio.h>
+#include <sys/utsname.h>
+
+/* Reads the machine's id (systemd/dbus machine-id, 32 hex digits) into 16 bytes; 0 if there is none. */
+static int machine_id(uint8_t id[16])
+{
+    const char *files[] = { "/etc/machine-id", "/var/lib/dbus/machine-id" };
+    for (int f = 0; f < 2; f++) {
+        FILE *fp = fopen(files[f], "r");
+        if (!fp) continue;
+        int ok = 1;
+        for (int i = 0; i < 16 && ok; i++) {
+            unsigned int b;
+            ok = fscanf(fp, "%2x", &b) == 1;
+            id[i] = (uint8_t)b;
+        }
+        fclose(fp);
+        if (ok) return 1;
+    }
+    return 0;
+}
+
+/* KernelIoControl, only IOCTL_HAL_GET_DEVICEID (0x01010054): the device's DEVICE_ID record, five DWORDs
+   (size, preset id offset/bytes, platform id offset/bytes) followed by the two ids. Here the machine-id's
+   first 8 bytes are the preset id and its last 8 the platform id. A buffer that is too small gets the
+   needed size in its first DWORD and the call fails with ERROR_INSUFFICIENT_BUFFER, as on the device. */
+int32_t KernelIoControl(uint32_t code, void *in, uint32_t inSize, void *out, uint32_t outSize, uint32_t *returned)
+{
+    (void)in; (void)inSize;
+    uint8_t id[16];
+    uint32_t head[5] = { 20 + 16, 20, 8, 28, 8 };
+    if (code != 0x01010054 || !machine_id(id)) return 0;
+    if (out == 0 || outSize < 4) return 0;
+    if (outSize < head[0]) {
+        memcpy(out, head, 4);
+        if (returned) *returned = 4;
+        return 0;
+    }
+    memcpy(out, head, 20);
+    memcpy((uint8_t *)out + 20, id, 16);
+    if (returned) *returned = head[0];
+    return 1;
+}
+
+/* SystemParametersInfo, only SPI_GETOEMINFO (258): the maker and model as UTF-16 text into a buffer of
+   param bytes, here the operating system and machine type from uname. */
+int32_t SystemParametersInfo(uint32_t action, uint32_t param, uint16_t *buffer, uint32_t winIni)
+{
+    (void)winIni;
+    struct utsname u;
+    char text[256];
+    if (action != 258 || buffer == 0 || uname(&u) != 0) return 0;
+    snprintf(text, sizeof text, "%s %s", u.sysname, u.machine);
+    uint32_t i = 0;
+    for (; text[i] && i + 1 < param / 2; i++) buffer[i] = (uint8_t)text[i];
+    buffer[i] = 0;
+    return 1;
+}

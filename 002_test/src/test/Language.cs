@@ -23,8 +23,7 @@ namespace test
         private MainMenu mainMenu1;
 
         /// <summary>
-        /// Replaces the framework's default UI culture through a private static field found by
-        /// reflection. Throws NotSupportedException if the runtime has no such field.
+        /// Makes locale the UI culture of this thread and of threads started later.
         /// </summary>
         public static void SetDefaultUICulture(CultureInfo locale)
         {
@@ -33,14 +32,8 @@ namespace test
                 throw new ArgumentException("locale");
             }
 
-            FieldInfo field = typeof(CultureInfo).GetField("m_userDefaultUICulture", BindingFlags.Static | BindingFlags.NonPublic);
-
-            if (field == null)
-            {
-                throw new NotSupportedException("Setting locale is not supported in this version of the framework.");
-            }
-
-            field.SetValue(null, locale);
+            CultureInfo.DefaultThreadCurrentUICulture = locale;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = locale;
         }
 
         public Language()

@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using Fluid.Controls;
 using System.Drawing;
-using test.GPS;
-using GPSDataClient;
 
 namespace test
 {

@@ -1,0 +1,53 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using Fluid.Controls;
+
+namespace test
+{
+    /// <summary>
+    /// The main window: one Fluid host that shows the start screen and then the vehicle browser.
+    /// The menu holds the items the current page puts there.
+    /// </summary>
+    public class Form1 : Form
+    {
+        /// <summary>The folder the program runs from; the database, config and log live there.</summary>
+        public static string StartFolder = Path.GetDirectoryName(typeof(Form1).Assembly.Location);
+
+        public static string version = typeof(Form1).Assembly.GetName().Version.ToString(2);
+
+        public static Form1 instance;
+
+        private FluidHost fluidHost;
+        private FahrzeugBrowser browser;
+
+        public Form1()
+        {
+            instance = this;
+            this.Text = "Drag Racing Mobile";
+            this.ClientSize = new Size(240, 268);
+            this.Menu = new MainMenu();
+
+            fluidHost = new FluidHost();
+            fluidHost.Dock = DockStyle.Fill;
+            this.Controls.Add(fluidHost);
+
+            StartScreen start = new StartScreen();
+            start.Continue += new EventHandler(start_Continue);
+            start.ShowMaximized();
+        }
+
+        void start_Continue(object sender, EventArgs e)
+        {
+            browser = new FahrzeugBrowser();
+            browser.ShowMaximized();
+        }
+
+        /// <summary>Removes the menu items a page has added.</summary>
+        public static void HideMenu()
+        {
+            instance.Menu.MenuItems.Clear();
+        }
+    }
+}
