@@ -26,7 +26,8 @@ namespace test
         {
             instance = this;
             this.Text = "Drag Racing Mobile";
-            this.ClientSize = new Size(240, 268);
+            // The whole screen, as on the device.
+            this.Bounds = Screen.PrimaryScreen.WorkingArea;
             this.Menu = new MainMenu();
 
             fluidHost = new FluidHost();
