@@ -51,7 +51,11 @@ namespace test
         /// <summary>Reads the vehicle DBfahrzeugid into fd, or starts a blank one for id 0.</summary>
         public void Load()
         {
+            // Every field starts as empty text, which the upload sends as it is.
             fd = new FahrzeugData();
+            foreach (string f in fields)
+                fd.Values[f] = "";
+            fd.CreateTime = "";
             if (DBfahrzeugid != 0)
             {
                 DataLayer.CreateDateBase();

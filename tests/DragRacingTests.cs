@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlServerCe;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using QuarterMile;
+using test;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Drag Racing Mobile (002_test): one test a job through the program's own classes, and the
+    /// rules the jobs rest on. All in one class, so they run one after another over one database in
+    /// a temp folder (Form1.StartFolder, set before anything reads it).
+    /// </summary>
+    public class DragRacingTests
+    {
+        static readonly string folder = Path.Combine(Path.GetTempPath(), "dragracing-tests-" + Guid.NewGuid().ToString("N"));
+
+        static DragRacingTests()
+        {
+            Directory.CreateDirectory(folder);
+            // xunit runs shadow copies of the assemblies; Mono looks for libcoredll.so beside them.
+            string shadow = Path.GetDirectoryName(typeof(Form1).Assembly.Location);
+            string built = Path.GetDirectoryName(new Uri(typeof(Form1).Assembly.CodeBase).LocalPath);
+            if (shadow != built && !File.Exists(Path.Combine(shadow, "libcoredll.so")))
+                File.Copy(Path.Combine(built, "libcoredll.so"), Path.Combine(shadow, "libcoredll.so"));
+            Form1.StartFolder = folder;
+            // Language reads the configured culture when first used; the test machine may have none.
+            Config.instance.language = "de-de";
+            Theme.Current = new DefaultTheme();
+            // Set by Program.Main, which the tests do not run.
+            Program.devicelanguage = "de-DE";
+            AppDomain.CurrentDomain.ProcessExit += delegate { try { Directory.Delete(folder, true); } catch (Exception) { } };
+        }
+
+        static readonly CultureInfo CI = CultureInfo.InvariantCulture;
+
+        static string Sentence(string body)
+        {
+            int x = 0;
+            foreach (char c in body) x ^= c;
+            return "$" + body + "*" + x.ToString("X2");
+        }
+
+        /// <summary>
+        /// Feeds NMEAData the sentences of a run, as its replay and serial reader do: at 1 Hz from
+        /// 12:00:00, standing for 2 s, then 4 m/s² straight north (v = 14.4 km/h per second).
+        /// </summary>
+        static NMEAData Drive(int seconds, double hdop = 1.2)
+        {
+            NMEAData nmea = new NMEAData();
+            nmea.calc = new Calc();
+            MethodInfo handle = typeof(NMEAData).GetMethod("HandleNMEA", BindingFlags.NonPublic | BindingFlags.Instance);
+            for (int i = 0; i <= seconds + 2; i++)
+            {
+                double t = Math.Max(0, i - 2);
+                double kmh = 14.4 * t, metres = 2 * t * t;
+                // Distance in Calc is 111.18957696 km per degree (60 * 1.1515 * 1.609344).
+                double lat = 48 + metres / 111189.57696;
+                string time = (120000 + i / 60 * 100 + i % 60).ToString("000000") + ".00";
+                string latText = ((int)lat * 100 + (lat - (int)lat) * 60).ToString("0000.000000", CI);
+                string knots = (kmh / 1.85169186465).ToString("0.0000", CI);
+                handle.Invoke(nmea, new object[] { Sentence("GPGGA," + time + "," + latText + ",N,01100.000000,E,1,08," + hdop.ToString(CI) + ",500.0,M,48.0,M,,") });
+                handle.Invoke(nmea, new object[] { Sentence("GPRMC," + time + ",A," + latText + ",N,01100.000000,E," + knots + ",0.0,010126,,") });
+            }
+            return nmea;
+        }
+
+        static object Scalar(string sql, int id)
+        {
+            SqlCeCommand c = new SqlCeCommand(sql, DataLayer.con);
+            c.Parameters.Add("@id", id);
+            return c.ExecuteScalar();
+        }
+
+        [Fact]
+        public void MeasuredRun_IsTimedAndStoredWithItsSamples()
+        {
+            NMEAData nmea = Drive(20);
+            Calc calc = nmea.calc;
+
+            Assert.Equal(8, nmea.Satteliten);
+            // The first fix at 5 km/h or more after standing starts the run (12:00:03); the zero
+            // point is put 3 s before the third moving fix (Calc.NewPos's estimate).
+            Assert.Equal(43203000, calc.start);
+            Assert.InRange(calc.realstart, 43199999, 43200000);
+            // 100 km/h between 86.4 and 100.8 km/h, at 6.944 s of driving: 2 s of it before the zero point.
+            Assert.Equal(8.944, calc.kmh100, 2);
+            Assert.Equal(0, calc.kmh300);
+            // 201.168 m between 200 m (10 s) and 242 m (11 s).
+            Assert.Equal(12 + 1.168 / 42, calc.achtelmeile, 2);
+            Assert.Equal(16 + (402.336 - 392) / 58, calc.viertelmeile, 2);
+            Assert.Equal(0, calc.einkm);
+            Assert.Equal(20 * 14.4, calc.VMAX, 1);
+            Assert.Equal(1.2, calc.hdopmax);
+
+            DataLayer.CreateDateBase();
+            int id = DataLayer.SaveFahrt(calc, 7);
+            Assert.True(id > 0);
+            Assert.Equal(7, Convert.ToInt32(Scalar("select fahrzeugid from fahrt where id = @id", id)));
+            Assert.Equal(calc.kmh100, Convert.ToDouble(Scalar("select kmh100 from fahrt where id = @id", id)));
+            Assert.Equal((long)calc.dtGeschwindigkeit.Rows.Count, Convert.ToInt64(Scalar("select count(*) from geschwindigkeit where fahrtid = @id", id)));
+            Assert.Equal(2L, Convert.ToInt64(Scalar("select count(*) from strecke where fahrtid = @id", id)));
+        }
+
+        [Fact]
+        public void CreateDateBase_TwiceKeepsTablesAndRows()
+        {
+            DataLayer.CreateDateBase();
+            int id = DataLayer.SaveFahrt(Drive(12).calc, 1);
+            DataLayer.CreateDateBase();
+
+            Assert.NotNull(DataLayer.con);
+            Assert.Equal(1L, Convert.ToInt64(Scalar("select count(*) from fahrt where id = @id", id)));
+            // The identity column counts on.
+            Assert.True(DataLayer.SaveFahrt(Drive(12).calc, 1) > id);
+        }
+
+        [Fact]
+        public void Start_NeedsStandstillFirst_AndSlowRunsAreNotTimed()
+        {
+            Calc calc = new Calc();
+            calc.NewPos(new Position { time = 1000, kmh = 20 });
+            calc.NewPos(new Position { time = 2000, kmh = 30 });
+            Assert.Equal(0, calc.start);
+
+            calc.NewPos(new Position { time = 3000, kmh = 2 });
+            calc.NewPos(new Position { time = 4000, kmh = 6 });
+            Assert.Equal(4000, calc.start);
+            // DOP only counts once the run has started.
+            Assert.Equal(0, calc.hdopcount);
+            calc.SetDOP(2.5);
+            Assert.Equal(1, calc.hdopcount);
+
+            // A run that reached neither 100 km/h nor the eighth mile is not stored.
+            Assert.Equal(0, DataLayer.SaveFahrt(calc, 1));
+        }
+
+        [Fact]
+        public void Vehicles_AddTwoEditOneAndList()
+        {
+            DataLayer.CreateDateBase();
+            DetailListBox detail = new DetailListBox();
+            int[] ids = new int[2];
+            string[][] cars = { new[] { "Zeta", "Z1", "150" }, new[] { "Alpha", "A4", "200" } };
+            for (int i = 0; i < 2; i++)
+            {
+                detail.DBfahrzeugid = 0;
+                detail.Load();
+                Edit(detail, "Marke", cars[i][0]);
+                Edit(detail, "Typ", cars[i][1]);
+                Edit(detail, "PS", cars[i][2]);
+                Assert.True(detail.Validate());
+                detail.Save();
+                ids[i] = detail.DBfahrzeugid;
+                Assert.True(ids[i] > 0);
+                Assert.Equal(14, detail.fd.CreateTime.Length);
+            }
+            Assert.NotEqual(ids[0], ids[1]);
+
+            detail.DBfahrzeugid = ids[0];
+            detail.Load();
+            Assert.Equal("150", detail.fd.PS);
+            Edit(detail, "Typ", "Z2");
+            Edit(detail, "PS", "viel");
+            Assert.False(detail.Validate());
+            Edit(detail, "PS", "160");
+            detail.Save();
+            detail.Load();
+            Assert.Equal("Z2", detail.fd.Typ);
+            Assert.Equal("160", detail.fd.PS);
+
+            FahrzeugeListBox list = new FahrzeugeListBox();
+            List<string> rows = Items(list).OfType<string>().ToList();
+            int alpha = rows.IndexOf("Alpha A4"), zeta = rows.IndexOf("Zeta Z2");
+            Assert.True(alpha > 0 && zeta > alpha);
+            Assert.Equal(ids[0], list.dbkey[zeta + 1]);
+        }
+
+        static List<object> Items(Fluid.Controls.FluidListBox list)
+        {
+            return Enumerable.Range(0, list.ItemCount).Select(list.GetItem).ToList();
+        }
+
+        static void Edit(DetailListBox detail, string field, string value)
+        {
+            foreach (PWNameValue item in detail.Details)
+                if (item.Name == field)
+                    item.Value = value;
+        }
+
+        [Fact]
+        public void ArchivedRun_IsListedReopenedAndDeleted()
+        {
+            DataLayer.CreateDateBase();
+            Calc calc = Drive(20).calc;
+            int id = DataLayer.SaveFahrt(calc, 4242);
+
+            ArchivListBox archiv = new ArchivListBox();
+            archiv.LoadData(4242);
+            string[] row = Assert.IsType<string[]>(Assert.Single(Items(archiv)));
+            Assert.Equal(id.ToString(), row[0]);
+
+            AuswertungListBox auswertung = new AuswertungListBox();
+            auswertung.LoadDataFromDB(id);
+            Assert.Equal(calc.kmh100, Pages.nmea.calc.kmh100);
+            Assert.Equal(calc.dtGeschwindigkeit.Rows.Count, Pages.nmea.calc.dtGeschwindigkeit.Rows.Count);
+            Assert.Equal(calc.dtGeschwindigkeit.Rows[3]["TickCount"], Pages.nmea.calc.dtGeschwindigkeit.Rows[3]["TickCount"]);
+            Assert.Equal(2, Pages.nmea.calc.dtStrecke.Rows.Count);
+
+            archiv.Delete(id);
+            Assert.Empty(Items(archiv));
+        }
+
+        [Fact]
+        public void DemoMode_HidesAllButTheEighthMile()
+        {
+            // No key exists: the program runs as the demo.
+            Assert.False(DeviceID.DeviceID.Aktiviert());
+            Assert.False(DeviceID.DeviceID.Aktiviert(12345, 67890));
+            Assert.False(DeviceID.DeviceID.AktiviertCached());
+
+            AuswertungListBox auswertung = new AuswertungListBox();
+            auswertung.AchtelMeile = "12.0 s / 144.0 km/h";
+            auswertung.VMAX = "288.0 km/h";
+            auswertung.LoadData();
+            List<string[]> rows = Items(auswertung).OfType<string[]>().ToList();
+            Assert.Equal("12.0 s / 144.0 km/h", rows.Single(r => r[0] == "AchtelMeile")[2]);
+            Assert.Equal(Language.GetString("Demoversion!"), rows.Single(r => r[0] == "VMax")[2]);
+            Assert.Equal(Language.GetString("Demoversion!"), rows.Single(r => r[0] == "b100")[2]);
+        }
+
+        [Fact]
+        public void Upload_IsStoredOnceByTheResultsServer()
+        {
+            string store = Path.Combine(folder, "uploads");
+            DragRacingWeb.WebStandIn web = new DragRacingWeb.WebStandIn(store);
+            int port = 18000 + new Random().Next(1000);
+            web.Start(port);
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", port);
+            try
+            {
+                Pages.nmea = Drive(20);
+                Pages.detailListBox = new DetailListBox();
+                Pages.detailListBox.Load();
+                AuswertungListBox auswertung = new AuswertungListBox();
+                MethodInfo upload = typeof(AuswertungListBox).GetMethod("UploadClicked", BindingFlags.NonPublic | BindingFlags.Instance);
+                upload.Invoke(auswertung, null);
+                upload.Invoke(auswertung, null);
+
+                string sent = File.ReadAllText(Assert.Single(Directory.GetFiles(store)));
+                Assert.Contains("deviceid=" + DeviceID.DeviceID.GetDeviceIdSmall(), sent);
+                Assert.Contains("g100=" + Pages.nmea.calc.kmh100.ToString(CI), sent);
+                Assert.Contains("geschwindigkeit=", sent);
+
+                // The activation server refuses, so the auto activation finds no code.
+                string reply = AuswertungListBox.Post("http://www.activation-site.example/akt.php", "deviceid=" + DeviceID.DeviceID.GetDeviceIDHex() + "&serial=1");
+                Assert.DoesNotContain("activationcode:[", reply);
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+                web.Stop();
+            }
+        }
+    }
+}
