@@ -37,6 +37,24 @@ namespace test
             StartScreen start = new StartScreen();
             start.Continue += new EventHandler(start_Continue);
             start.ShowMaximized();
+
+            Application.Idle += new EventHandler(Application_Idle);
+        }
+
+        int shownMenuItems = 0;
+
+        /// <summary>
+        /// Mono lays out the menu bar only when Menu is assigned, and the pages change the items
+        /// of the menu in place: so it is assigned again when their number has changed.
+        /// </summary>
+        void Application_Idle(object sender, EventArgs e)
+        {
+            if (Menu.MenuItems.Count == shownMenuItems)
+                return;
+            shownMenuItems = Menu.MenuItems.Count;
+            MainMenu menu = Menu;
+            Menu = null;
+            Menu = menu;
         }
 
         void start_Continue(object sender, EventArgs e)
