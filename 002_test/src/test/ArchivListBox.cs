@@ -57,6 +57,7 @@ namespace test
         public override void Focus()
         {
             base.Focus();
+            Form1.HideMenu();
             LoadData(Pages.detailListBox.DBfahrzeugid);
             FahrzeugBrowser.pages.SetBackButton(Language.GetString("Zurück"), Pages.detailPage);
         }
