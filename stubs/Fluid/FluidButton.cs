@@ -232,6 +232,7 @@ namespace Fluid.Controls
             ShowBorder = true;
             AllowEdit = true;
             BackColor = Color.White;
+            ForeColor = Color.Black;
         }
 
         public void SelectAll()

@@ -99,11 +99,8 @@ namespace Fluid.Controls
         public virtual void Show(ShowTransition transition)
         {
             Visible = true;
-            if (Parent == null && Host != null)
-            {
-                Host.Push(this);
+            if (Parent == null && Host != null && Host.Push(this))
                 Focus();
-            }
             OnAnimationCompleted();
         }
 
