@@ -34,6 +34,9 @@ namespace test
             fluidHost.Dock = DockStyle.Fill;
             this.Controls.Add(fluidHost);
 
+            // Language applies the configured language when it is set up; the start screen picks
+            // its flag from the culture before it reads its first string.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Language).TypeHandle);
             StartScreen start = new StartScreen();
             start.Continue += new EventHandler(start_Continue);
             start.ShowMaximized();
