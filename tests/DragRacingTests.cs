@@ -201,21 +201,27 @@ namespace Tests
             DataLayer.CreateDateBase();
             Calc calc = Drive(20).calc;
             int id = DataLayer.SaveFahrt(calc, 4242);
+            FahrzeugBrowser.pages = new Pages();
 
-            ArchivListBox archiv = new ArchivListBox();
-            archiv.LoadData(4242);
-            string[] row = Assert.IsType<string[]>(Assert.Single(Items(archiv)));
+            Pages.archivListBox.LoadData(4242);
+            string[] row = Assert.IsType<string[]>(Assert.Single(Items(Pages.archivListBox)));
             Assert.Equal(id.ToString(), row[0]);
 
-            AuswertungListBox auswertung = new AuswertungListBox();
-            auswertung.LoadDataFromDB(id);
+            Pages.auswertungListBox.LoadDataFromDB(id);
             Assert.Equal(calc.kmh100, Pages.nmea.calc.kmh100);
             Assert.Equal(calc.dtGeschwindigkeit.Rows.Count, Pages.nmea.calc.dtGeschwindigkeit.Rows.Count);
             Assert.Equal(calc.dtGeschwindigkeit.Rows[3]["TickCount"], Pages.nmea.calc.dtGeschwindigkeit.Rows[3]["TickCount"]);
             Assert.Equal(2, Pages.nmea.calc.dtStrecke.Rows.Count);
 
-            archiv.Delete(id);
-            Assert.Empty(Items(archiv));
+            // The chart of the reopened run.
+            Assert.Equal(new System.Drawing.Size(240, 256), new Diagramm(Pages.nmea.calc, 240, 256).bitmap.Size);
+
+            // "Löschen", answered with OK.
+            typeof(AuswertungListBox).GetMethod("MsgBoxLoeschenClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Pages.auswertungListBox, new object[] { null, new Fluid.Classes.DialogEventArgs(System.Windows.Forms.DialogResult.OK) });
+            Assert.Empty(Items(Pages.archivListBox));
+            foreach (string table in new[] { "fahrt where id", "geschwindigkeit where fahrtid", "strecke where fahrtid" })
+                Assert.Equal(0L, Convert.ToInt64(Scalar("select count(*) from " + table + " = @id", id)));
         }
 
         [Fact]
