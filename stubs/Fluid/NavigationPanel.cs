@@ -138,7 +138,10 @@ namespace Fluid.Controls
             if (Current.Control != null) Current.Control.Focus();
         }
 
-        /// <summary>Puts every page's control and buttons in Controls, and shows the selected page's.</summary>
+        /// <summary>
+        /// Puts every page's control (sized to the content area) and buttons in Controls, and
+        /// shows the selected page's.
+        /// </summary>
         internal void LayoutPages()
         {
             if (pages == null) return;
@@ -147,24 +150,22 @@ namespace Fluid.Controls
             foreach (PageControl page in pages)
             {
                 bool on = page == current;
+                int n = page.Buttons.Count;
                 if (page.Control != null)
                 {
                     if (page.Control.Parent != this) Controls.Add(page.Control);
+                    page.Control.Bounds = new Rectangle(0, bar, Width, Math.Max(0, Height - bar - (n > 0 ? bar : 0)));
                     page.Control.Visible = on;
                 }
-                foreach (FluidButton b in page.Buttons)
+                for (int i = 0; i < n; i++)
                 {
+                    FluidButton b = page.Buttons[i];
                     if (b.Parent != this) Controls.Add(b);
+                    b.Bounds = new Rectangle(i * Width / n + 2, Height - bar + 2, Width / n - 4, bar - 4);
                     b.Visible = on;
                 }
             }
             if (current == null) return;
-            int bottom = current.Buttons.Count > 0 ? bar : 0;
-            if (current.Control != null)
-                current.Control.Bounds = new Rectangle(0, bar, Width, Math.Max(0, Height - bar - bottom));
-            int n = current.Buttons.Count;
-            for (int i = 0; i < n; i++)
-                current.Buttons[i].Bounds = new Rectangle(i * Width / n + 2, Height - bar + 2, Width / n - 4, bar - 4);
             KeyValuePair<string, PageControl> back;
             bool hasTarget = backTargets.TryGetValue(current, out back);
             backButton.Text = hasTarget ? back.Key : "Back";
