@@ -3,7 +3,6 @@
 // the program gives is translated where SQLite differs (IDENTITY columns, @@identity,
 // INFORMATION_SCHEMA), and parameters are matched to the SQL's names without regard to case.
 using System.Collections.Generic;
-using System.Data.Common;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
@@ -28,18 +27,13 @@ namespace System.Data.SqlServerCe
             Inner.Open();
         }
 
-        public void Close()
-        {
-            Inner.Close();
-        }
-
         public void Dispose()
         {
             Inner.Dispose();
         }
     }
 
-    public class SqlCeEngine : IDisposable
+    public class SqlCeEngine
     {
         string file;
 
@@ -62,10 +56,6 @@ namespace System.Data.SqlServerCe
             if (IO.File.Exists(file))
                 throw new InvalidOperationException("The database file already exists: " + file);
             SqliteConnection.CreateFile(file);
-        }
-
-        public void Dispose()
-        {
         }
     }
 
@@ -194,29 +184,11 @@ namespace System.Data.SqlServerCe
             this.command = command;
         }
 
-        /// <summary>Adds the rows to the table; columns are matched by name, any case, and their values converted to the table's types.</summary>
+        /// <summary>Adds the rows to the table, matching its columns by name in any case.</summary>
         public int Fill(DataTable table)
         {
-            int rows = 0;
             using (SqliteCommand c = command.Build())
-            using (SqliteDataReader r = c.ExecuteReader())
-            {
-                while (r.Read())
-                {
-                    DataRow row = table.NewRow();
-                    for (int i = 0; i < r.FieldCount; i++)
-                    {
-                        DataColumn col = table.Columns[r.GetName(i)];
-                        if (col == null)
-                            col = table.Columns.Add(r.GetName(i), r.GetFieldType(i));
-                        object v = r.GetValue(i);
-                        row[col] = v == DBNull.Value ? v : Convert.ChangeType(v, col.DataType);
-                    }
-                    table.Rows.Add(row);
-                    rows++;
-                }
-            }
-            return rows;
+                return new SqliteDataAdapter(c).Fill(table);
         }
     }
 }
