@@ -33,7 +33,8 @@ namespace Tests
             Form1.StartFolder = folder;
             // Language reads the configured culture when first used; the test machine may have none.
             Config.instance.language = "de-de";
-            Theme.Current = new DefaultTheme();
+            // Named through DefaultTheme: MediaBaseMobile links test.Theme too.
+            DefaultTheme.Current = new DefaultTheme();
             // Set by Program.Main, which the tests do not run.
             Program.devicelanguage = "de-DE";
             AppDomain.CurrentDomain.ProcessExit += delegate { try { Directory.Delete(folder, true); } catch (Exception) { } };
