@@ -25,11 +25,6 @@ namespace Tests
         static DragRacingTests()
         {
             Directory.CreateDirectory(folder);
-            // xunit runs shadow copies of the assemblies; Mono looks for libcoredll.so beside them.
-            string shadow = Path.GetDirectoryName(typeof(Form1).Assembly.Location);
-            string built = Path.GetDirectoryName(new Uri(typeof(Form1).Assembly.CodeBase).LocalPath);
-            if (shadow != built && !File.Exists(Path.Combine(shadow, "libcoredll.so")))
-                File.Copy(Path.Combine(built, "libcoredll.so"), Path.Combine(shadow, "libcoredll.so"));
             Form1.StartFolder = folder;
             // Language reads the configured culture when first used; the test machine may have none.
             Config.instance.language = "de-de";
