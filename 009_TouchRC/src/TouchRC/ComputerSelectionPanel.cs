@@ -24,7 +24,7 @@ namespace TouchRC
         {
             this.Controls.Add( m_ComputerListBox );
         }
-        public override void SetControlPositions( ScreenOrientation screenOrientation )
+        public override void SetControlPositions( Classes.ScreenOrientation screenOrientation )
         {
             // Width is 80% of the screen and centred. For example, a 480 px screen gives width 384
             // and left 48.

@@ -192,7 +192,7 @@ namespace TouchRC
                     // The index is pushed before the view changes, so it refers to the parent
                     // list.
                     Forward(index);
-                    UpdateView(virtualCache, virtualCache.Name, 0);
+                    UpdateView((List<IMediaName>)virtualCache, virtualCache.Name, 0);
                 }
             }
             else if (media is MovieSummary)

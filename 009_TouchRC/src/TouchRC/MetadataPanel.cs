@@ -168,9 +168,9 @@ namespace TouchRC
 
             if (m_CurrentMedia != null)
             {
-                // The backdrop is used only at Angle0 and when its file exists; otherwise the
+                // The backdrop is used only in landscape and when its file exists; otherwise the
                 // poster is used. If neither file exists, nothing is drawn.
-                if (AppSettings.CurrentOrientation == ScreenOrientation.Angle0 &&
+                if (AppSettings.CurrentOrientation == ScreenOrientation.Landscape &&
                     m_CurrentMedia.Backdrop != null &&
                     File.Exists(m_CurrentMedia.Backdrop.FullName)) 
                 {

@@ -7,16 +7,16 @@ namespace Microsoft.Drawing
     {
         private static IImagingFactory factory = null;
         /// <summary>
-        /// Creates the COM imaging factory once on first use and returns the same object after
+        /// Creates the imaging factory once on first use and returns the same object after
         /// that.
         /// </summary>
         public static IImagingFactory GetImaging()
         {
             if (factory == null)
             {
-                Type classType = Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E"));
-
-                factory = (IImagingFactory)Activator.CreateInstance(classType);
+                // The device's COM factory does not exist here; the stand-in loads through
+                // System.Drawing.
+                factory = new ImagingFactoryStandIn();
             }
 
             return factory;

@@ -1,7 +1,7 @@
 using Fluid.Controls;
 using TouchRC.Classes;
 using TouchRC.Logic;
-using TouchRC.Logic.RemoteCommands;
+using static TouchRC.Logic.RemoteCommands;
 using TouchRC.MetadataCaching;
 using System.Windows.Forms;
 

@@ -5,7 +5,7 @@ using System.Linq;
 using Fluid.Controls;
 using TouchRC.Classes;
 using TouchRC.Logic;
-using TouchRC.Logic.RemoteCommands;
+using static TouchRC.Logic.RemoteCommands;
 
 namespace TouchRC.Custom_Controls
 {
@@ -68,7 +68,7 @@ namespace TouchRC.Custom_Controls
         {
             if (screenOrientation == ScreenOrientation.Landscape)
             {
-                var buttons = m_Buttons.OrderBy(x => x.LandscapePos).ToList();
+                var buttons = m_Buttons.OrderBy(b => b.LandscapePos).ToList();
                 var panelWidth = UnscaleX(Bounds.Width);
 
                 const int incr = 5;
@@ -92,7 +92,7 @@ namespace TouchRC.Custom_Controls
             }
             else
             {
-                var buttons = m_Buttons.OrderBy(x => x.PortraitPos).ToList();
+                var buttons = m_Buttons.OrderBy(b => b.PortraitPos).ToList();
                 var panelWidth = UnscaleX(Bounds.Width);
 
                 const int incr = 5;

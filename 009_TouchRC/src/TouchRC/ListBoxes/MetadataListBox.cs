@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Fluid.Controls;
 
-using TouchRC.IO;
 using TouchRC.Logic;
 using TouchRC.BarManagers;
 using TouchRC.Classes;

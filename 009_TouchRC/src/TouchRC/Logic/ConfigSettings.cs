@@ -207,7 +207,7 @@ namespace TouchRC.Logic
         {
             get
             {
-                return new DirectoryInfo(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase));
+                return new DirectoryInfo(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath));
             }
         }
 

@@ -10,9 +10,9 @@ namespace TouchRC.Logic
     public class ImageFactory
     {
         /// <summary>
-        /// The code base is a path in URI form, so the folder may carry a "file:" prefix.
+        /// The code base is a path in URI form, so its local path gives the program folder.
         /// </summary>
-        private static readonly string gfxPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), "gfx"); 
+        private static readonly string gfxPath = Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath), "gfx"); 
 
         private static string GetBitmapLocation(ImageTypes image) 
         {

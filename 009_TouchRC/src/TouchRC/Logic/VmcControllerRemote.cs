@@ -56,7 +56,7 @@ namespace TouchRC.Logic
             // first.
             if (files.Length == 1)
             {
-                AsynchronousClient.OpenAndSendRequest("play-video " + files[0].FullName);
+                AsynchronousClient.OpenAndSendRequest("play-video " + files[0].ToString());
             }
             else if (files.Length > 1)
             {

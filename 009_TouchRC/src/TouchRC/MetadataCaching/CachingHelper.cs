@@ -577,8 +577,8 @@ namespace TouchRC.MetadataCaching
             {
                 // A null element throws inside the try, so an absent entry becomes a logged
                 // message and a null result. An empty value yields the virtual cache directory
-                // itself, not null.
-                string path = xElement.Value;
+                // itself, not null. The stored backslashes become this system's separator.
+                string path = xElement.Value.Replace('\\', Path.DirectorySeparatorChar);
                 string cachePath = Path.Combine(virtualCacheDir.FullName, path);
                 fileInfo = new FileInfo(cachePath);
             }

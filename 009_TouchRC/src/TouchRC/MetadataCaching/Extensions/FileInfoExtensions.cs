@@ -36,7 +36,7 @@ namespace TouchRC.MetadataCaching.Extensions
 
         public static string GetFileNameWithoutExtension(this FileInfo file)
         {
-            return Path.GetFileNameWithoutExtension(file.Name);
+            return Path.GetFileNameWithoutExtension(file.Name.Replace('\\', '/'));
         }
 
         /// <summary>
