@@ -14,7 +14,10 @@ namespace Microsoft.Drawing
         public static void DrawImageAlphaChannel(this Graphics g, IImage image, Rectangle dest)
         {
             Point[] corner = { dest.Location };
-            g.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, corner);
+            using (Matrix transform = g.Transform)
+            {
+                transform.TransformPoints(corner);
+            }
             Rectangle target = new Rectangle(corner[0], dest.Size);
             IntPtr hdc = g.GetHdc();
             try

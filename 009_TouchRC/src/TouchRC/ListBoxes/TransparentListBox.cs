@@ -50,6 +50,7 @@ namespace TouchRC.ListBoxes
         protected override void InitControl()
         {
             base.InitControl();
+            BackColor = Color.Transparent;
         }
     }
 }

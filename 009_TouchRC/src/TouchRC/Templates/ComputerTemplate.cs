@@ -199,6 +199,7 @@ namespace TouchRC.Templates
                 if (computer != null)
                 {
                     ConfigSettings.RemoveComputerConfigs(computer);
+                    ComputerSelectionPanel.Instance.RefreshValues();
                 }
             }
         }
