@@ -58,6 +58,9 @@ namespace TouchRC
 
             m_LeftAlphabet.Bounds = new Rectangle(0, 0, alphabetWidth, m_LeftAlphabet.ScaleY(paneheight));
             m_LeftAlphabet.SetButtonPositions();
+
+            // The back button takes the bottom-left corner, below the list.
+            m_BackButton.Bounds = new Rectangle(0, ScreenHeight - ButtonDimensions, ButtonDimensions, ButtonDimensions);
         }
 
         public override void RefreshValues()
@@ -145,6 +148,9 @@ namespace TouchRC
             base.InitControl();
 
             m_Listbox.ItemClick += new EventHandler<ListBoxItemEventArgs>(m_Listbox_ItemClick);
+
+            m_BackButton.Image = ImageFactory.GetIImageImageType(ImageTypes.metadata_back);
+            m_BackButton.Click += delegate { Back(); };
 
             m_Listbox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 

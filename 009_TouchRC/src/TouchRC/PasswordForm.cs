@@ -158,11 +158,12 @@ namespace TouchRC
         }
 
         /// <summary>
-        /// Minimizes the window via ShowWindow instead of using the Form's own Hide.
+        /// Minimizes the window instead of using the Form's own Hide. ShowWindow from coredll
+        /// cannot reach the window on this platform, so the window state does it.
         /// </summary>
         public void Hide()
         {
-            PasswordForm.ShowWindow(this.Handle, SW_MINIMIZED);
+            this.WindowState = FormWindowState.Minimized;
         }
     }
 }

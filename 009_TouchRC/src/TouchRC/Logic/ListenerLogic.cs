@@ -99,14 +99,14 @@ namespace TouchRC.Logic
         }
 
         /// <summary>
-        /// Keys not listed here are ignored; Environment.NewLine is split into its single
-        /// characters, so blank entries appear and match nothing.
+        /// Keys not listed here are ignored; "\r\n" is split into its single characters, so blank
+        /// entries appear and match nothing.
         /// </summary>
         public static VmcCMetaData ParseMetaDataValue(string value)
         {
             VmcCMetaData metaData = new VmcCMetaData();
 
-            string[] values = value.Split(Environment.NewLine.ToCharArray());
+            string[] values = value.Split("\r\n".ToCharArray());
 
             foreach (string s in values)
             {

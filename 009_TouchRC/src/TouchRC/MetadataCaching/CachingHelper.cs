@@ -419,7 +419,7 @@ namespace TouchRC.MetadataCaching
         {
             var metaData = new MetadataCollection();
 
-            if (Directory.Exists(cacheDir.FullName))
+            if (cacheDir != null && Directory.Exists(cacheDir.FullName))
             {
                 foreach (DirectoryInfo virtualCacheDir in cacheDir.GetVirtualCacheDirectories())
                 {
