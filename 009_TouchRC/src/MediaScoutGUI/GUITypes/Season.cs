@@ -12,13 +12,11 @@ namespace MediaScoutGUI.GUITypes
     public class Season
     {
         public string Name { get; set; }
-        public TVShow TVShow { get; set; }
         public List<Episode> Episodes { get; set; }
 
         public Season(string path, string name, TVShow show)
         {
             Name = name;
-            TVShow = show;
             Episodes = new DirectoryInfo(path).GetFiles()
                                               .Where(f => f.ValidFileFormat(CommonHelper.FileTypes.ToArray()))
                                               .OrderBy(f => f.Name)
