@@ -58,6 +58,9 @@ namespace TouchRC
 
             m_LeftAlphabet.Bounds = new Rectangle(0, 0, alphabetWidth, m_LeftAlphabet.ScaleY(paneheight));
             m_LeftAlphabet.SetButtonPositions();
+
+            // The back button takes the bottom-left corner, below the list.
+            m_BackButton.Bounds = new Rectangle(0, ScreenHeight - ButtonDimensions, ButtonDimensions, ButtonDimensions);
         }
 
         public override void RefreshValues()
@@ -146,6 +149,9 @@ namespace TouchRC
 
             m_Listbox.ItemClick += new EventHandler<ListBoxItemEventArgs>(m_Listbox_ItemClick);
 
+            m_BackButton.Image = ImageFactory.GetIImageImageType(ImageTypes.metadata_back);
+            m_BackButton.Click += delegate { Back(); };
+
             m_Listbox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 
             ShowMenuButton = true;
@@ -192,7 +198,7 @@ namespace TouchRC
                     // The index is pushed before the view changes, so it refers to the parent
                     // list.
                     Forward(index);
-                    UpdateView(virtualCache, virtualCache.Name, 0);
+                    UpdateView((List<IMediaName>)virtualCache, virtualCache.Name, 0);
                 }
             }
             else if (media is MovieSummary)
