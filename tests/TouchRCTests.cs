@@ -241,7 +241,7 @@ namespace Tests
                 MainMenuPanel.CurrentComputer = pc.Computer;
                 AsynchronousClient.Init(MainMenuPanel.CurrentComputer);
 
-                MediaBase media = ListenerLogic.ParseReturnValue(AsynchronousClient.OpenAndReceive());
+                TouchRC.Classes.MediaBase media = ListenerLogic.ParseReturnValue(AsynchronousClient.OpenAndReceive());
                 Assert.IsType<MediaVideo>(media);
                 Assert.Equal("The Big Film", media.Title);
                 Assert.Equal(TimeSpan.FromSeconds(120), media.TotalTrackTime);

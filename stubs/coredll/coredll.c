@@ -3,6 +3,7 @@
    each answering plainly for a desktop machine with no device behind it. */
 #include <stdint.h>
 #include <string.h>
+#include <X11/Xlib.h>
 
 /* 002 Auswertung: a beep when a run is timed. The desktop has no device speaker: nothing to do. */
 void MessageBeep(int type) { (void)type; }
@@ -10,8 +11,34 @@ void MessageBeep(int type) { (void)type; }
 /* 002 NMEAData, 009 PasswordForm: keeps the device from going to sleep; a desktop does not sleep here. */
 void SystemIdleTimerReset(void) { }
 
-/* 009 PasswordForm: shows or minimises a window by handle; answers "was not visible before". */
-int32_t ShowWindow(void *hWnd, int32_t nCmdShow) { (void)hWnd; (void)nCmdShow; return 0; }
+/* 009 PasswordForm: minimises a window by handle (SW_MINIMIZE, 6). Under Mono a handle is an X window:
+   the top-level window that holds it (the one the window manager marks with WM_STATE) is iconified.
+   Other commands change nothing. Answers whether the window was visible before. */
+int32_t ShowWindow(void *hWnd, int32_t nCmdShow)
+{
+    Display *display = XOpenDisplay(NULL);
+    if (display == NULL) return 0;
+    Atom wmState = XInternAtom(display, "WM_STATE", True);
+    Window window = (Window)(uintptr_t)hWnd, root, parent, *children;
+    unsigned int count;
+    XWindowAttributes attributes;
+    int wasVisible = XGetWindowAttributes(display, window, &attributes) && attributes.map_state == IsViewable;
+    for (;;)
+    {
+        int props = 0;
+        Atom *atoms = XListProperties(display, window, &props);
+        int managed = 0;
+        for (int i = 0; i < props; i++) managed |= atoms[i] == wmState;
+        if (atoms) XFree(atoms);
+        if (managed || !XQueryTree(display, window, &root, &parent, &children, &count)) break;
+        if (children) XFree(children);
+        if (parent == root) break;
+        window = parent;
+    }
+    if (nCmdShow == 6) XIconifyWindow(display, window, DefaultScreen(display));
+    XCloseDisplay(display);
+    return wasVisible;
+}
 
 /* 003 draveDorNavigationForm: power status. Answers: on mains power, battery full (flag 8: charging, 100 %).
    Returns the number of bytes filled, as the device does. */

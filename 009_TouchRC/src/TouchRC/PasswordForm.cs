@@ -158,12 +158,11 @@ namespace TouchRC
         }
 
         /// <summary>
-        /// Minimizes the window instead of using the Form's own Hide. ShowWindow from coredll
-        /// cannot reach the window on this platform, so the window state does it.
+        /// Minimizes the window via ShowWindow instead of using the Form's own Hide.
         /// </summary>
         public void Hide()
         {
-            this.WindowState = FormWindowState.Minimized;
+            PasswordForm.ShowWindow(this.Handle, SW_MINIMIZED);
         }
     }
 }
