@@ -110,6 +110,17 @@ namespace Tests
         }
 
         [Fact]
+        public void AboutShowsTheTitleWithItsVersionAndTheAboutText()
+        {
+            draveDorLanguage.Instance.LoadLanguage(Path.Combine(Path.Combine(draveDorUtils.ApplicationDirectory, "Languages"), "english.language.xml"));
+            using (draveDorAboutForm form = new draveDorAboutForm())
+            {
+                Assert.StartsWith(draveDorProperties.DRAVEDOR_TITLE, form.Controls[0].Text);
+                Assert.EndsWith(draveDorLanguage.Instance.AboutField, form.Controls[0].Text);
+            }
+        }
+
+        [Fact]
         public void SettingsListsTheLanguagesAndSwitchesToTheChosenOne()
         {
             string english = Path.Combine(Path.Combine(draveDorUtils.ApplicationDirectory, "Languages"), "english.language.xml");
