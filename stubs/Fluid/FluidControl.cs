@@ -12,6 +12,8 @@ namespace Fluid.Controls
     {
         internal static readonly Font DefaultFont = new Font(FontFamily.GenericSansSerif, 9f, FontStyle.Regular);
 
+        private static readonly Bitmap MeasureBitmap = new Bitmap(1, 1);
+
         private Rectangle bounds;
         private bool visible = true;
         private bool enabled = true;
@@ -176,7 +178,7 @@ namespace Fluid.Controls
         /// <summary>A Graphics for measuring; works before the control is shown. The caller disposes it.</summary>
         public Graphics CreateGraphics()
         {
-            return Graphics.FromImage(new Bitmap(1, 1));
+            return Graphics.FromImage(MeasureBitmap);
         }
 
         public virtual void Focus()
