@@ -10,7 +10,9 @@ using System.Windows.Forms;
 namespace AlphaMobileControls
 {
     /// <summary>
-    /// A picture with its alpha channel, loaded from a file (the path may use backslashes).
+    /// A picture with its alpha channel, loaded from a file (the path may use backslashes) and held as
+    /// 32-bit ARGB: Mono draws a picture without alpha (24-bit PNG, JPEG) on a window as nothing, and
+    /// nothing more on that paint.
     /// </summary>
     public class AlphaImage
     {
@@ -18,7 +20,8 @@ namespace AlphaMobileControls
 
         public static AlphaImage CreateFromFile(string path)
         {
-            return new AlphaImage { Bitmap = new Bitmap(path.Replace('\\', Path.DirectorySeparatorChar)) };
+            using (Bitmap loaded = new Bitmap(path.Replace('\\', Path.DirectorySeparatorChar)))
+                return new AlphaImage { Bitmap = new Bitmap(loaded) };
         }
     }
 
