@@ -106,6 +106,20 @@ namespace Tests
         }
 
         [Fact]
+        public void BackFromResults_MeasurementPageHasNoMenu()
+        {
+            using (Form1 form = new Form1())
+            {
+                Pages pages = new Pages();
+                FahrzeugBrowser.pages = pages;
+                pages.Switch(Pages.auswertungPage, Fluid.Controls.Transition.SlideLeft);
+                Assert.Equal(Language.GetString("Löschen"), Assert.Single(form.Menu.MenuItems.Cast<System.Windows.Forms.MenuItem>()).Text);
+                pages.GoBack();
+                Assert.Empty(form.Menu.MenuItems);
+            }
+        }
+
+        [Fact]
         public void CreateDateBase_TwiceKeepsTablesAndRows()
         {
             DataLayer.CreateDateBase();
@@ -239,7 +253,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Upload_IsStoredOnceByTheResultsServer()
+        public void Upload_IsStoredOnceByTheResultsServer_AndALaterRunGetsThrough()
         {
             string store = Path.Combine(folder, "uploads");
             DragRacingWeb.WebStandIn web = new DragRacingWeb.WebStandIn(store);
@@ -265,6 +279,11 @@ namespace Tests
                 // The activation server refuses, so the auto activation finds no code.
                 string reply = AuswertungListBox.Post("http://www.activation-site.example/akt.php", "deviceid=" + DeviceID.DeviceID.GetDeviceIDHex() + "&serial=1");
                 Assert.DoesNotContain("activationcode:[", reply);
+
+                // Another run after those three requests: each response is given back, so it gets through.
+                Pages.nmea.calc.StartDatum = Pages.nmea.calc.StartDatum.AddMinutes(1);
+                upload.Invoke(auswertung, null);
+                Assert.Equal(2, Directory.GetFiles(store).Length);
             }
             finally
             {

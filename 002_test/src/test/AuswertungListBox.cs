@@ -275,6 +275,7 @@ namespace test
                 Stream responseStream = httpResponse.GetResponseStream();
                 StreamReader responseReader = new StreamReader(responseStream);
                 responseContent = responseReader.ReadToEnd();
+                httpResponse.Close();
             }
             catch (Exception e)
             {

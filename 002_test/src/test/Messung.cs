@@ -108,6 +108,13 @@ namespace test
             // Keeps the Start button horizontally centred after a resize.
             okBtn.Left = (width - okBtn.Width) / 2;
         }
+        /// <summary>
+        /// Showing the measurement page focuses the stopwatch, which hides the menu.
+        /// </summary>
+        public override void Focus()
+        {
+            stoppuhr.Focus();
+        }
         public event EventHandler Continue;
         public override void OnPaint(FluidPaintEventArgs e)
         {
