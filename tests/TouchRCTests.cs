@@ -308,15 +308,28 @@ namespace Tests
             Assert.Empty(new ComputerListBoxItem().MetadataCollection);
         }
 
-        // Job 9: the cache is built from the .vf files' media folders, then read back for browsing.
+        // Job 9: the main menu builds the cache from the .vf files' media folders; the current computer,
+        // whose cache was read while still empty, then browses what was built.
         [Fact]
         public void CacheBuiltFromMediaFoldersIsReadBack()
         {
             File.WriteAllText(Path.Combine(m_Temp, "Films.vf"), "name: films\nfolder:" + Path.Combine(Data, "media") + "\n");
             File.WriteAllText(Path.Combine(m_Temp, "Gone.vf"), "folder:" + Path.Combine(m_Temp, "missing") + "\n");
+            WriteSettings(string.Empty);
+            ComputerListBoxItem computer = new ComputerListBoxItem { MetadataCacheDir = new DirectoryInfo(m_Temp) };
+            Assert.Empty(computer.MetadataCollection);
 
-            new CachingHelper().CacheMedia(new DirectoryInfo(m_Temp));
-            MetadataCollection collection = new CachingHelper().ReadSummaries(new DirectoryInfo(m_Temp));
+            MetadataCollection collection;
+            using (PasswordForm form = new PasswordForm())
+            {
+                form.Show();
+                MainMenuPanel.CurrentComputer = computer;
+                typeof(MainMenuPanel).GetMethod("cacheOption_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(MainMenuPanel.Instance, new object[] { null, EventArgs.Empty });
+                DateTime until = DateTime.Now.AddSeconds(20);
+                while ((collection = computer.MetadataCollection).Count == 0 && DateTime.Now < until)
+                    System.Windows.Forms.Application.DoEvents();
+            }
 
             VirtualCache films = collection.Single();
             Assert.Equal("Films", films.Name);

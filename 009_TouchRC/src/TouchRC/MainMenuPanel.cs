@@ -152,12 +152,14 @@ namespace TouchRC
         }
 
         /// <summary>
-        /// Builds the metadata cache of the current computer on a worker, showing its progress.
+        /// Builds the metadata cache of the current computer on a worker, showing its progress, then reads it
+        /// again for the media browser.
         /// </summary>
         private void cacheOption_Click(object sender, EventArgs e)
         {
             HideOptionsBar();
-            DirectoryInfo cacheDir = CurrentComputer.MetadataCacheDir;
+            ComputerListBoxItem computer = CurrentComputer;
+            DirectoryInfo cacheDir = computer.MetadataCacheDir;
             if (cacheDir == null)
             {
                 MessageDialog.Show("No cache directory is set for this computer.", "Ok");
@@ -173,6 +175,7 @@ namespace TouchRC
                 try
                 {
                     helper.CacheMedia(cacheDir);
+                    computer.MetadataCollection = helper.ReadSummaries(cacheDir);
                 }
                 catch (Exception ex)
                 {

@@ -38,6 +38,7 @@ namespace TouchRC.Classes
                 }
                 return m_MetadataCollection;
             }
+            internal set { m_MetadataCollection = value; }
         }
 
         public override bool Equals(object obj)
