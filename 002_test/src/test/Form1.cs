@@ -48,7 +48,8 @@ namespace test
 
         /// <summary>
         /// Mono lays out the menu bar only when Menu is assigned, and the pages change the items
-        /// of the menu in place: so it is assigned again when their number has changed.
+        /// of the menu in place: so it is assigned again when their number has changed, and the
+        /// bounds are set again so that the host fills the client area left under the bar.
         /// </summary>
         void Application_Idle(object sender, EventArgs e)
         {
@@ -58,6 +59,7 @@ namespace test
             MainMenu menu = Menu;
             Menu = null;
             Menu = menu;
+            Bounds = Screen.PrimaryScreen.WorkingArea;
         }
 
         void start_Continue(object sender, EventArgs e)
