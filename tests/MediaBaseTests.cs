@@ -109,6 +109,22 @@ namespace Tests
         }
 
         [Fact]
+        public void AnEditOfAFieldHoldingNullStoresTheText()
+        {
+            builder.load(Path.Combine(Data, "sample.mediadb"));
+            EntryBase book = Category("Books").Entrys.Single();
+            book.DataContainer["DataAuthor"] = null;
+            PWNameValue author = builder.GetDetails(book, true).OfType<PWNameValue>().Single(f => f.Title == "Author");
+
+            author.Value = "";
+            Assert.Null(book.DataContainer["DataAuthor"]);
+            Assert.False(builder.Modified);
+            author.Value = "D. Park";
+            Assert.Equal("D. Park", book.DataContainer["DataAuthor"]);
+            Assert.True(builder.Modified);
+        }
+
+        [Fact]
         public void FilterNarrowsTheEntriesByTitleAndEmptyTextShowsAll()
         {
             builder.load(Path.Combine(Data, "sample.mediadb"));

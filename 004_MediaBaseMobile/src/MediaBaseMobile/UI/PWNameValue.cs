@@ -40,7 +40,7 @@ namespace MediaBaseMobile.UI
             get { return (string)data.DataContainer[Name]; }
             set 
             {
-                if (value != data.DataContainer[Name].ToString())
+                if (value != (string)data.DataContainer[Name])
                 {
                     // Null and empty string count as the same value here, so switching between
                     // them neither stores anything nor calls Modify.
