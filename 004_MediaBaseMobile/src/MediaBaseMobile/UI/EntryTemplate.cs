@@ -65,6 +65,8 @@ namespace MediaBaseMobile.UI
             {
                 nameLabel.Text = entry.Title;
                 secondaryLabel.Text = GetSecondaryLabel(entry);
+                // Every bind makes a new image, so the one shown before is released once replaced.
+                Image oldImage = picture.Image;
                 
                 if (entry.ProductImageSmall != null)
                 {
@@ -80,6 +82,7 @@ namespace MediaBaseMobile.UI
                     // Entries without a small cover show the bundled placeholder.
                     picture.Image = MediaBaseMobile.Properties.Resources.nocoverSmall;
                 }
+                if (oldImage != null) oldImage.Dispose();
                 
                 
              }
