@@ -152,7 +152,7 @@ namespace MediaBase.BusinessObjects
                                     // Re-encoded as JPEG, and these bytes replace the decoded
                                     // full-size ones.
                                     bitmap.Save( s, ImageFormat.Jpeg );
-                                    entry.ProductImageSmall = s.GetBuffer();
+                                    entry.ProductImageSmall = s.ToArray();
                                 }
                             }
                         }
@@ -316,9 +316,10 @@ namespace MediaBase.BusinessObjects
          */
         public bool load(string filename)
         {
+            XmlTextReader reader = null;
             try
             {
-                XmlTextReader reader = new XmlTextReader(filename);
+                reader = new XmlTextReader(filename);
                 // With no resolver, external DTDs and entities are not fetched.
                 reader.XmlResolver = null;
                 // Dropping whitespace nodes means the loaders' name checks only ever meet
@@ -355,7 +356,6 @@ namespace MediaBase.BusinessObjects
                             return false;
                     }
                 }
-                reader.Close();
                 return true;
             }
             catch (Exception)
@@ -363,6 +363,10 @@ namespace MediaBase.BusinessObjects
                 // Any failure, such as a missing file, malformed XML or bad base64, returns false.
                 // Entries added before the failure remain in EntryList and in their categories.
                 return false;
+            }
+            finally
+            {
+                if (reader != null) reader.Close();
             }
         }
     }
