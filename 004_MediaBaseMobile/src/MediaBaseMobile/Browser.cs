@@ -186,6 +186,7 @@ namespace MediaBaseMobile
                 ListBuilder.Instance.load(openFileDialog1.FileName);
                 Cursor.Current = Cursors.Default;
             }
+            openFileDialog1.Dispose();
             // The category list is refreshed whether or not a file was chosen.
             Pages.categoriesListBox.UpdateShow();
         }
