@@ -28,6 +28,7 @@ namespace Setup
 				string value = null;
 				// A null name reads the key's default value, which holds the executable's path.
 				object rawValue = rk.GetValue(null);
+				rk.Close();
 				value = rawValue != null ? rawValue.ToString() : null;
 				
 				// Quoted because the path may contain spaces; TARGETDIR must end with a separator,
@@ -43,6 +44,7 @@ namespace Setup
 					p.StartInfo.UseShellExecute = true;
 					// Not waited on, so Commit returns while it runs.
 					p.Start();
+					p.Dispose();
 				}
 			} else {
 				Debug.WriteLine("No ActiveSync!!!");
