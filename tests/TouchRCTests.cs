@@ -175,11 +175,29 @@ namespace Tests
             Assert.Equal(3, ConfigSettings.GetNextFreeId());
         }
 
+        // A bad port read from the file counts as 0 and keeps the list; one typed in stops the save.
         [Fact]
-        public void OneNonNumericPortEmptiesTheComputerList()
+        public void BadPortsLoseNoComputers()
         {
             WriteSettings(Computer("Den", "1") + Computer("Study", "2", "forty"));
-            Assert.Empty(ConfigSettings.GetComputers());
+            ConfigSettings.AddComputerConfigs(new ComputerListBoxItem { Name = "Office", DnsAddress = "localhost" });
+            Assert.Equal(new[] { "Den", "Study", "Office" }, ConfigSettings.GetComputers().Select(c => c.Name));
+            Assert.Equal(0, ConfigSettings.GetComputers()[1].RemotePort);
+
+            using (PasswordForm form = new PasswordForm())
+            {
+                form.Show();
+                ComputerConfigPanel panel = new ComputerConfigPanel(ComputerConfigState.New);
+                panel.ShowMaximized();
+                // Boxes: address, name, receiving port, controlling port, cache directory; Save is the
+                // button before Cancel.
+                FluidTextBox[] boxes = panel.Controls.OfType<FluidTextBox>().ToArray();
+                boxes[0].Text = "127.0.0.1";
+                boxes[1].Text = "Hall";
+                boxes[3].Text = "port";
+                panel.Controls.OfType<FluidButton>().Reverse().ElementAt(1).OnClick(new PointEventArgs(1, 1));
+            }
+            Assert.Equal(3, ConfigSettings.GetComputers().Count);
         }
 
         // Job 3: tapping a computer in the list makes it current and opens its main menu.

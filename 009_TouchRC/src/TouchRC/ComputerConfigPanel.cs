@@ -270,10 +270,16 @@ namespace TouchRC
             ComputerListBoxItem item = new ComputerListBoxItem();
             item.DnsAddress = m_AddressTextBox.Text;
             item.Name = m_NameTextBox.Text;
-            // Convert.ToInt32 throws FormatException on empty or non-numeric text, and
-            // OverflowException outside the int range. Either one stops the save.
-            item.ListeningPort = Convert.ToInt32(m_ReceiverPortTextBox.Text);
-            item.RemotePort = Convert.ToInt32(m_ControllerPortTextBox.Text);
+            // Empty, non-numeric or out-of-range port text stops the save with a message and keeps
+            // the panel open.
+            int listeningPort, remotePort;
+            if (!Int32.TryParse(m_ReceiverPortTextBox.Text, out listeningPort) || !Int32.TryParse(m_ControllerPortTextBox.Text, out remotePort))
+            {
+                MessageDialog.Show("The ports must be whole numbers.", "Ok");
+                return;
+            }
+            item.ListeningPort = listeningPort;
+            item.RemotePort = remotePort;
             
             // An empty or invalid path makes DirectoryInfo throw. MetadataCacheDir is then left
             // unset, and the save still goes ahead.

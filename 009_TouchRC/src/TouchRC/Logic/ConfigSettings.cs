@@ -26,8 +26,8 @@ namespace TouchRC.Logic
                 using (var reader = XmlReader.Create(SettingsFile.FullName))
                 {
                     var xDoc = XDocument.Load(reader);
-                    // Name and DnsAddress must be present or the element access throws; missing
-                    // port or Id elements read as 0.
+                    // Name and DnsAddress must be present or the element access throws; missing or
+                    // non-numeric port or Id elements read as 0.
                     var results = xDoc.Descendants("Computer").Select(connectionElement =>
                                                                         new ComputerListBoxItem()
                                                                         {
@@ -82,9 +82,9 @@ namespace TouchRC.Logic
             int retVal = 0;
             if (element != null)
             {
-                // A present but non-numeric value throws and, through GetComputers, empties the
-                // whole list.
-                retVal = Int32.Parse(element.Value);
+                // A non-numeric value reads as 0, like a missing one, so one bad entry cannot
+                // empty the list that the next save writes back.
+                Int32.TryParse(element.Value, out retVal);
             }
 
             return retVal;
