@@ -13,6 +13,7 @@ using TouchRC.Custom_Controls;
 using TouchRC.ListBoxes;
 using TouchRC.Logging;
 using TouchRC.Logic;
+using TouchRC.Templates;
 using TouchRC.MetadataCaching;
 using TouchRC.Themes;
 using Xunit;
@@ -213,6 +214,18 @@ namespace Tests
 
             Assert.Equal("Study", MainMenuPanel.CurrentComputer.Name);
             Assert.Equal("Study", MainMenuPanel.Instance.HeaderText);
+        }
+
+        // Holding a row shows its edit and delete buttons; the name keeps the room left of them.
+        [Fact]
+        public void EditModeKeepsTheNameWide()
+        {
+            ComputerTemplate row = new ComputerTemplate();
+            row.EditMode = true;
+            FluidLabel name = row.Controls.OfType<FluidLabel>().Single();
+            FluidButton edit = row.Controls.OfType<FluidButton>().First();
+            Assert.True(name.Left + name.Width <= edit.Left);
+            Assert.True(name.Width > row.Bounds.Width / 2);
         }
 
         // Jobs 4 and 5: pad buttons and menu shortcuts send their commands to the current computer.

@@ -71,6 +71,7 @@ namespace TouchRC.Templates
 
             // set anchoring
             m_EditButton.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+            m_DeleteButton.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
             // The label is anchored on all sides so it stretches with the row.
             m_ComputerLabel.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
         }
@@ -130,7 +131,8 @@ namespace TouchRC.Templates
             if (m_EditMode)
             {
                 editX = m_EditButton.Bounds.X;
-                labelWidth = this.Bounds.Width - m_Border - editX;
+                // In edit mode the label ends one border before the edit button.
+                labelWidth = editX - m_Border - m_ComputerLabel.Bounds.X;
                 m_ComputerLabel.Width = labelWidth;
                 m_ComputerLabel.Alignment = StringAlignment.Near;
             }
