@@ -216,6 +216,18 @@ namespace Tests
             Assert.Equal("Study", MainMenuPanel.Instance.HeaderText);
         }
 
+        [Fact]
+        public void MenuSelectionIsCleared()
+        {
+            MenuOptionCollection menu = new MenuOptionCollection();
+            List<List<MainMenuOption>> raised = new List<List<MainMenuOption>>();
+            menu.SelectedIndexChanged += (sender, e) => raised.Add(e.Options);
+            menu.SelectedIndex = 0;
+            menu.SelectedIndex = -1;
+            Assert.NotEmpty(raised[0]);
+            Assert.Empty(raised[1]);
+        }
+
         // Holding a row shows its edit and delete buttons; the name keeps the room left of them.
         [Fact]
         public void EditModeKeepsTheNameWide()

@@ -25,15 +25,15 @@ namespace TouchRC.Custom_Controls
             get { return m_SelectedIndex; }
             set
             {
-                // Only a real change raises the event. The new index must be valid while handlers
-                // are attached, or the indexer throws.
+                // Only a real change raises the event. -1 clears the selection and passes no
+                // options.
                 if (m_SelectedIndex != value)
                 {
                     m_SelectedIndex = value;
                     if (SelectedIndexChanged != null)
                     {
                         MenuOptionEventArgs e = new MenuOptionEventArgs();
-                        e.Options = this[m_SelectedIndex].Options;
+                        e.Options = m_SelectedIndex < 0 ? new List<MainMenuOption>() : this[m_SelectedIndex].Options;
                         SelectedIndexChanged(this, e);
                     }
                 }

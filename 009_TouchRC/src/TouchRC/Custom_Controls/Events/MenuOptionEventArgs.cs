@@ -12,7 +12,7 @@ namespace TouchRC.Custom_Controls.Events
     {
         /// <summary>
         /// Holds whatever list the raiser assigns. MenuOptionCollection passes the selected item's
-        /// Options.
+        /// Options, or an empty list when the selection is cleared.
         /// </summary>
         private List<MainMenuOption> m_Options;
         /// <summary>
