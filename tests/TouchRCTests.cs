@@ -152,6 +152,13 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void MainFormHoldsItsHost()
+        {
+            using (frmMain form = new frmMain())
+                Assert.IsType<FluidHost>(form.Controls.Cast<System.Windows.Forms.Control>().Single());
+        }
+
         // Job 2: add two computers, edit one, delete one; each save rewrites settings.xml.
         [Fact]
         public void ComputersAreAddedEditedAndDeleted()

@@ -33,6 +33,7 @@ namespace TouchRC
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
             this.ClientSize = new System.Drawing.Size(240, 294);
+            this.Controls.Add(this.Host);
             this.Name = "frmMain";
             this.Text = "frmMain";
             this.ResumeLayout(false);
