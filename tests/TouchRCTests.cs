@@ -352,6 +352,23 @@ namespace Tests
             }
         }
 
+        // A letter picks the first title starting with it, "The" left aside, in a list sorted by full name.
+        [Fact]
+        public void LetterFindsTitlesAfterThe()
+        {
+            MetadataListBox list = new MetadataListBox();
+            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(MetadataListBox).GetMethod("UpdateData", flags).Invoke(list, new object[] {
+                new List<IMediaName> { new MovieSummary { Name = "Batman" } } });
+            typeof(MetadataListBox).GetMethod("InsertData", flags).Invoke(list, new object[] {
+                new List<IMediaName> { new MovieSummary { Name = "The Abyss" }, new MovieSummary { Name = "Cars" } } });
+
+            list.ScrollToLetter("A");
+            Assert.Equal("The Abyss", list.Item.Name);
+            list.ScrollToLetter("C");
+            Assert.Equal("Cars", list.Item.Name);
+        }
+
         [Fact]
         public void NoCacheDirectoryReadsAsNoMedia()
         {

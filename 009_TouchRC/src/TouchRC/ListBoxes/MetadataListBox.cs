@@ -63,23 +63,27 @@ namespace TouchRC.ListBoxes
         }
 
         /// <summary>
-        /// Selects the first item whose first character code, ignoring a leading "the ", is at or
-        /// after the letter's. This assumes Media is already in that order. If no item qualifies,
-        /// the selection stays unchanged.
+        /// Selects the item whose first character code, ignoring a leading "the ", is the lowest at
+        /// or after the letter's, the first such in the list on a tie. Media is sorted by full name,
+        /// so this does not rely on its order. If no item qualifies, the selection stays unchanged.
         /// </summary>
         public void ScrollToLetter(string letter)
         {
             int count = Media.Count;
+            int found = -1;
             for (int i = 0; i < count; i++)
             {
                 int itemValue = GetAsciiFromString(Media[i].Name.ToLower());
                 int letterValue = GetAsciiFromString(letter.ToLower());
-                if (itemValue >= letterValue)
+                if (itemValue >= letterValue && (found < 0 || itemValue < GetAsciiFromString(Media[found].Name.ToLower())))
                 {
-                    SelectedItemIndex = i;
-                    EnsureVisible(i);
-                    return;
+                    found = i;
                 }
+            }
+            if (found >= 0)
+            {
+                SelectedItemIndex = found;
+                EnsureVisible(found);
             }
         }
 
