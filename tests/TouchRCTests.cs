@@ -311,6 +311,62 @@ namespace Tests
             }
         }
 
+        // Hiding Now Playing and showing it again while a status request is still open leaves one
+        // worker polling.
+        [Fact]
+        public void NowPlayingShownAgainPollsOnce()
+        {
+            TcpListener status = new TcpListener(IPAddress.Loopback, 0);
+            status.Start();
+            int open = 0;
+            new System.Threading.Thread(() =>
+            {
+                while (true)
+                {
+                    TcpClient client;
+                    try { client = status.AcceptTcpClient(); }
+                    catch (Exception) { return; }
+                    System.Threading.Interlocked.Increment(ref open);
+                    System.Threading.ThreadPool.QueueUserWorkItem(delegate
+                    {
+                        System.Threading.Thread.Sleep(300);
+                        System.Threading.Interlocked.Decrement(ref open);
+                        client.Close();
+                    });
+                }
+            }) { IsBackground = true }.Start();
+            WriteSettings(string.Empty);
+            try
+            {
+                using (PasswordForm form = new PasswordForm())
+                {
+                    MainMenuPanel.CurrentComputer = new ComputerListBoxItem
+                    {
+                        DnsAddress = "127.0.0.1",
+                        ListeningPort = ((IPEndPoint)status.LocalEndpoint).Port
+                    };
+                    NowPlayingPanel panel = new NowPlayingPanel();
+                    panel.ShowNowPlaying();
+                    DateTime until = DateTime.Now.AddSeconds(5);
+                    while (open == 0 && DateTime.Now < until)
+                        System.Threading.Thread.Sleep(10);
+                    panel.HideNowPlaying();
+                    panel.ShowNowPlaying();
+
+                    System.Threading.Thread.Sleep(1000);
+                    int most = 0;
+                    for (int i = 0; i < 75; i++, System.Threading.Thread.Sleep(20))
+                        most = Math.Max(most, open);
+                    panel.HideNowPlaying();
+                    Assert.Equal(1, most);
+                }
+            }
+            finally
+            {
+                status.Stop();
+            }
+        }
+
         [Fact]
         public void StatusMarkersDecideTheKindOfMedia()
         {

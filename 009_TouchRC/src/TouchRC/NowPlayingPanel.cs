@@ -23,7 +23,7 @@ namespace TouchRC
     {
         private delegate void UpdateMedia(MediaBase media);
 
-        private delegate void UpdateMovieSummary (IMediaSummary summary);
+        private delegate void UpdateMovieSummary (IMediaSummary summary, string title);
 
         private delegate void UpdateTotalPlayingTime (VmcCMetaData metadata);
 
@@ -40,7 +40,10 @@ namespace TouchRC
         string m_DisplayedTitle = String.Empty;
         TimeSpan m_DisplayedTotalTime = TimeSpan.Zero;
 
-        bool m_WorkerThreadDone = false;
+        volatile bool m_WorkerThreadDone = false;
+        // Each start hands its worker a new number; a worker whose number is no longer current
+        // leaves its loop, so a hide and show never leaves two workers polling.
+        volatile int m_Worker = 0;
         bool m_IsAlreadyVisible = false;
         IMediaSummary m_MediaSummary = null;
 
@@ -147,7 +150,8 @@ namespace TouchRC
                 buttonPanelHeight = 2*buttonPanelHeight + cOffset;
                 buttonPanelTop = screenHeight - (cOffset + buttonPanelHeight);
                 progressBarHeight = buttonPanelTop - (cOffset + progressBarHeight);
-                labelDisplayHeight = screenHeight - (progressBarHeight - (labelAlignmentHeight + timeControlSpacerHeight)) - cOffset;
+                // The title reaches from its top down to 10 above the time labels.
+                labelDisplayHeight = (progressBarHeight - (labelAlignmentHeight + timeControlSpacerHeight)) - cOffset - labelDisplayTop;
 
                 m_MediaTitle.Alignment = StringAlignment.Center;
             }
@@ -303,8 +307,9 @@ namespace TouchRC
 
         /// <summary>
         /// Portrait only. The title is measured wrapped to its label width and placed 10 above the
-        /// time labels, and the image is stretched down to 10 above the title. For example, time
-        /// top 250 and title height 40 give title top 200, so an image at top 40 becomes 150 tall.
+        /// time labels, keeping its bottom there, and the image is stretched down to 10 above the
+        /// title. For example, time top 250 and title height 40 give title top 200, so an image at
+        /// top 40 becomes 150 tall.
         /// </summary>
         void AdjustTextAndImagePositions()
         {
@@ -328,6 +333,7 @@ namespace TouchRC
                 newLabelTopPosition = m_MediaTitle.ScaleY(newLabelTopPosition);
                 newImageHeight = m_Image.ScaleY(newImageHeight);
 
+                m_MediaTitle.Height = m_MediaTitle.Top + m_MediaTitle.Height - newLabelTopPosition;
                 m_MediaTitle.Top = newLabelTopPosition;
                 m_Image.Height = newImageHeight;
             }
@@ -374,7 +380,7 @@ namespace TouchRC
                                 // The movie metadata lookup runs only for video and only when a
                                 // cache folder exists.
                                 if (MainMenuPanel.CurrentComputer.MetadataCacheDir != null && Directory.Exists(MainMenuPanel.CurrentComputer.MetadataCacheDir.FullName))
-                                    ThreadPool.QueueUserWorkItem(new WaitCallback(MyMovie));
+                                    ThreadPool.QueueUserWorkItem(new WaitCallback(MyMovie), m_DisplayedTitle);
                             }
                         }
 
@@ -395,8 +401,8 @@ namespace TouchRC
         {
             // Defaults are shown before the first poll result arrives.
             SetDefaultValues();
-            ThreadPool.QueueUserWorkItem(new WaitCallback(MyMedia));
             m_WorkerThreadDone = false;
+            ThreadPool.QueueUserWorkItem(new WaitCallback(MyMedia), ++m_Worker);
         }
 
         void StopAsyncListening()
@@ -410,8 +416,8 @@ namespace TouchRC
         }
 
         /// <summary>
-        /// Runs on a worker until StopAsyncListening or an error reply. Invoke blocks until the UI
-        /// thread has applied each item. Sleep(0) only yields, so the pace is set by
+        /// Runs on a worker until StopAsyncListening, a later start or an error reply. Invoke blocks
+        /// until the UI thread has applied each item. Sleep(0) only yields, so the pace is set by
         /// OpenAndReceive.
         /// </summary>
         private void MyMedia(object stateInfo)
@@ -419,7 +425,7 @@ namespace TouchRC
             UpdateMedia updateDelegate = UpdateMediaMethod;
 
             AsynchronousClient.Init(MainMenuPanel.CurrentComputer);
-            while (!m_WorkerThreadDone)
+            while (!m_WorkerThreadDone && (int)stateInfo == m_Worker)
             {
                 MediaBase m;
                 string rtn;
@@ -452,14 +458,17 @@ namespace TouchRC
         }
 
         /// <summary>
-        /// Runs on the UI thread. A non-empty summary name replaces the title. The poster is loaded
-        /// only if its file exists.
+        /// Runs on the UI thread. A summary looked up for an item that is no longer playing is
+        /// dropped. A non-empty summary name replaces the title. The poster is loaded only if its
+        /// file exists.
         /// </summary>
-        private void UpdateMovieMethod(IMediaSummary summary)
+        private void UpdateMovieMethod(IMediaSummary summary, string title)
         {
             //not sure why you would ever send a null object, but this has been done...
-            if(summary != null)
+            if(summary != null && m_MediaItem.ToString() == title)
             {
+                m_MediaSummary = summary;
+
                 if (!String.IsNullOrEmpty(summary.Name))
                 {
                     m_DisplayedTitle = summary.Name;
@@ -482,18 +491,18 @@ namespace TouchRC
         }
 
         /// <summary>
-        /// Runs on a worker. The lookup uses the title displayed when it runs, and m_MediaSummary
-        /// is set here before the UI update is invoked.
+        /// Runs on a worker. The lookup uses the title the item had when it was queued, and
+        /// m_MediaSummary is set on the UI thread.
         /// </summary>
         private void MyMovie(object stateInfo)
         {
             UpdateMovieSummary updateDelegate = UpdateMovieMethod;
 
-            m_MediaSummary = MainMenuPanel.CurrentComputer.MetadataCollection.QueryFileName(m_DisplayedTitle);
+            IMediaSummary summary = MainMenuPanel.CurrentComputer.MetadataCollection.QueryFileName((string)stateInfo);
 
-            if (m_MediaSummary != null)
+            if (summary != null)
             {
-                PasswordForm.Instance.Invoke(updateDelegate, m_MediaSummary);   //have to invoke back onto the ui thread.. otherwise bad things happen
+                PasswordForm.Instance.Invoke(updateDelegate, summary, stateInfo);   //have to invoke back onto the ui thread.. otherwise bad things happen
             }
         }
 
