@@ -185,7 +185,7 @@ namespace TouchRC
         }
 
         /// <summary>
-        /// The image file is loaded again on every paint.
+        /// The image file is loaded again on every paint and released once drawn.
         /// </summary>
         private void DrawBackgroundImage(FluidPaintEventArgs e, FileInfo file) 
         {
@@ -196,6 +196,8 @@ namespace TouchRC
             backImage.GetImageInfo(out info);
             Rectangle mTargetRect = GetBackgroundImageDimensions(info, e.ControlBounds);
             e.Graphics.DrawImageAlphaChannel(backImage, mTargetRect);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(backImage))
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(backImage);
         }
 
         /// <summary>

@@ -22,9 +22,11 @@ namespace TouchRC.Custom_Controls
         {
         }
 
+        // Only the base dispose: Dispose waits for pending finalizers, which the finalizer thread
+        // must not do.
         ~TouchButton()
         {
-            Dispose();
+            base.Dispose();
         }
 
         public IImage Image
