@@ -52,8 +52,8 @@ namespace TouchRC.Custom_Controls
             this.ShowModal(ShowTransition.HardSet);
             m_Label.Text = letter;
 
-            // Each call makes its own timer; the tick disables it before closing, so it fires only
-            // once.
+            // Each call makes its own timer; the tick disposes the timer that raised it before
+            // closing, so each fires only once.
             m_Timer = new System.Windows.Forms.Timer();
             m_Timer.Interval = 1000;
             m_Timer.Tick += new EventHandler(timer_Tick);
@@ -62,7 +62,7 @@ namespace TouchRC.Custom_Controls
 
         void timer_Tick(object sender, EventArgs e)
         {
-            m_Timer.Enabled = false;
+            ((System.Windows.Forms.Timer)sender).Dispose();
             this.Close();
         }
     }

@@ -46,9 +46,12 @@ namespace TouchRC.Custom_Controls
         #region public overrides
         public override void OnPaint(FluidPaintEventArgs e)
         {
-            e.Graphics.FillRectangle(new SolidBrush(Color.White), Bounds.X, Bounds.Y, Width, Height);
-            e.Graphics.FillRectangle(new SolidBrush(Color.Black), Bounds.X + 1, Bounds.Y + 1, Width - 2, Height - 2);
-            e.Graphics.FillRectangle(new SolidBrush(Color.White), Bounds.X, Bounds.Y, GetWidth(), Height);
+            using (SolidBrush white = new SolidBrush(Color.White), black = new SolidBrush(Color.Black))
+            {
+                e.Graphics.FillRectangle(white, Bounds.X, Bounds.Y, Width, Height);
+                e.Graphics.FillRectangle(black, Bounds.X + 1, Bounds.Y + 1, Width - 2, Height - 2);
+                e.Graphics.FillRectangle(white, Bounds.X, Bounds.Y, GetWidth(), Height);
+            }
         }
 
         public override bool Active

@@ -48,10 +48,16 @@ namespace TouchRC.Logging
                     throw new ApplicationException("Log file locked");
                 }
                 // message is a composite format string. Any literal braces in it must be doubled,
-                // or string.Format throws.
-                writer.WriteLine(DateTime.Now.ToString() + ": " + string.Format(message, args));
-                writer.Flush();
-                writer.Close();
+                // or string.Format throws; the file is closed either way.
+                try
+                {
+                    writer.WriteLine(DateTime.Now.ToString() + ": " + string.Format(message, args));
+                    writer.Flush();
+                }
+                finally
+                {
+                    writer.Close();
+                }
             }
         }
     }

@@ -35,8 +35,8 @@ namespace TouchRC.Logic
         public void JumpToTime(TimeSpan time)
         {
           // The position is sent in whole and fractional seconds, e.g. 90.5 seconds for 1 minute
-          // 30.5 seconds.
-          AsynchronousClient.OpenAndSendRequest("position " + time.TotalSeconds.ToString());  
+          // 30.5 seconds, always with a dot.
+          AsynchronousClient.OpenAndSendRequest("position " + time.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture));  
         }
 
 		public VmcCMetaData GetCurrentlyPlayingMetaData()

@@ -161,8 +161,10 @@ namespace TouchRC.MetadataCaching
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        Logger.LogMessage("Error caching {0}: {1}", mediaDir.FullName, ex.Message);
+                        m_CacheMediaString += string.Format("\r\nError caching {0}: {1}", mediaDir.Name, ex.Message);
                     }
                 }
             }

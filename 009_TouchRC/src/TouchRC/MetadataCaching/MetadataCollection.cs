@@ -71,7 +71,8 @@ namespace TouchRC.MetadataCaching
         }
 
         /// <summary>
-        /// Only the caches are listed; the collection's own Name is not included.
+        /// Only the caches are listed, without null entries; the collection's own Name is not
+        /// included.
         /// </summary>
         public static implicit operator List<IMediaName>(MetadataCollection cacheList)
         {
@@ -79,7 +80,8 @@ namespace TouchRC.MetadataCaching
             foreach(var named in cacheList)
             {
                 IMediaName ret = named;
-                returnValue.Add(ret);
+                if (ret != null)
+                    returnValue.Add(ret);
             }
             // List.Sort is unstable, so caches with equal names may come out in any order.
             returnValue.Sort(delegate (IMediaName a, IMediaName b)
