@@ -83,15 +83,16 @@ namespace Tests
 
             Assert.Equal(8, nmea.Satteliten);
             // The first fix at 5 km/h or more after standing starts the run (12:00:03); the zero
-            // point is put 3 s before the third moving fix (Calc.NewPos's estimate).
+            // point is put 3 s before the third moving fix (Calc.NewPos's estimate): where the
+            // car stood still last (12:00:02).
             Assert.Equal(43203000, calc.start);
-            Assert.InRange(calc.realstart, 43199999, 43200000);
-            // 100 km/h between 86.4 and 100.8 km/h, at 6.944 s of driving: 2 s of it before the zero point.
-            Assert.Equal(8.944, calc.kmh100, 2);
+            Assert.InRange(calc.realstart, 43201999, 43202000);
+            // 100 km/h between 86.4 and 100.8 km/h, at 6.944 s of driving.
+            Assert.Equal(6.944, calc.kmh100, 2);
             Assert.Equal(0, calc.kmh300);
             // 201.168 m between 200 m (10 s) and 242 m (11 s).
-            Assert.Equal(12 + 1.168 / 42, calc.achtelmeile, 2);
-            Assert.Equal(16 + (402.336 - 392) / 58, calc.viertelmeile, 2);
+            Assert.Equal(10 + 1.168 / 42, calc.achtelmeile, 2);
+            Assert.Equal(14 + (402.336 - 392) / 58, calc.viertelmeile, 2);
             Assert.Equal(0, calc.einkm);
             Assert.Equal(20 * 14.4, calc.VMAX, 1);
             Assert.Equal(1.2, calc.hdopmax);
@@ -133,7 +134,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Start_NeedsStandstillFirst_AndSlowRunsAreNotTimed()
+        public void Start_NeedsStandstillFirst_IsWorkedBackFromARise_AndSlowRunsAreNotTimed()
         {
             Calc calc = new Calc();
             calc.NewPos(new Position { time = 1000, kmh = 20 });
@@ -147,6 +148,15 @@ namespace Tests
             Assert.Equal(0, calc.hdopcount);
             calc.SetDOP(2.5);
             Assert.Equal(1, calc.hdopcount);
+
+            // The next fix is passed over; a fix no faster than the start shows no rise to work
+            // back from. 26 km/h does: 20 km/h in 4 s puts 6 km/h 1.2 s after standstill.
+            calc.NewPos(new Position { time = 5000, kmh = 8 });
+            calc.NewPos(new Position { time = 6000, kmh = 6 });
+            calc.NewPos(new Position { time = 7000, kmh = 4 });
+            Assert.Equal(0, calc.realstart);
+            calc.NewPos(new Position { time = 8000, kmh = 26 });
+            Assert.Equal(2800, calc.realstart);
 
             // A run that reached neither 100 km/h nor the eighth mile is not stored.
             Assert.Equal(0, DataLayer.SaveFahrt(calc, 1));

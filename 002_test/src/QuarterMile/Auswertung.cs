@@ -139,17 +139,20 @@ namespace QuarterMile
                 {
                     Debug.WriteLine("Realstart");
 
-                    if (datensatzausgelassen)
+                    // A fix no faster than the start fix shows no rise to work back from, so
+                    // the estimate waits for a later one.
+                    if (datensatzausgelassen && pos.kmh > startkmh)
                     {
                         diff = pos.time - start;
                         double kmhUnterschied = pos.kmh - startkmh;
                         
 
-                        // Both branches work back from the first moving fix to an estimated
-                        // zero-speed tick. Example for the else branch: start 1000 at 6 km/h and
-                        // this fix at 1500 with 16 km/h give a 10 km/h rise, so 500 / 10 * 16 =
-                        // 800 and realstart is 200. Example for this branch: 8 then 12 km/h gives
-                        // a 4 km/h rise, so 1500, and realstart is 1000 - (1000 + 1500) / 3 = 166.
+                        // Both branches work back to an estimated zero-speed tick. Example for
+                        // the else branch: start 1000 at 6 km/h and this fix at 1500 with 16 km/h
+                        // give a 10 km/h rise, so 500 / 10 * 16 = 800 ms from standstill to this
+                        // fix, and realstart is 1500 - 800 = 700. Example for this branch: 8 then
+                        // 12 km/h gives a 4 km/h rise, so 1500, and realstart is 1000 - (1000 +
+                        // 1500) / 3 = 166.
                         if (kmhUnterschied < startkmh)
                         {
                             double schaetz2 = (diff / kmhUnterschied * pos.kmh);
@@ -158,7 +161,7 @@ namespace QuarterMile
                         else
                         {
                             double schaetz2 = (diff / kmhUnterschied * pos.kmh);
-                            realstart = (int)(start - schaetz2);
+                            realstart = (int)(pos.time - schaetz2);
                         }
 
                         // A 0 km/h sample is stored at realstart, so the speed trace begins at
