@@ -120,6 +120,48 @@ namespace Tests
             }
         }
 
+        /// <summary>A tap on a Fluid control, given to the host as the mouse gives it.</summary>
+        static void Tap(System.Windows.Forms.Control host, Fluid.Controls.FluidControl c)
+        {
+            System.Drawing.Point o = (System.Drawing.Point)typeof(Fluid.Controls.FluidControl).GetProperty("HostOrigin", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c, null);
+            System.Windows.Forms.MouseEventArgs e = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, o.X + c.Width / 2, o.Y + c.Height / 2, 0);
+            foreach (string m in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(System.Windows.Forms.Control).GetMethod(m, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host, new object[] { e });
+        }
+
+        [Fact]
+        public void Stop_TappedAgainWhileTheResultsRepaint_SavesTheRunOnce()
+        {
+            DataLayer.CreateDateBase();
+            using (Form1 form = new Form1())
+            {
+                typeof(Form1).GetMethod("start_Continue", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                Pages pages = FahrzeugBrowser.pages;
+                pages.Switch(Pages.messungPage, Fluid.Controls.Transition.SlideLeft);
+                Messung messung = (Messung)Pages.messungPage.Control;
+                // A run under way, as the Start tap leaves it, for vehicle 4343.
+                typeof(Pages).GetField("messungStart", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(pages, true);
+                messung.StartTimer();
+                Pages.nmea = Drive(20);
+                Pages.detailListBox.DBfahrzeugid = 4343;
+
+                System.Windows.Forms.Control host = (System.Windows.Forms.Control)typeof(Form1).GetField("fluidHost", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                Assert.NotEqual(IntPtr.Zero, host.Handle);
+                // The demo notice the main menu showed first, answered.
+                foreach (Fluid.Controls.MessageDialog dialog in ((List<Fluid.Controls.FluidPanel>)typeof(Fluid.Controls.FluidHost).GetField("panels", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host)).OfType<Fluid.Controls.MessageDialog>().ToList())
+                    dialog.Close();
+                // The second tap waits in the queue: the Stop's DoEvents takes it in.
+                host.BeginInvoke(new Action(() => Tap(host, messung.okBtn)));
+                Tap(host, messung.okBtn);
+                System.Windows.Forms.Application.DoEvents();
+
+                // Taken in while the button was off, the second tap went nowhere (not to the
+                // results page's button where Stop was).
+                Assert.Equal(pages.Pages.IndexOf(Pages.auswertungPage), pages.SelectedIndex);
+                Assert.Equal(1L, Convert.ToInt64(Scalar("select count(*) from fahrt where fahrzeugid = @id", 4343)));
+            }
+        }
+
         [Fact]
         public void CreateDateBase_TwiceKeepsTablesAndRows()
         {

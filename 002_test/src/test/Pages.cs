@@ -158,6 +158,9 @@ namespace test
             else
             {
                 Cursor.Current = Cursors.WaitCursor;
+                // A second tap while DoEvents below repaints the results must not stop (and save)
+                // the run again.
+                messung.okBtn.Enabled = false;
                 try
                 {
                     // Stop clears run so the reader thread and handlers leave off, then closes the
@@ -220,6 +223,7 @@ namespace test
                 }
                 finally
                 {
+                    messung.okBtn.Enabled = true;
                     Cursor.Current = Cursors.Default;
                 }
             }
