@@ -18,7 +18,7 @@ namespace test
 		/// Diagnostic log. It is non-null only while the automatic search runs, and tryConnect and
 		/// the receive handler write to it only when it is set.
 		/// </summary>
-		StreamWriter sw = null;
+		TextWriter sw = null;
 
 		SerialPort port = null;
 
@@ -148,7 +148,7 @@ namespace test
 
                 string path = Path.Combine(Form1.StartFolder, "comdiagnose.txt");
                 // The diagnostic file in the start folder is overwritten on every search.
-                sw = new StreamWriter(path, false);
+                sw = TextWriter.Synchronized(new StreamWriter(path, false));
                 // Fastest rates are tried first. Each failed combination can cost the full 5
                 // second wait in tryConnect, so 9 rates on 3 ports can take up to 135 s.
                 int[] bauds = { 115200, 57600, 38400, 28800, 19200, 14400, 9600, 4800, 2400 };                
@@ -254,7 +254,7 @@ namespace test
                 int start = Environment.TickCount;
                 while (true)
                 {
-                    if (start + 5000 < Environment.TickCount)
+                    if (Environment.TickCount - start > 5000)
                     {
                         System.Diagnostics.Debug.WriteLine("Timeout");
                         if (sw != null) sw.WriteLine("Timeout");
@@ -273,12 +273,14 @@ namespace test
             finally
             {
                 // port is null here when the receive handler already matched a sentence and
-                // disposed the port itself.
-                if (port != null)
+                // disposed the port itself. The handler runs on the serial thread and can null it
+                // at any moment, so it is read once.
+                SerialPort p = port;
+                if (p != null)
                 {
-                    port.DataReceived -= new SerialDataReceivedEventHandler(port_DataReceived);
-                    port.Close();
-                    port.Dispose();
+                    p.DataReceived -= new SerialDataReceivedEventHandler(port_DataReceived);
+                    p.Close();
+                    p.Dispose();
                 }
             }
 
@@ -306,7 +308,7 @@ namespace test
 				while( true )
 				{
 					int p = buffer.IndexOf("\n");
-					if (p > 0)
+					if (p >= 0)
 					{
 						string s = buffer.Substring(0, p);
 
