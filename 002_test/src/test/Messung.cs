@@ -66,6 +66,7 @@ namespace test
                 if (start == 0)
                 {
                     aktualsek = 0;
+                    stoppuhr.Invalidate();
                     return;
                 }
                 // Once the real start is known, the reference time glides from start to realstart
