@@ -53,7 +53,7 @@ namespace QuarterMile
 
         public void LoadData()
         {
-
+            StreamReader sr = null;
             try
             {
                 calc = new Calc();
@@ -61,7 +61,7 @@ namespace QuarterMile
                 run = true;
                 string fileName = GetLogfileFileName();
 
-                StreamReader sr = new StreamReader(fileName);
+                sr = new StreamReader(fileName);
 
                 int lastcall = 0;
                 int lastcall2 = 0;
@@ -71,7 +71,7 @@ namespace QuarterMile
                 while (sr.Peek() != -1 && run)
                 {
                     // calc can be cleared while replay runs on this thread; the loop then ends
-                    // without reading further and without closing the reader.
+                    // without reading further, and finally closes the reader.
                     if(calc == null)
                         return;
                     string line = sr.ReadLine();
@@ -115,11 +115,14 @@ namespace QuarterMile
                         }
                 }
                 System.Diagnostics.Debug.WriteLine("End of file");
-                sr.Close();
             }
             catch (Exception ex)
             {
                 System.Windows.Forms.MessageBox.Show(ex.ToString());
+            }
+            finally
+            {
+                if (sr != null) sr.Close();
             }
         }
         StreamWriter sw = null;

@@ -184,6 +184,8 @@ namespace test
                 Pages.nmea.calc.VMAX = Convert.ToDouble(rdr["vmax"]);
                 Pages.nmea.calc.StartDatum = (DateTime)rdr["Datum"];
             }
+            rdr.Dispose();
+            cmd.Dispose();
 
             SqlCeCommand cmd2 = new SqlCeCommand("select TickCount, kmh from geschwindigkeit where fahrtid = @id", DataLayer.con);
             cmd2.Parameters.AddWithValue("@id", id);

@@ -51,6 +51,8 @@ namespace test
                         Rectangle source2 = new Rectangle(0, 0, bmp.Width / 2, bmp.Height / 2);
                         Rectangle dest2 = new Rectangle(0, 0, bmp.Width, bmp.Height);
                         gx2.DrawImage(bmp, source2, dest2, GraphicsUnit.Pixel);
+                        gx2.Dispose();
+                        bmp.Dispose();
                         bmp = bmp2;
                     }
                     _Stoppuhr = bmp;

@@ -184,10 +184,12 @@ namespace test
             c.Parameters.Add("@maxdop", calc.hdopmax);
 
             c.ExecuteNonQuery();
+            c.Dispose();
             // @@identity holds the id of the last insert on this connection. It must be read
             // straight after the fahrt insert, because the sample rows reference that id.
             c = new SqlCeCommand("select @@identity", con);
             Int32 fahrtid = Convert.ToInt32(c.ExecuteScalar());
+            c.Dispose();
             Debug.WriteLine( "fahrtid = " + fahrtid.ToString());
 
             // One insert per sample, with no transaction. A failure partway leaves the fahrt row
@@ -199,6 +201,7 @@ namespace test
                 c.Parameters.Add("@tickcount", dr["tickcount"]);
                 c.Parameters.Add("@kmh", dr["kmh"]);
                 c.ExecuteNonQuery();
+                c.Dispose();
             }
 
             foreach (DataRow dr in calc.dtStrecke.Rows)
@@ -208,6 +211,7 @@ namespace test
                 c.Parameters.Add("@tickcount", dr["tickcount"]);
                 c.Parameters.Add("@distance", dr["distance"]);
                 c.ExecuteNonQuery();
+                c.Dispose();
             }
 
 

@@ -120,6 +120,7 @@ namespace test
             if (calc.dtGeschwindigkeit.Rows.Count < 3)
             {
                 bitmap = null;
+                font.Dispose();
                 return;
             }
             
@@ -186,6 +187,7 @@ namespace test
                     g.DrawString(s, font, b, startx - Ueberhang - 2, (float)y - 18, stringformat);
             }
 
+            b.Dispose();
             b = new SolidBrush(Color.Black);
             for (int i = 0; i <= 5; i++)
             {
@@ -237,14 +239,18 @@ namespace test
             p5 = new Pen(Color.FromArgb(255, 0, 0), 4);
             g.DrawLines(p5, points);
 
+            p5.Dispose();
             p5 = new Pen(Color.FromArgb(255, 20, 0), 3);            
             g.DrawLines(p5, points);
             
+            p5.Dispose();
             p5 = new Pen(Color.FromArgb(255, 40, 0), 2);            
             g.DrawLines(p5, points);
 
+            p5.Dispose();
             p5 = new Pen(Color.FromArgb(255, 60, 0), 1);            
             g.DrawLines(p5, points);
+            p5.Dispose();
 
 
             foreach (DataRow r in calc.dtStrecke.Rows)
@@ -269,6 +275,11 @@ namespace test
                 g.DrawString(global::test.Language.GetString("Demoversion!"), f, b, (endex - startx) / 2 + startx, GetY(80) - 40 * height / 320, stringformat);
                 f.Dispose();
             }
+            p1.Dispose();
+            p2.Dispose();
+            b.Dispose();
+            font.Dispose();
+            g.Dispose();
         }
 
 
@@ -291,6 +302,8 @@ namespace test
             else if (meter == 1000.0) s = "1 km";
 
             g.DrawString(s, font, b, GetX(sec), 0, stringformat);
+            p5.Dispose();
+            b.Dispose();
         }          
 
     }

@@ -39,6 +39,7 @@ namespace test
             if (calc != null)
             {
                 Diagramm diag = new Diagramm(calc, this.Bounds.Width, this.Bounds.Height);
+                if (bitmap != null) bitmap.Dispose();
                 bitmap = diag.bitmap;
                 this.Invalidate();
             }

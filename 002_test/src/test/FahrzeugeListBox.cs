@@ -51,6 +51,8 @@ namespace test
                 dbkey[i] = int.Parse(r["ID"].ToString());
                 
             }
+            r.Dispose();
+            c.Dispose();
 
 
         }
@@ -74,6 +76,8 @@ namespace test
                     }
                 }
             }
+            r.Dispose();
+            c.Dispose();
         }
 
         protected override void OnItemClick(int index)
