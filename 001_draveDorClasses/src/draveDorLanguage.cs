@@ -94,123 +94,130 @@ public String LoadingDraveDorInterfaceField {get; private set;}
 		private void LoadFromXml(string p_sLanguageXmlPath)
 		{
 			XmlTextReader xmlReader = new XmlTextReader(p_sLanguageXmlPath);
-			xmlReader.XmlResolver = null;
-			xmlReader.Read();
-			while (xmlReader.Read())
+			try
 			{
-				if (xmlReader.LocalName == "draveDorLanguageVersion")
+				xmlReader.XmlResolver = null;
+				xmlReader.Read();
+				while (xmlReader.Read())
 				{
-					this.LanguageVersion = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				// Only the first character of the value is kept, so "North" gives 'N'. An empty
-				// value makes the index throw.
-				if (xmlReader.LocalName == "locationAxeNorth")
-				{
-					this.LocationAxisNorth = ((string)draveDorUtils.LoadValueFromXml(ref xmlReader)).ToCharArray()[0];
-				}
-				if (xmlReader.LocalName == "locationAxeSouth")
-				{
-					this.LocationAxisSouth = ((string)draveDorUtils.LoadValueFromXml(ref xmlReader)).ToCharArray()[0];
-				}
-				if (xmlReader.LocalName == "locationAxeEast")
-				{
-					this.LocationAxisEast = ((string)draveDorUtils.LoadValueFromXml(ref xmlReader)).ToCharArray()[0];
-				}
-				if (xmlReader.LocalName == "locationAxeWest")
-				{
-					this.LocationAxisWest = ((string)draveDorUtils.LoadValueFromXml(ref xmlReader)).ToCharArray()[0];
-				}
-				if (xmlReader.LocalName == "acceptLabel")
-				{
-					this.AcceptLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "refuseLabel")
-				{
-					this.RefuseLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "exitLabel")
-				{
-					this.ExitLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "closeLabel")
-				{
-					this.CloseLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "openLabel")
-				{
-					this.OpenLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "loadingLabel")
-				{
-					this.LoadingLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "backLabel")
-				{
-					this.BackLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "warningLabel")
-				{
-					this.WarningLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "mainMenuLabel")
-				{
-					this.MainMenuLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "loadMapLabel")
-				{
-					this.LoadMapLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "loadLanguageLabel")
-				{
-					this.LoadLanguageLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "confirmExitLabel")
-				{
-					this.ConfirmExitLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "unavailableLabel")
-				{
-					this.UnavailableLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "altitudeShortLabel")
-				{
-					this.AltitudeShortLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "speedShortLabel")
-				{
-					this.SpeedShortLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "aboutField")
-				{
-					this.AboutField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "errorLanguageVersionNotSupportedField")
-				{
-					this.ErrorLanguageVersionNotSupportedField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "errorPropertiesVersionNotSupportedField")
-				{
-					this.ErrorPropertiesVersionNotSupportedField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "errorPropertiesFileNotFoundField")
-				{
-					this.ErrorPropertiesFileNotFoundField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "errorNoMapSelectedField")
-				{
-					this.ErrorNoMapSelectedField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
+					if (xmlReader.LocalName == "draveDorLanguageVersion")
+					{
+						this.LanguageVersion = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					// Only the first character of the value is kept, so "North" gives 'N'. An empty
+					// value makes the index throw.
+					if (xmlReader.LocalName == "locationAxeNorth")
+					{
+						this.LocationAxisNorth = ((string)draveDorUtils.LoadValueFromXml(ref xmlReader)).ToCharArray()[0];
+					}
+					if (xmlReader.LocalName == "locationAxeSouth")
+					{
+						this.LocationAxisSouth = ((string)draveDorUtils.LoadValueFromXml(ref xmlReader)).ToCharArray()[0];
+					}
+					if (xmlReader.LocalName == "locationAxeEast")
+					{
+						this.LocationAxisEast = ((string)draveDorUtils.LoadValueFromXml(ref xmlReader)).ToCharArray()[0];
+					}
+					if (xmlReader.LocalName == "locationAxeWest")
+					{
+						this.LocationAxisWest = ((string)draveDorUtils.LoadValueFromXml(ref xmlReader)).ToCharArray()[0];
+					}
+					if (xmlReader.LocalName == "acceptLabel")
+					{
+						this.AcceptLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "refuseLabel")
+					{
+						this.RefuseLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "exitLabel")
+					{
+						this.ExitLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "closeLabel")
+					{
+						this.CloseLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "openLabel")
+					{
+						this.OpenLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "loadingLabel")
+					{
+						this.LoadingLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "backLabel")
+					{
+						this.BackLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "warningLabel")
+					{
+						this.WarningLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "mainMenuLabel")
+					{
+						this.MainMenuLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "loadMapLabel")
+					{
+						this.LoadMapLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "loadLanguageLabel")
+					{
+						this.LoadLanguageLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "confirmExitLabel")
+					{
+						this.ConfirmExitLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "unavailableLabel")
+					{
+						this.UnavailableLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "altitudeShortLabel")
+					{
+						this.AltitudeShortLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "speedShortLabel")
+					{
+						this.SpeedShortLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "aboutField")
+					{
+						this.AboutField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "errorLanguageVersionNotSupportedField")
+					{
+						this.ErrorLanguageVersionNotSupportedField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "errorPropertiesVersionNotSupportedField")
+					{
+						this.ErrorPropertiesVersionNotSupportedField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "errorPropertiesFileNotFoundField")
+					{
+						this.ErrorPropertiesFileNotFoundField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "errorNoMapSelectedField")
+					{
+						this.ErrorNoMapSelectedField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
 
-				if (xmlReader.LocalName == "loadingPropertiesXmlField")
-				{
-					this.LoadingPropertiesXmlField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					if (xmlReader.LocalName == "loadingPropertiesXmlField")
+					{
+						this.LoadingPropertiesXmlField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "loadingDraveDorInterfaceField")
+					{
+						this.LoadingDraveDorInterfaceField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
 				}
-if (xmlReader.LocalName == "loadingDraveDorInterfaceField")
-{
-   this.LoadingDraveDorInterfaceField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-}
 			}
-			xmlReader.Close();
+			finally
+			{
+				// Closed on every path, so a file that fails to parse is not left open.
+				xmlReader.Close();
+			}
 		}
 
 		/// <summary>
@@ -226,24 +233,31 @@ if (xmlReader.LocalName == "loadingDraveDorInterfaceField")
 			string versionLanguage = "";
 
 			XmlTextReader xmlReader = new XmlTextReader(p_sLanguageXmlPath);
-			xmlReader.XmlResolver = null;
-			xmlReader.Read();
-			while (xmlReader.Read())
+			try
 			{
-				if (xmlReader.LocalName == "draveDorLanguageVersion")
+				xmlReader.XmlResolver = null;
+				xmlReader.Read();
+				while (xmlReader.Read())
 				{
-					versionLanguage = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "name")
-				{
-					name = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (name != "" && versionLanguage != "")
-				{
-					break;
+					if (xmlReader.LocalName == "draveDorLanguageVersion")
+					{
+						versionLanguage = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "name")
+					{
+						name = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (name != "" && versionLanguage != "")
+					{
+						break;
+					}
 				}
 			}
-			xmlReader.Close();
+			finally
+			{
+				// Closed on every path, so a file that fails to parse is not left open.
+				xmlReader.Close();
+			}
 			// Verifies version of the language
 			if (versionLanguage == CURRENT_GPSMELANGUAGE_VERSION && name != "")
 			{

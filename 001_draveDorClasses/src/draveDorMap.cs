@@ -87,113 +87,120 @@ namespace draveDor.Classes
 		private void LoadFromXml(string p_sMapXmlPath)
 		{
 			XmlTextReader xmlReader = new XmlTextReader(p_sMapXmlPath);
-			// Keeps the reader from fetching external DTDs or entities.
-			xmlReader.XmlResolver = null;
-			xmlReader.Read();
-			while (xmlReader.Read())
+			try
 			{
-				if (xmlReader.LocalName == "draveDorMapVersion")
+				// Keeps the reader from fetching external DTDs or entities.
+				xmlReader.XmlResolver = null;
+				xmlReader.Read();
+				while (xmlReader.Read())
 				{
-					this.MapVersion = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "draveDorMapName")
-				{
-					this.Name = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "locationMode")
-				{
-					this.LocationMode = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "locationTopLeftLatitude")
-				{
-					double topLeftLatitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
-					// Reads forward to the matching longitude element; any elements in between are
-					// skipped and not loaded.
-					while (xmlReader.Read())
+					if (xmlReader.LocalName == "draveDorMapVersion")
 					{
-						if (xmlReader.LocalName == "locationTopLeftLongitude")
-						{
-							break;
-						}
+						this.MapVersion = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
-					double topLeftLongitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
-					this.LocationTopLeft = new draveDorLocationPoint(topLeftLatitude, topLeftLongitude);
-				}
-				if (xmlReader.LocalName == "locationTopRightLatitude")
-				{
-					double topRightLatitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
-					while (xmlReader.Read())
+					if (xmlReader.LocalName == "draveDorMapName")
 					{
-						if (xmlReader.LocalName == "locationTopRightLongitude")
-						{
-							break;
-						}
+						this.Name = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
-					double topRightLongitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
-					this.LocationTopRight = new draveDorLocationPoint(topRightLatitude, topRightLongitude);
-				}
-				if (xmlReader.LocalName == "locationBottomLeftLatitude")
-				{
-					double bottomLeftLatitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
-					while (xmlReader.Read())
+					if (xmlReader.LocalName == "locationMode")
 					{
-						if (xmlReader.LocalName == "locationBottomLeftLongitude")
-						{
-							break;
-						}
+						this.LocationMode = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
 					}
-					double bottomLeftLongitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
-					this.LocationBottomLeft = new draveDorLocationPoint(bottomLeftLatitude, bottomLeftLongitude);
-				}
-				if (xmlReader.LocalName == "locationBottomRightLatitude")
-				{
-					double bottomRightLatitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
-					while (xmlReader.Read())
+					if (xmlReader.LocalName == "locationTopLeftLatitude")
 					{
-						if (xmlReader.LocalName == "locationBottomRightLongitude")
+						double topLeftLatitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
+						// Reads forward to the matching longitude element; any elements in between are
+						// skipped and not loaded.
+						while (xmlReader.Read())
 						{
-							break;
+							if (xmlReader.LocalName == "locationTopLeftLongitude")
+							{
+								break;
+							}
 						}
+						double topLeftLongitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
+						this.LocationTopLeft = new draveDorLocationPoint(topLeftLatitude, topLeftLongitude);
 					}
-					double bottomRightLongitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
-					this.LocationBottomRight = new draveDorLocationPoint(bottomRightLatitude, bottomRightLongitude);
-				}
-				if (xmlReader.LocalName == "bitmapSplit")
-				{
-					this.BitmapSplit = (bool)draveDorUtils.LoadBooleanValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "totalBitmapWidth")
-				{
-					this.TotalBitmapWidth = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "totalBitmapHeight")
-				{
-					this.TotalBitmapHeight = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "bitmapPartWidth")
-				{
-					this.BitmapPartWidth = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "bitmapPartHeight")
-				{
-					this.BitmapPartHeight = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "bitmapCommonName")
-				{
-					this.BitmapCommonName = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "bitmapExtension")
-				{
-					this.BitmapExtension = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-					// Adds a missing leading dot, so "png" becomes ".png". An empty value makes
-					// this index throw.
-					if (this.BitmapExtension[0] != '.')
+					if (xmlReader.LocalName == "locationTopRightLatitude")
 					{
-						this.BitmapExtension = '.' + this.BitmapExtension;
+						double topRightLatitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
+						while (xmlReader.Read())
+						{
+							if (xmlReader.LocalName == "locationTopRightLongitude")
+							{
+								break;
+							}
+						}
+						double topRightLongitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
+						this.LocationTopRight = new draveDorLocationPoint(topRightLatitude, topRightLongitude);
+					}
+					if (xmlReader.LocalName == "locationBottomLeftLatitude")
+					{
+						double bottomLeftLatitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
+						while (xmlReader.Read())
+						{
+							if (xmlReader.LocalName == "locationBottomLeftLongitude")
+							{
+								break;
+							}
+						}
+						double bottomLeftLongitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
+						this.LocationBottomLeft = new draveDorLocationPoint(bottomLeftLatitude, bottomLeftLongitude);
+					}
+					if (xmlReader.LocalName == "locationBottomRightLatitude")
+					{
+						double bottomRightLatitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
+						while (xmlReader.Read())
+						{
+							if (xmlReader.LocalName == "locationBottomRightLongitude")
+							{
+								break;
+							}
+						}
+						double bottomRightLongitude = draveDorUtils.LoadDoubleValueFromXml(ref xmlReader);
+						this.LocationBottomRight = new draveDorLocationPoint(bottomRightLatitude, bottomRightLongitude);
+					}
+					if (xmlReader.LocalName == "bitmapSplit")
+					{
+						this.BitmapSplit = (bool)draveDorUtils.LoadBooleanValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "totalBitmapWidth")
+					{
+						this.TotalBitmapWidth = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "totalBitmapHeight")
+					{
+						this.TotalBitmapHeight = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "bitmapPartWidth")
+					{
+						this.BitmapPartWidth = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "bitmapPartHeight")
+					{
+						this.BitmapPartHeight = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "bitmapCommonName")
+					{
+						this.BitmapCommonName = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "bitmapExtension")
+					{
+						this.BitmapExtension = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						// Adds a missing leading dot, so "png" becomes ".png". An empty value makes
+						// this index throw.
+						if (this.BitmapExtension[0] != '.')
+						{
+							this.BitmapExtension = '.' + this.BitmapExtension;
+						}
 					}
 				}
 			}
-			xmlReader.Close();
+			finally
+			{
+				// Closed on every path, so a file that fails to parse is not left open.
+				xmlReader.Close();
+			}
 
 			// Ceiling division for the tile count: 1000 px in 256 px parts gives 3 with remainder
 			// 232, so 4 tiles, while 1024 px gives exactly 4. A zero part size throws
@@ -233,24 +240,31 @@ namespace draveDor.Classes
 			string versionMap = "";
 
 			XmlTextReader xmlReader = new XmlTextReader(p_sMapXmlPath);
-			xmlReader.XmlResolver = null;
-			xmlReader.Read();
-			while (xmlReader.Read())
+			try
 			{
-				if (xmlReader.LocalName == "draveDorMapVersion")
+				xmlReader.XmlResolver = null;
+				xmlReader.Read();
+				while (xmlReader.Read())
 				{
-					versionMap = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (xmlReader.LocalName == "draveDorMapName")
-				{
-					mapName = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
-				}
-				if (mapName != "" && versionMap != "")
-				{
-					break;
+					if (xmlReader.LocalName == "draveDorMapVersion")
+					{
+						versionMap = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (xmlReader.LocalName == "draveDorMapName")
+					{
+						mapName = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+					}
+					if (mapName != "" && versionMap != "")
+					{
+						break;
+					}
 				}
 			}
-			xmlReader.Close();
+			finally
+			{
+				// Closed on every path, so a file that fails to parse is not left open.
+				xmlReader.Close();
+			}
 			// Verifies version of the map
 			if (versionMap == CURRENT_GPSMEMAP_VERSION && mapName != "")
 			{

@@ -34,19 +34,26 @@ namespace draveDor.Properties
         #region Private Methods
         private void LoadFromXml(string p_sPropertiesXmlPath)
         {
-            // Reads the file at this path; the reader is never closed here, so the file handle
-            // stays open until it is collected.
+            // Reads the file at this path; the reader is closed on every path, so the file is not
+            // left open, even when it fails to parse.
             XmlTextReader textReader = new XmlTextReader(p_sPropertiesXmlPath);
-            // With no resolver, external DTDs and entities are not fetched while parsing.
-            textReader.XmlResolver = null;
-            textReader.Read();
-
-            while (textReader.Read())
+            try
             {
-                // Every element named draveDorPropertiesVersion is read; if it appears twice, the
-                // last value wins, and if absent the version stays null.
-                if (textReader.LocalName == "draveDorPropertiesVersion")
-                    PropertiesVersion = Utils.draveDorUtils.LoadValueFromXml(ref textReader);
+                // With no resolver, external DTDs and entities are not fetched while parsing.
+                textReader.XmlResolver = null;
+                textReader.Read();
+
+                while (textReader.Read())
+                {
+                    // Every element named draveDorPropertiesVersion is read; if it appears twice, the
+                    // last value wins, and if absent the version stays null.
+                    if (textReader.LocalName == "draveDorPropertiesVersion")
+                        PropertiesVersion = Utils.draveDorUtils.LoadValueFromXml(ref textReader);
+                }
+            }
+            finally
+            {
+                textReader.Close();
             }
         }
         #endregion
