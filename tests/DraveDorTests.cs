@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
@@ -100,13 +101,28 @@ namespace Tests
         }
 
         [Fact]
-        public void MapNumbersAreReadWithADotAndAnEmptyOneIsNaN()
+        public void MapNumbersAreReadWithADotOrACommaInAnyCultureAndAnEmptyOneIsNaN()
         {
-            XmlTextReader reader = new XmlTextReader(new StringReader("<m><a>-9.125</a><b></b></m>"));
-            while (reader.LocalName != "a") reader.Read();
-            Assert.Equal(-9.125, draveDorUtils.LoadDoubleValueFromXml(ref reader));
-            while (reader.LocalName != "b") reader.Read();
-            Assert.True(double.IsNaN(draveDorUtils.LoadDoubleValueFromXml(ref reader)));
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                // de-DE takes a dot, en-US a comma, as a thousands separator.
+                foreach (string name in new[] { "de-DE", "en-US" })
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+                    XmlTextReader reader = new XmlTextReader(new StringReader("<m><a>-9.125</a><c>-9,125</c><b></b></m>"));
+                    while (reader.LocalName != "a") reader.Read();
+                    Assert.Equal(-9.125, draveDorUtils.LoadDoubleValueFromXml(ref reader));
+                    while (reader.LocalName != "c") reader.Read();
+                    Assert.Equal(-9.125, draveDorUtils.LoadDoubleValueFromXml(ref reader));
+                    while (reader.LocalName != "b") reader.Read();
+                    Assert.True(double.IsNaN(draveDorUtils.LoadDoubleValueFromXml(ref reader)));
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Collections;
 using System.Xml;
 using System.Reflection;
+using System.Globalization;
 using draveDor;
 
 namespace draveDor.Utils
@@ -25,12 +26,13 @@ namespace draveDor.Utils
             get
             {
                 string sRet = "";
-                // Pads hour and minute to two digits, e.g. 9:05 becomes "09:05". Now is read
-                // separately for each part, so a minute rollover between reads can mix values.
-                if (System.DateTime.Now.Hour.ToString().Length < 2) { sRet += "0" + System.DateTime.Now.Hour.ToString(); }
-                else { sRet += System.DateTime.Now.Hour.ToString(); }
-                if (System.DateTime.Now.Minute.ToString().Length < 2) { sRet += ":0" + System.DateTime.Now.Minute.ToString(); }
-                else { sRet += ":" + System.DateTime.Now.Minute.ToString(); }
+                // Pads hour and minute to two digits, e.g. 9:05 becomes "09:05". Now is read once,
+                // so hour and minute belong to the same moment.
+                System.DateTime oNow = System.DateTime.Now;
+                if (oNow.Hour.ToString().Length < 2) { sRet += "0" + oNow.Hour.ToString(); }
+                else { sRet += oNow.Hour.ToString(); }
+                if (oNow.Minute.ToString().Length < 2) { sRet += ":0" + oNow.Minute.ToString(); }
+                else { sRet += ":" + oNow.Minute.ToString(); }
                 return sRet;
             }
         }
@@ -60,18 +62,19 @@ namespace draveDor.Utils
         {
             string sValue = LoadValueFromXml(ref p_oXmlTextReader);
             // Returns NaN instead of throwing when no form parses, so callers must check for NaN;
-            // an empty value also yields NaN.
-            try { return double.Parse(sValue); }
+            // an empty value also yields NaN. No thousands separator is allowed, so a mark that
+            // is not the culture's decimal one fails and the next form is tried.
+            try { return double.Parse(sValue, NumberStyles.Float); }
             catch (Exception)
             {
                 // Retries with a comma separator, covering a current culture whose decimal mark is
                 // a comma, e.g. "12.5" read as "12,5".
-                try { return double.Parse(sValue.Replace('.', ',')); }
+                try { return double.Parse(sValue.Replace('.', ','), NumberStyles.Float); }
                 catch (Exception)
                 {
                     // Third try swaps commas back to dots, covering a culture whose decimal
                     // separator is a dot but input that used a comma.
-                    try { return double.Parse(sValue.Replace(',', '.')); }
+                    try { return double.Parse(sValue.Replace(',', '.'), NumberStyles.Float); }
                     catch (Exception) { return double.NaN; }
                 }
             }
