@@ -9,6 +9,7 @@ using System.Xml;
 using draveDor.Classes;
 using draveDor.GPS;
 using draveDor.Properties;
+using draveDor.UI.Components;
 using draveDor.UI.Forms;
 using draveDor.Utils;
 using Xunit;
@@ -240,6 +241,20 @@ namespace Tests
             {
                 if (form != null) form.Close();
                 Environment.SetEnvironmentVariable("GPS_DEVICE", previous);
+            }
+        }
+
+        [Fact]
+        public void SplashProgressBarFillFollowsItsValueAndWidth()
+        {
+            string images = Path.Combine(draveDorUtils.ApplicationDirectory, "Images");
+            using (draveDorAlphaProgressBar bar = new draveDorAlphaProgressBar(Path.Combine(images, "progressBarBackground.png"), Path.Combine(images, "progressBarForeground.png")))
+            {
+                bar.Size = new Size(400, 40);
+                bar.Value = 50;
+                Assert.Equal(200, bar.Controls[0].Width);
+                bar.Size = new Size(300, 40);
+                Assert.Equal(150, bar.Controls[0].Width);
             }
         }
     }

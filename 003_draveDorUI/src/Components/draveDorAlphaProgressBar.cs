@@ -28,7 +28,9 @@ namespace draveDor.UI.Components
                 if (value >= MinValue && value <= MaxValue)
                 {
                     this._Value = value;
-                    // A repaint is requested only when the value is actually stored.
+                    // The fill is sized to the new value, and a repaint is requested only when
+                    // the value is actually stored.
+                    draveDorAlphaProgressBar_Resize(this, EventArgs.Empty);
                     Invalidate();
                 }
                 else
@@ -71,10 +73,11 @@ namespace draveDor.UI.Components
    
         void draveDorAlphaProgressBar_Resize(object p_oSender, EventArgs p_oEventArgs)
         {
-            // The background always covers the whole panel.
+            // The background always covers the whole panel, the foreground the share of it that
+            // Value has reached between MinValue and MaxValue.
             backgroundImage.Size = this.Size;
             foregroundImage.Height = this.Height;
-            foregroundImage.Width = DEFAULT_MAX_VALUE;
+            foregroundImage.Width = this.Width * (Value - MinValue) / (MaxValue - MinValue);
         }
 
         #endregion
