@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -205,9 +206,9 @@ namespace Tests
         /// <summary>
         /// Runs the form's queued updates until the condition holds or the time is up.
         /// </summary>
-        private static bool PumpUntil(Func<bool> condition)
+        private static bool PumpUntil(Func<bool> condition, int seconds = 15)
         {
-            DateTime end = DateTime.Now.AddSeconds(15);
+            DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!condition() && DateTime.Now < end)
             {
                 Application.DoEvents();
@@ -241,6 +242,55 @@ namespace Tests
             {
                 if (form != null) form.Close();
                 Environment.SetEnvironmentVariable("GPS_DEVICE", previous);
+            }
+        }
+
+        /// <summary>
+        /// Raises the splash's GotFocus as the window system does when the splash gets the focus.
+        /// </summary>
+        private static void GiveFocus(Form form)
+        {
+            typeof(Control).GetMethod("OnGotFocus", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { EventArgs.Empty });
+        }
+
+        [Fact]
+        public void SplashLoadsOnceAndOpensNoMenuWithPropertiesOfAnotherVersion()
+        {
+            string properties = Path.Combine(draveDorUtils.ApplicationDirectory, "properties.xml");
+            string original = File.ReadAllText(properties);
+            draveDorLanguage.Instance.LoadLanguage(Path.Combine(Path.Combine(draveDorUtils.ApplicationDirectory, "Languages"), "english.language.xml"));
+            // Answers each message box as a user would.
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 200 };
+            answer.Tick += delegate
+            {
+                foreach (Form open in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
+                    if (open.GetType().DeclaringType == typeof(MessageBox)) open.Close();
+            };
+            answer.Start();
+            draveDorMainForm splash = new draveDorMainForm(), other = null;
+            draveDorMainMenuForm menu = draveDorMainMenuForm.Instance;
+            try
+            {
+                GiveFocus(splash);
+                Assert.True(PumpUntil(() => draveDorMainMenuForm.Instance != menu));
+                menu = draveDorMainMenuForm.Instance;
+                // Focus coming back to the splash later loads nothing again.
+                GiveFocus(splash);
+                Assert.False(PumpUntil(() => draveDorMainMenuForm.Instance != menu, 3));
+
+                File.WriteAllText(properties, original.Replace(">0.1<", ">0.2<"));
+                other = new draveDorMainForm();
+                GiveFocus(other);
+                Assert.True(PumpUntil(() => other.IsDisposed));
+                Assert.False(PumpUntil(() => draveDorMainMenuForm.Instance != menu, 1));
+            }
+            finally
+            {
+                answer.Dispose();
+                File.WriteAllText(properties, original);
+                splash.Close();
+                if (other != null) other.Close();
+                if (menu != null) menu.Close();
             }
         }
 

@@ -93,6 +93,8 @@ namespace draveDor.UI.Forms
 		
 		private void draveDorMainForm_GotFocus (object p_oSender, EventArgs p_oEvenArgs)
 		{
+			// Loading runs once: focus coming back later starts no second load.
+			this.GotFocus -= new EventHandler (draveDorMainForm_GotFocus);
 			loadingInfoUpdateThread = new Thread (LoadingInfoUpdateThreadLoop);
 			loadingInfoUpdateThread.Start ();
 		}
@@ -118,7 +120,8 @@ namespace draveDor.UI.Forms
 		
 		private bool LoadProperties ()
 		{
-			// Stays false if any step throws, and the caller then closes the form.
+			// Stays false if any step throws or the file is missing or of another version, and the
+			// caller then closes the form.
 			bool lbool_ReturnValue = false;
 			
 			try {
@@ -132,13 +135,13 @@ namespace draveDor.UI.Forms
 				}
 				catch {
 					MessageBox.Show (draveDorLanguage.Instance.ErrorPropertiesFileNotFoundField);
-					Close ();
+					return false;
 				}
 				
 				// Only properties version "0.1" is accepted.
 				if (draveDorProperties.Instance.PropertiesVersion != "0.1") {
 					MessageBox.Show (draveDorLanguage.Instance.ErrorPropertiesVersionNotSupportedField);
-					Close ();
+					return false;
 				}
 				
 				progressBar.Value = 25;
@@ -176,7 +179,7 @@ namespace draveDor.UI.Forms
 				propertiesLoaded = true;
 			});
 
-			loadingInfoUpdateThread.Abort ();
+			Thread.CurrentThread.Abort ();
 		}
 	}
 }
