@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
@@ -305,6 +306,38 @@ namespace Tests
                 Assert.Equal(200, bar.Controls[0].Width);
                 bar.Size = new Size(300, 40);
                 Assert.Equal(150, bar.Controls[0].Width);
+            }
+        }
+
+        [Fact]
+        public void MapChangesLeaveOneRefreshThreadOnTheNavigationScreen()
+        {
+            string previous = Environment.GetEnvironmentVariable("GPS_DEVICE");
+            // No receiver: the screen's GPS provider finds no device.
+            Environment.SetEnvironmentVariable("GPS_DEVICE", Path.Combine(Data, "none.nmea"));
+            LoadMap("corners.map.xml");
+            draveDorNavigationForm form = new draveDorNavigationForm();
+            try
+            {
+                form.Show();
+                PumpUntil(() => false, 2);
+                int threads = Process.GetCurrentProcess().Threads.Count;
+                foreach (string map in new[] { "sides.map.xml", "corners.map.xml", "sides.map.xml" })
+                {
+                    LoadMap(map);
+                    PumpUntil(() => false, 1);
+                }
+                Assert.True(Process.GetCurrentProcess().Threads.Count <= threads);
+            }
+            finally
+            {
+                // Closing leaves the form on the shared map's and language's events; the next screen
+                // builds its own GPS provider.
+                form.Close();
+                draveDorMap.Instance.MapChanged -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), form, "draveDorMap_MapChanged");
+                draveDorLanguage.Instance.LanguageChanged -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), form, "draveDorLanguage_LanguageChanged");
+                typeof(draveDorGpsProvider).GetField("isInstanciated", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                Environment.SetEnvironmentVariable("GPS_DEVICE", previous);
             }
         }
     }

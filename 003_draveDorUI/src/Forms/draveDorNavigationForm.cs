@@ -227,9 +227,9 @@ namespace draveDor.UI.Forms
                         // touched inside it, never on this background thread.
                         myMethodInvoker = new draveDorUtils.MethodInvoker(() =>
                         {
-                            // After the form is disposed a queued delegate can still run, so it
-                            // must not touch the labels or images.
-                            if (!IsDisposed)
+                            // After a tap hides the form or it is disposed, a queued delegate can
+                            // still run, so it must not touch the flag, the labels or the images.
+                            if (!IsDisposed && Visible)
                             {
                                 // Each UI update sets the flag again, so GotFocus sees the loop as
                                 // running while updates keep arriving.
@@ -253,17 +253,19 @@ namespace draveDor.UI.Forms
                                 // unchanged.
                                 if ((int)GetSystemPowerStatusEx2(pwr, (uint)Marshal.SizeOf(pwr), false) == Marshal.SizeOf(pwr))
                                 {
-                                    // An ACLineStatus of 1 picks the power (charging) images;
-                                    // every other value, including an unknown status, picks the
-                                    // plain battery images.
-                                    if (pwr.ACLineStatus == 1)
+                                    // A BatteryLifePercent above 100 (255 when it is unknown)
+                                    // shows the no-information image. Otherwise an ACLineStatus
+                                    // of 1 picks the power (charging) images; every other value,
+                                    // including an unknown status, picks the plain battery images.
+                                    if (pwr.BatteryLifePercent > 100)
+                                    {
+                                        batteryImage.Image = noBatteryImage;
+                                    }
+                                    else if (pwr.ACLineStatus == 1)
                                     {
                                         // BatteryLifePercent maps to one of five images through
                                         // percent / 100 * 4, truncated: 0-24 gives 0, 25-49 gives
-                                        // 1, 50-74 gives 2, 75-99 gives 3 and 100 gives 4. Only 0
-                                        // to 100 stays inside the five keys; any larger byte value
-                                        // finds no image in the table, and the null that follows
-                                        // ends up in the catch below.
+                                        // 1, 50-74 gives 2, 75-99 gives 3 and 100 gives 4.
                                         if (!batteryImage.Image.Equals((AlphaImage)powerImages[(int)((float)pwr.BatteryLifePercent / (float)100 * 4)]))
                                         {
                                             batteryImage.Image = (AlphaImage)powerImages[(int)((float)pwr.BatteryLifePercent / (float)100 * 4)];
@@ -293,8 +295,9 @@ namespace draveDor.UI.Forms
             catch
             {
                 // Any exception, including the ThreadAbortException raised when the thread is
-                // aborted from the UI thread, lands here and ends the loop.
-                infoUpdateThread.Abort();
+                // aborted from the UI thread, lands here and ends this loop's own thread, not the
+                // one infoUpdateThread may hold by now.
+                Thread.CurrentThread.Abort();
             }
         }
         #endregion
@@ -313,12 +316,13 @@ namespace draveDor.UI.Forms
                 }
 
                 // Clearing the controls and rebuilding them reloads every image and tile for the
-                // new map. Handlers on the old tiles and the GPS events are not removed here.
+                // new map; the old ones that are not added again are disposed. The GPS events are
+                // not subscribed again here.
+                System.Windows.Forms.Control[] oldControls = new System.Windows.Forms.Control[Controls.Count];
+                Controls.CopyTo(oldControls, 0);
                 Controls.Clear();
                 InitializeAlphaControls();
-                // InitializeThreads already starts a new loop, and the same steps run again below,
-                // so a second thread is started; infoUpdateThread keeps only the last one.
-                InitializeThreads();
+                foreach (System.Windows.Forms.Control oldControl in oldControls) if (!Controls.Contains(oldControl)) oldControl.Dispose();
 
                 // With no GPS fix, the grid centres on a point taken from the map's own corner
                 // locations, chosen by LocationMode.
