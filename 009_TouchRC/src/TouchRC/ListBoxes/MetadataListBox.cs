@@ -71,13 +71,15 @@ namespace TouchRC.ListBoxes
         {
             int count = Media.Count;
             int found = -1;
+            int foundValue = 0;
             for (int i = 0; i < count; i++)
             {
                 int itemValue = GetAsciiFromString(Media[i].Name.ToLower());
                 int letterValue = GetAsciiFromString(letter.ToLower());
-                if (itemValue >= letterValue && (found < 0 || itemValue < GetAsciiFromString(Media[found].Name.ToLower())))
+                if (itemValue >= letterValue && (found < 0 || itemValue < foundValue))
                 {
                     found = i;
+                    foundValue = itemValue;
                 }
             }
             if (found >= 0)
