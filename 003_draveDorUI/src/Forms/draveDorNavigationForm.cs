@@ -322,7 +322,13 @@ namespace draveDor.UI.Forms
                 Controls.CopyTo(oldControls, 0);
                 Controls.Clear();
                 InitializeAlphaControls();
-                foreach (System.Windows.Forms.Control oldControl in oldControls) if (!Controls.Contains(oldControl)) oldControl.Dispose();
+                foreach (System.Windows.Forms.Control oldControl in oldControls)
+                {
+                    if (!Controls.Contains(oldControl))
+                    {
+                        oldControl.Dispose();
+                    }
+                }
 
                 // With no GPS fix, the grid centres on a point taken from the map's own corner
                 // locations, chosen by LocationMode.
