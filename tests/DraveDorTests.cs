@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
@@ -8,6 +7,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
+using AlphaMobileControls;
 using draveDor.Classes;
 using draveDor.GPS;
 using draveDor.Properties;
@@ -258,7 +258,9 @@ namespace Tests
         public void SplashLoadsOnceAndOpensNoMenuWithPropertiesOfAnotherVersion()
         {
             string properties = Path.Combine(draveDorUtils.ApplicationDirectory, "properties.xml");
-            string original = File.ReadAllText(properties);
+            // The shipped file, so a run stopped while the app folder held another version leaves no trace.
+            string original = File.ReadAllText(Path.Combine(Data, "../../../003_draveDorUI/data/properties.xml"));
+            File.WriteAllText(properties, original);
             draveDorLanguage.Instance.LoadLanguage(Path.Combine(Path.Combine(draveDorUtils.ApplicationDirectory, "Languages"), "english.language.xml"));
             // Answers each message box as a user would.
             System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 200 };
@@ -267,8 +269,10 @@ namespace Tests
                 foreach (Form open in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
                     if (open.GetType().DeclaringType == typeof(MessageBox)) open.Close();
             };
-            answer.Start();
             draveDorMainForm splash = new draveDorMainForm(), other = null;
+            // A Windows Forms timer ticks only on a thread that holds a window when it starts.
+            IntPtr handle = splash.Handle;
+            answer.Start();
             draveDorMainMenuForm menu = draveDorMainMenuForm.Instance;
             try
             {
@@ -321,13 +325,26 @@ namespace Tests
             {
                 form.Show();
                 PumpUntil(() => false, 2);
-                int threads = Process.GetCurrentProcess().Threads.Count;
                 foreach (string map in new[] { "sides.map.xml", "corners.map.xml", "sides.map.xml" })
                 {
                     LoadMap(map);
                     PumpUntil(() => false, 1);
                 }
-                Assert.True(Process.GetCurrentProcess().Threads.Count <= threads);
+                // Each refresh thread sets the clock once a second: the label is blanked after each
+                // update, so every update is counted. One thread gives at most four in three seconds.
+                AlphaLabel hour = (AlphaLabel)typeof(draveDorNavigationForm).GetField("hourLabelForeground", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                int updates = 0;
+                hour.TextChanged += delegate
+                {
+                    if (hour.Text != "")
+                    {
+                        updates++;
+                        hour.Text = "";
+                    }
+                };
+                hour.Text = "";
+                PumpUntil(() => false, 3);
+                Assert.True(updates <= 4, updates + " updates");
             }
             finally
             {
