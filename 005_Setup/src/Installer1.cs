@@ -20,16 +20,14 @@ namespace Setup
 			base.Commit(savedState);
 			Debug.WriteLine("Commit 2");
 
-			RegistryKey rk = null;
 			// ActiveSync
-			rk = Registry.LocalMachine.OpenSubKey(@"Software\microsoft\windows\currentversion\app paths\ceappmgr.exe");
+			RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"Software\microsoft\windows\currentversion\app paths\ceappmgr.exe");
 
 			if (rk != null) {
-				string value = null;
 				// A null name reads the key's default value, which holds the executable's path.
 				object rawValue = rk.GetValue(null);
 				rk.Close();
-				value = rawValue != null ? rawValue.ToString() : null;
+				string value = rawValue != null ? rawValue.ToString() : null;
 				
 				// Quoted because the path may contain spaces; TARGETDIR must end with a separator,
 				// since the file name is appended directly.
