@@ -181,13 +181,12 @@ namespace MediaBase.BusinessObjects
                     return ProductImageOriginal;        // Return current image.
 
                 // We have no image we return NoCover image.
-                System.Reflection.Assembly _assembly = System.Reflection.Assembly.GetExecutingAssembly();
                 // The stock cover is read from the embedded resource on every call, giving a new
                 // buffer each time. The name must match the manifest resource name exactly.
-                System.IO.Stream _imageStream = _assembly.GetManifestResourceStream("MediaBase.Bitmaps.Embedded.nocover.png");
-                byte[] buffer = new byte[_imageStream.Length];
-                _imageStream.Read(buffer, 0, buffer.Length);
-                _imageStream.Close();
+                System.IO.Stream imageStream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("MediaBase.Bitmaps.Embedded.nocover.png");
+                byte[] buffer = new byte[imageStream.Length];
+                imageStream.Read(buffer, 0, buffer.Length);
+                imageStream.Close();
                 return buffer;
             }
         }

@@ -191,14 +191,14 @@ namespace MediaBase.BusinessObjects
         /*
          * Load Entry
          */
-        private static T loadEntry<T>(XmlReader reader, T bookEntry) where T: EntryBase
+        private static T loadEntry<T>(XmlReader reader, T entry) where T: EntryBase
         {
             // Go into first element
             reader.Read();
             // The loop ends on the first node named like the entry's class. The classes Book,
             // Movie, Music, Game and Software must therefore keep the same names as their XML
             // elements, and a nested element with that name would end the entry early.
-            while (reader.Name != bookEntry.GetType().Name && !reader.EOF)
+            while (reader.Name != entry.GetType().Name && !reader.EOF)
             {
                 // Empty ProductImageSmall elements are skipped. A non-empty one must hold valid
                 // base64, or FromBase64String throws.
@@ -208,7 +208,7 @@ namespace MediaBase.BusinessObjects
                     // If the element has no text, the image stays null.
                     if (smallImg != string.Empty)
                     {
-                        bookEntry.ProductImageSmall = Convert.FromBase64String( smallImg );
+                        entry.ProductImageSmall = Convert.FromBase64String( smallImg );
                     }
                 }
                 else
@@ -216,16 +216,16 @@ namespace MediaBase.BusinessObjects
                     // Elements that are not container keys are not read as values; the loop steps
                     // through them node by node, and their text is dropped.
                     string name = reader.Name;
-                    if (bookEntry.DataContainer.ContainsKey( name ))
+                    if (entry.DataContainer.ContainsKey( name ))
                     {
                         // ReadString leaves the reader on this element's end tag, and the Read
                         // below steps over it.
-                        bookEntry.DataContainer[name] = reader.ReadString();
+                        entry.DataContainer[name] = reader.ReadString();
                     }
                 }
                 reader.Read();
             }
-            return bookEntry;
+            return entry;
         }
 
         /*
