@@ -33,7 +33,7 @@ namespace MediaBaseMobile
         /// <summary>
         /// The instance.
         /// </summary>
-        private static Browser b;
+        private static Browser instance;
 
         /// <summary>
         /// Gets the instance.
@@ -44,12 +44,12 @@ namespace MediaBaseMobile
             {
                 // Null until a Browser runs InitControl; after that it points at the most recently
                 // initialized Browser.
-                return b;
+                return instance;
             }
 
             private set
             {
-                b = value;
+                instance = value;
             }
         }
 
@@ -172,21 +172,20 @@ namespace MediaBaseMobile
 
         private void OpenFile()
         {
-            OpenFileDialog openFileDialog1 = new OpenFileDialog();
+            OpenFileDialog openFileDialog = new OpenFileDialog();
 
-            openFileDialog1.Filter = "MediaBase catalog (*.mediadb)|*.mediadb";
+            openFileDialog.Filter = "MediaBase catalog (*.mediadb)|*.mediadb";
 
-            DialogResult result = openFileDialog1.ShowDialog();
-            if (result == DialogResult.OK)
+            if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
                 // The current list is cleared only after the user confirms a file; cancelling
                 // leaves it as it was.
                 ListBuilder.Instance.Clear();
                 Cursor.Current = Cursors.WaitCursor;
-                ListBuilder.Instance.load(openFileDialog1.FileName);
+                ListBuilder.Instance.load(openFileDialog.FileName);
                 Cursor.Current = Cursors.Default;
             }
-            openFileDialog1.Dispose();
+            openFileDialog.Dispose();
             // The category list is refreshed whether or not a file was chosen.
             Pages.categoriesListBox.UpdateShow();
         }
@@ -219,23 +218,21 @@ namespace MediaBaseMobile
         /// </returns>
         public bool SaveEntrys()
         {
-            var content = false;
-
-            var rssHandler = ListBuilder.Instance;
+            var saved = false;
 
             // Returns true only when nothing is modified; with pending changes the result is
             // false.
-            if (rssHandler.Modified)
+            if (ListBuilder.Instance.Modified)
             {
                 Host.Cursor = Cursors.WaitCursor;
                 Host.Cursor = Cursors.Default;
             }
             else
             {
-                content = true;
+                saved = true;
             }
             
-            return content;
+            return saved;
         }
 
         /// <summary>
@@ -259,17 +256,17 @@ namespace MediaBaseMobile
             // panel gives pages 480x544 and buttons from y=544.
             if (this.Width < this.Height)       // Vertical
             {
-                int oh = this.ScaleX(ButtonPanelSize);
-                this.pages.Bounds = new Rectangle(0, 0, this.Width, this.Height - oh);
-                this.buttonPanel.Bounds = new Rectangle(0, this.pages.Bounds.Bottom, this.Width, oh);
+                int buttonsHeight = this.ScaleX(ButtonPanelSize);
+                this.pages.Bounds = new Rectangle(0, 0, this.Width, this.Height - buttonsHeight);
+                this.buttonPanel.Bounds = new Rectangle(0, this.pages.Bounds.Bottom, this.Width, buttonsHeight);
             }
             else                                // Horizontal
             {
                 // Landscape puts the buttons in a column on the right: with ScaleX(52) = 52, a
                 // 320x240 panel gives pages 268 wide and buttons from x=268.
-                int ow = this.ScaleX(52);
-                this.pages.Bounds = new Rectangle(0, 0, this.Width - ow, this.Height);
-                this.buttonPanel.Bounds = new Rectangle(this.pages.Bounds.Right, 0, ow, this.Height);
+                int buttonsWidth = this.ScaleX(52);
+                this.pages.Bounds = new Rectangle(0, 0, this.Width - buttonsWidth, this.Height);
+                this.buttonPanel.Bounds = new Rectangle(this.pages.Bounds.Right, 0, buttonsWidth, this.Height);
             }
         }
 
