@@ -19,10 +19,10 @@ namespace MediaBaseMobile.UI
         private const int Space = 20;
 
         private FluidButton[] buttons = new FluidButton[4];
-        private FluidButton btn1;
-        private FluidButton btn2;
-        private FluidButton btn3;
-        private FluidButton btn4;
+        private FluidButton searchButton;
+        private FluidButton infoButton;
+        private FluidButton exitButton;
+        private FluidButton openButton;
         
         protected override void InitControl()
         {
@@ -38,10 +38,10 @@ namespace MediaBaseMobile.UI
            
             // Row layout x = 20 + 56 * i gives 20, 76, 132 and 188; the last button ends at 224,
             // inside the 240 width.
-            buttons[0] = btn1 = new FluidButton("", Space, ButtonTop, ButtonWidth, ButtonHeight);
-            buttons[1] = btn2 = new FluidButton("", Space + (Space + ButtonWidth), ButtonTop, ButtonWidth, ButtonHeight);
-            buttons[2] = btn3 = new FluidButton("", Space + (Space + ButtonWidth) * 2, ButtonTop, ButtonWidth, ButtonHeight);
-            buttons[3] = btn4 = new FluidButton("", Space + (Space + ButtonWidth) * 3, ButtonTop, ButtonWidth, ButtonHeight);
+            buttons[0] = searchButton = new FluidButton("", Space, ButtonTop, ButtonWidth, ButtonHeight);
+            buttons[1] = infoButton = new FluidButton("", Space + (Space + ButtonWidth), ButtonTop, ButtonWidth, ButtonHeight);
+            buttons[2] = exitButton = new FluidButton("", Space + (Space + ButtonWidth) * 2, ButtonTop, ButtonWidth, ButtonHeight);
+            buttons[3] = openButton = new FluidButton("", Space + (Space + ButtonWidth) * 3, ButtonTop, ButtonWidth, ButtonHeight);
 
             buttons[0].Image = Resources.searchd;
             buttons[1].Image = Resources.info;
@@ -49,10 +49,10 @@ namespace MediaBaseMobile.UI
             buttons[3].Image = Resources.open;
 
             // Command letters follow the left-to-right order of the buttons.
-            btn1.Command = "A";
-            btn2.Command = "B";
-            btn3.Command = "C";
-            btn4.Command = "D";
+            searchButton.Command = "A";
+            infoButton.Command = "B";
+            exitButton.Command = "C";
+            openButton.Command = "D";
 
                         
             Color buttonColor = currentTheme.ButtonsButtonBackColor;
@@ -65,10 +65,10 @@ namespace MediaBaseMobile.UI
                 button.ForeColor = Color.White;
             }
             
-            this.Controls.Add(btn1);
-            this.Controls.Add(btn2);
-            this.Controls.Add(btn3);
-            this.Controls.Add(btn4);
+            this.Controls.Add(searchButton);
+            this.Controls.Add(infoButton);
+            this.Controls.Add(exitButton);
+            this.Controls.Add(openButton);
 
             ListBuilder.Instance.ModifiedChanged += new EventHandler(Instance_ModifiedChanged);
 
@@ -88,8 +88,8 @@ namespace MediaBaseMobile.UI
 
         private void Instance_ModifiedChanged(object sender, EventArgs e)
         {
-            btn3.Image = (ListBuilder.Instance.Modified) ? Resources.saved : Resources.saved;
-            btn2.Image = (ListBuilder.Instance.Modified) ? Resources.info : Resources.info;
+            exitButton.Image = (ListBuilder.Instance.Modified) ? Resources.saved : Resources.saved;
+            infoButton.Image = (ListBuilder.Instance.Modified) ? Resources.info : Resources.info;
         }
 
         public FluidButton[] Buttons
@@ -106,7 +106,7 @@ namespace MediaBaseMobile.UI
             base.OnSizeChanged(oldSize, newSize);
 
             // Make layout based on orentation
-            if (btn1 == null) return;
+            if (searchButton == null) return;
 
             int width = this.ScaleX(ButtonWidth);
             int height = this.ScaleY(ButtonHeight);
@@ -118,10 +118,10 @@ namespace MediaBaseMobile.UI
             {
                 int space = this.ScaleX(Space);
 
-                btn1.Bounds = new Rectangle(space, top, width, height);
-                btn2.Bounds = new Rectangle(space + (space + width), top, width, height);
-                btn3.Bounds = new Rectangle(space + (space + width) * 2, top, width, height);
-                btn4.Bounds = new Rectangle(space + (space + width) * 3, top, width, height);
+                searchButton.Bounds = new Rectangle(space, top, width, height);
+                infoButton.Bounds = new Rectangle(space + (space + width), top, width, height);
+                exitButton.Bounds = new Rectangle(space + (space + width) * 2, top, width, height);
+                openButton.Bounds = new Rectangle(space + (space + width) * 3, top, width, height);
                 
             }
             else
@@ -130,10 +130,10 @@ namespace MediaBaseMobile.UI
                 // margin.
                 int space = this.ScaleY(Space);
 
-                btn1.Bounds = new Rectangle(space, top, width, height);
-                btn2.Bounds = new Rectangle(space, top + (top + height), width, height);
-                btn3.Bounds = new Rectangle(space, top + (top + height) * 2, width, height);
-                btn4.Bounds = new Rectangle(space, top + (top + height) * 3, width, height);
+                searchButton.Bounds = new Rectangle(space, top, width, height);
+                infoButton.Bounds = new Rectangle(space, top + (top + height), width, height);
+                exitButton.Bounds = new Rectangle(space, top + (top + height) * 2, width, height);
+                openButton.Bounds = new Rectangle(space, top + (top + height) * 3, width, height);
             }
 
         }

@@ -43,7 +43,7 @@ namespace MediaBaseMobile.UI
             ShowCounter = true;
             ButtonStretch = 100;
 
-            Font Font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold);
+            Font buttonFont = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold);
 
             // 240 by 50 before scaling.
             this.Bounds = new Rectangle(0, 0, 240, 50);
@@ -61,7 +61,7 @@ namespace MediaBaseMobile.UI
             
             deleteBtn.BackColor = Color.DarkRed;
             deleteBtn.ForeColor = Color.White;
-            deleteBtn.Font = Font;
+            deleteBtn.Font = buttonFont;
             deleteBtn.Click += new EventHandler(deleteBtn_Click);
             deleteBtn.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             deleteBtn.Visible = false;
@@ -87,7 +87,7 @@ namespace MediaBaseMobile.UI
             confirmDeleteBtn.ButtonSize = new Size(50, 24);
             confirmDeleteBtn.BackColor = Color.Red;
             confirmDeleteBtn.ForeColor = Color.White;
-            confirmDeleteBtn.Font = Font;
+            confirmDeleteBtn.Font = buttonFont;
             confirmDeleteBtn.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right;
             confirmDeleteBtn.Click += new EventHandler(confirmDeleteBtn_Click);
             confirmDeleteBtn.Visible = false;
@@ -176,14 +176,14 @@ namespace MediaBaseMobile.UI
 
         }
 
-        public CategoriesListBox CategoryListBox { get { return Parent as CategoriesListBox; } }
+        public CategoriesListBox CategoriesListBox { get { return Parent as CategoriesListBox; } }
         protected override void OnItemUpdate(object value)
         {
             base.OnItemUpdate(value);
             // Update Forecolor for the count
             if (ShowCounter)
             {
-                bool selected = CategoryListBox.SelectedItemIndex == ItemIndex;
+                bool selected = CategoriesListBox.SelectedItemIndex == ItemIndex;
                 countLabel.ForeColor = (selected) ?
                     Theme.Current.ListSecondarySelectedForeColor : Theme.Current.ListSecondaryForeColor;
             }
