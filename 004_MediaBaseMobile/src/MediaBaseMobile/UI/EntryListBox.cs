@@ -51,11 +51,11 @@ namespace MediaBaseMobile.UI
         {
             // An item that is not an EntryBase gives null, which clears SelectedEntry and raises
             // no event.
-            EntryBase ent = entrys[SelectedItemIndex] as EntryBase;
+            EntryBase entry = entrys[SelectedItemIndex] as EntryBase;
             
-            SelectedEntry = ent;
+            SelectedEntry = entry;
 
-            if (ent != null)
+            if (entry != null)
             {
                 if (EntrySelected != null)
                     EntrySelected(this, EventArgs.Empty);

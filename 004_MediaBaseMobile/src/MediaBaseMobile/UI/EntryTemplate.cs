@@ -64,7 +64,7 @@ namespace MediaBaseMobile.UI
             if (entry != null)
             {
                 nameLabel.Text = entry.Title;
-                secondaryLabel.Text = GetSecondaryLabel(entry);
+                secondaryLabel.Text = GetSecondaryText(entry);
                 // Every bind makes a new image, so the one shown before is released once replaced.
                 Image oldImage = picture.Image;
                 
@@ -73,9 +73,8 @@ namespace MediaBaseMobile.UI
                     // The bytes must hold an image format Bitmap can read; otherwise its
                     // constructor throws here.
                     MemoryStream ms = new MemoryStream(entry.ProductImageSmall);
-                    Bitmap theImage = new Bitmap(ms);
 
-                    picture.Image = theImage;
+                    picture.Image = new Bitmap(ms);
                 }
                 else
                 {
@@ -99,13 +98,13 @@ namespace MediaBaseMobile.UI
         /// while reading yields an empty string, so a key absent from the container does not break
         /// binding.
         /// </summary>
-        private string GetSecondaryLabel(EntryBase entry)
+        private string GetSecondaryText(EntryBase entry)
         {
             try
             {
-                if (entry.GetType() == typeof(Game)) return (string)((Game)entry).DataContainer["DataSystem"];
-                else if (entry.GetType() == typeof(Music)) return (string)((Music)entry).DataContainer["DataArtist"];
-                else if (entry.GetType() == typeof(Book)) return (string)((Book)entry).DataContainer["DataAuthor"];
+                if (entry.GetType() == typeof(Game)) return (string)entry.DataContainer["DataSystem"];
+                else if (entry.GetType() == typeof(Music)) return (string)entry.DataContainer["DataArtist"];
+                else if (entry.GetType() == typeof(Book)) return (string)entry.DataContainer["DataAuthor"];
                 else return string.Empty;
             }
             catch
@@ -120,8 +119,8 @@ namespace MediaBaseMobile.UI
         /// </summary>
         protected override void OnItemUpdate(object value)
         {
-            EntryListBox elb = this.Parent as EntryListBox;
-            secondaryLabel.ForeColor = (elb.SelectedItemIndex == this.ItemIndex) ? 
+            EntryListBox listBox = this.Parent as EntryListBox;
+            secondaryLabel.ForeColor = (listBox.SelectedItemIndex == this.ItemIndex) ? 
                 Theme.Current.ListSecondarySelectedForeColor : Theme.Current.ListSecondaryForeColor;
         }
 
