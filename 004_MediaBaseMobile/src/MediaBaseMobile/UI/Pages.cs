@@ -68,7 +68,7 @@ namespace MediaBaseMobile.UI
             detailListBox = detailPage.Control as DetailListBox;
 
 			categoriesListBox.CategorySelected += new EventHandler(categoriesListBox_CategorySelected);
-			entrysListBox.EntrySelected += new EventHandler(categoryListBox_EntrySelected);
+			entrysListBox.EntrySelected += new EventHandler(entrysListBox_EntrySelected);
 		}
 		#endregion
 		#region props
@@ -98,10 +98,10 @@ namespace MediaBaseMobile.UI
             entryToRemove = entrysListBox.SelectedEntry;
             if (entryToRemove != null)
             {
-                MessageDialog dial = new MessageDialog();
+                MessageDialog dialog = new MessageDialog();
 
-                dial.Message = "Delete Entry?";
-                dial.ShowModal();
+                dialog.Message = "Delete Entry?";
+                dialog.ShowModal();
             }
 		}
 
@@ -118,7 +118,7 @@ namespace MediaBaseMobile.UI
 
 		#region event handler
 
-		private void categoryListBox_EntrySelected(object sender, EventArgs e)
+		private void entrysListBox_EntrySelected(object sender, EventArgs e)
 		{ 
             // Remembered so that CheckEntrysList can reselect this entry after the entry list is
             // reloaded.
@@ -128,13 +128,12 @@ namespace MediaBaseMobile.UI
 
         void UpdateDetails()
         {
-            EntryListBox lb = entrysListBox;
-            EntryBase ent = lb.SelectedEntry;
+            EntryBase entry = entrysListBox.SelectedEntry;
 
-            if (ent != null)
+            if (entry != null)
             {
-                detailPage.Title = ent.Title;
-                detailListBox.Details = ListBuilder.Instance.GetDetails(ent, true);
+                detailPage.Title = entry.Title;
+                detailListBox.Details = ListBuilder.Instance.GetDetails(entry, true);
                 this.Forward();
             }
         }
@@ -150,12 +149,11 @@ namespace MediaBaseMobile.UI
 
         private NotifyList GetEntryList()
         {
-            CategoriesListBox box = categoriesListBox;
-            MediaCategory selCat = box.SelectedCategory;
-            if (selCat != null)
+            MediaCategory category = categoriesListBox.SelectedCategory;
+            if (category != null)
             {
-                entrysPage.Title = selCat.Title;
-                return ListBuilder.Instance.GetEntrys(selCat, false);
+                entrysPage.Title = category.Title;
+                return ListBuilder.Instance.GetEntrys(category, false);
             }
             return null;
         }
@@ -212,12 +210,11 @@ namespace MediaBaseMobile.UI
         /// </summary>
         private bool UpdateEntrys()
         {
-            CategoriesListBox box = categoriesListBox;
-            MediaCategory selCat = box.SelectedCategory;
-            if (selCat != null)
+            MediaCategory category = categoriesListBox.SelectedCategory;
+            if (category != null)
             {
-                entrysPage.Title = selCat.Title;
-                entrysListBox.Entrys = ListBuilder.Instance.GetEntrys(selCat, true);
+                entrysPage.Title = category.Title;
+                entrysListBox.Entrys = ListBuilder.Instance.GetEntrys(category, true);
                 return true;
             }
             return false;
@@ -250,15 +247,13 @@ namespace MediaBaseMobile.UI
 
 		internal void ShowSearchPanel()
 		{
-			SearchPanel sp = new SearchPanel();
-			sp.ShowModal(ShowTransition.Slide);
+			new SearchPanel().ShowModal(ShowTransition.Slide);
 		}
 
 
 		internal void ShowInfoPanel()
 		{
-			InfoPanel ip = new InfoPanel();
-			ip.ShowModal(ShowTransition.Slide);
+			new InfoPanel().ShowModal(ShowTransition.Slide);
 		}
 	}
 }
