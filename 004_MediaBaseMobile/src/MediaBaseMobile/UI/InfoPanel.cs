@@ -81,10 +81,10 @@ namespace MediaBaseMobile.UI
             okBtn.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.Controls.Add(okBtn);
 
-            this.AnimationCompleted += this.SearchPanel_AnimationCompleted;
+            this.AnimationCompleted += this.InfoPanel_AnimationCompleted;
         }
 
-        private void SearchPanel_AnimationCompleted(object sender, EventArgs e)
+        private void InfoPanel_AnimationCompleted(object sender, EventArgs e)
         {
         }
 
@@ -105,9 +105,8 @@ namespace MediaBaseMobile.UI
         protected override void OnSizeChanged(Size oldSize, Size newSize)
         {
             base.OnSizeChanged(oldSize, newSize);
-            int hCenter = this.Width;
             // Centres the button horizontally: a width of 240 and a button of 234 give left = 3.
-            okBtn.Left = (hCenter - okBtn.Width) / 2;
+            okBtn.Left = (this.Width - okBtn.Width) / 2;
         }
 
         #endregion

@@ -40,7 +40,7 @@ namespace MediaBaseMobile.UI
 			captionLabel.ForeColor = Color.White;
 			captionLabel.Alignment = StringAlignment.Center; 
 			captionLabel.LineAlignment = StringAlignment.Center; 				
-			captionLabel.Font = new Font(FontFamily.GenericSansSerif, 12, FontStyle.Bold);;
+			captionLabel.Font = new Font(FontFamily.GenericSansSerif, 12, FontStyle.Bold);
 			captionLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			//Add the Label to the this
 			Controls.Add(captionLabel);
@@ -61,10 +61,8 @@ namespace MediaBaseMobile.UI
 			//Add the messageLabel to this panel's Controls.
 			Controls.Add(messageLabel);
 
-			string searchStr = "";
-
 			//Create the search box for this panel.
-			FluidTextBox searchBox = new FluidTextBox(searchStr, 3, 50, 234, 24);
+			FluidTextBox searchBox = new FluidTextBox("", 3, 50, 234, 24);
 
 			//Set the Font for the search box.
 			searchBox.Font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
@@ -141,10 +139,9 @@ namespace MediaBaseMobile.UI
 		{
 			base.OnSizeChanged(oldSize, newSize);
 
-			int width = Width;
 			// Centers the button. With a width of 240 and the 234-wide button, Left = (240 - 234)
 			// / 2 = 3.
-			okBtn.Left = (width - okBtn.Width)/2;
+			okBtn.Left = (Width - okBtn.Width)/2;
 		}
 	}
 }
