@@ -8,14 +8,14 @@ namespace MediaBaseMobile.UI
     /// </summary>
     public class DetailListBox : ListBoxBase
     {
-        private DetailTemplate detail;
+        private DetailTemplate template;
         private NotifyList details;
 
         protected override void InitControl()
         {
             base.InitControl();
-            this.detail = new DetailTemplate();
-            this.ItemTemplate = this.detail;
+            this.template = new DetailTemplate();
+            this.ItemTemplate = this.template;
             // Must follow the template assignment, because the row height is read from that
             // template.
             ItemHeight = this.ItemTemplate.Height;
@@ -46,8 +46,8 @@ namespace MediaBaseMobile.UI
                 case Keys.Enter:
                     // Enter opens the selected row for editing. Handled is set before base runs,
                     // so the base list receives the key already marked as consumed.
-                    detail.Bind(SelectedItemIndex);
-                    detail.Focus();
+                    template.Bind(SelectedItemIndex);
+                    template.Focus();
                     e.Handled = true;
                     break;
             }
@@ -67,7 +67,7 @@ namespace MediaBaseMobile.UI
                     break;
                 default:
                     // Any other character goes to the bound detail row.
-                    detail.InsertKey(e);
+                    template.InsertKey(e);
                     break;
             }
             base.OnKeyPress( e );

@@ -86,16 +86,16 @@ namespace MediaBaseMobile.UI
         /// </summary>
         public MediaCategory Clone()
         {
-            MediaCategory c = new MediaCategory();
-            c.Name = Name;
-            c.IsDefault = IsDefault;
-            c.Title = Title;
-            foreach (FieldInfo fi in Fields)
+            MediaCategory copy = new MediaCategory();
+            copy.Name = Name;
+            copy.IsDefault = IsDefault;
+            copy.Title = Title;
+            foreach (FieldInfo field in Fields)
             {
-                c.Fields.Add(fi);
+                copy.Fields.Add(field);
             }
 
-            return c;
+            return copy;
         }
     }
 }
