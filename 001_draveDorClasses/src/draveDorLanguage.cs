@@ -102,114 +102,114 @@ public String LoadingDraveDorInterfaceField {get; private set;}
 				{
 					if (xmlReader.LocalName == "draveDorLanguageVersion")
 					{
-						this.LanguageVersion = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.LanguageVersion = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					// Only the first character of the value is kept, so "North" gives 'N'. An empty
 					// value makes the index throw.
 					if (xmlReader.LocalName == "locationAxeNorth")
 					{
-						this.LocationAxisNorth = ((string)draveDorUtils.LoadValueFromXml(ref xmlReader)).ToCharArray()[0];
+						this.LocationAxisNorth = draveDorUtils.LoadValueFromXml(ref xmlReader).ToCharArray()[0];
 					}
 					if (xmlReader.LocalName == "locationAxeSouth")
 					{
-						this.LocationAxisSouth = ((string)draveDorUtils.LoadValueFromXml(ref xmlReader)).ToCharArray()[0];
+						this.LocationAxisSouth = draveDorUtils.LoadValueFromXml(ref xmlReader).ToCharArray()[0];
 					}
 					if (xmlReader.LocalName == "locationAxeEast")
 					{
-						this.LocationAxisEast = ((string)draveDorUtils.LoadValueFromXml(ref xmlReader)).ToCharArray()[0];
+						this.LocationAxisEast = draveDorUtils.LoadValueFromXml(ref xmlReader).ToCharArray()[0];
 					}
 					if (xmlReader.LocalName == "locationAxeWest")
 					{
-						this.LocationAxisWest = ((string)draveDorUtils.LoadValueFromXml(ref xmlReader)).ToCharArray()[0];
+						this.LocationAxisWest = draveDorUtils.LoadValueFromXml(ref xmlReader).ToCharArray()[0];
 					}
 					if (xmlReader.LocalName == "acceptLabel")
 					{
-						this.AcceptLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.AcceptLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "refuseLabel")
 					{
-						this.RefuseLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.RefuseLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "exitLabel")
 					{
-						this.ExitLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.ExitLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "closeLabel")
 					{
-						this.CloseLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.CloseLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "openLabel")
 					{
-						this.OpenLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.OpenLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "loadingLabel")
 					{
-						this.LoadingLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.LoadingLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "backLabel")
 					{
-						this.BackLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.BackLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "warningLabel")
 					{
-						this.WarningLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.WarningLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "mainMenuLabel")
 					{
-						this.MainMenuLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.MainMenuLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "loadMapLabel")
 					{
-						this.LoadMapLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.LoadMapLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "loadLanguageLabel")
 					{
-						this.LoadLanguageLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.LoadLanguageLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "confirmExitLabel")
 					{
-						this.ConfirmExitLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.ConfirmExitLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "unavailableLabel")
 					{
-						this.UnavailableLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.UnavailableLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "altitudeShortLabel")
 					{
-						this.AltitudeShortLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.AltitudeShortLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "speedShortLabel")
 					{
-						this.SpeedShortLabel = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.SpeedShortLabel = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "aboutField")
 					{
-						this.AboutField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.AboutField = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "errorLanguageVersionNotSupportedField")
 					{
-						this.ErrorLanguageVersionNotSupportedField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.ErrorLanguageVersionNotSupportedField = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "errorPropertiesVersionNotSupportedField")
 					{
-						this.ErrorPropertiesVersionNotSupportedField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.ErrorPropertiesVersionNotSupportedField = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "errorPropertiesFileNotFoundField")
 					{
-						this.ErrorPropertiesFileNotFoundField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.ErrorPropertiesFileNotFoundField = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "errorNoMapSelectedField")
 					{
-						this.ErrorNoMapSelectedField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.ErrorNoMapSelectedField = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 
 					if (xmlReader.LocalName == "loadingPropertiesXmlField")
 					{
-						this.LoadingPropertiesXmlField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.LoadingPropertiesXmlField = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "loadingDraveDorInterfaceField")
 					{
-						this.LoadingDraveDorInterfaceField = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.LoadingDraveDorInterfaceField = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 				}
 			}
@@ -241,11 +241,11 @@ public String LoadingDraveDorInterfaceField {get; private set;}
 				{
 					if (xmlReader.LocalName == "draveDorLanguageVersion")
 					{
-						versionLanguage = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						versionLanguage = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "name")
 					{
-						name = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						name = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (name != "" && versionLanguage != "")
 					{

@@ -96,15 +96,15 @@ namespace draveDor.Classes
 				{
 					if (xmlReader.LocalName == "draveDorMapVersion")
 					{
-						this.MapVersion = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.MapVersion = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "draveDorMapName")
 					{
-						this.Name = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.Name = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "locationMode")
 					{
-						this.LocationMode = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
+						this.LocationMode = draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "locationTopLeftLatitude")
 					{
@@ -162,31 +162,31 @@ namespace draveDor.Classes
 					}
 					if (xmlReader.LocalName == "bitmapSplit")
 					{
-						this.BitmapSplit = (bool)draveDorUtils.LoadBooleanValueFromXml(ref xmlReader);
+						this.BitmapSplit = draveDorUtils.LoadBooleanValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "totalBitmapWidth")
 					{
-						this.TotalBitmapWidth = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
+						this.TotalBitmapWidth = draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "totalBitmapHeight")
 					{
-						this.TotalBitmapHeight = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
+						this.TotalBitmapHeight = draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "bitmapPartWidth")
 					{
-						this.BitmapPartWidth = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
+						this.BitmapPartWidth = draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "bitmapPartHeight")
 					{
-						this.BitmapPartHeight = (int)draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
+						this.BitmapPartHeight = draveDorUtils.LoadIntegerValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "bitmapCommonName")
 					{
-						this.BitmapCommonName = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.BitmapCommonName = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "bitmapExtension")
 					{
-						this.BitmapExtension = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						this.BitmapExtension = draveDorUtils.LoadValueFromXml(ref xmlReader);
 						// Adds a missing leading dot, so "png" becomes ".png". An empty value makes
 						// this index throw.
 						if (this.BitmapExtension[0] != '.')
@@ -248,11 +248,11 @@ namespace draveDor.Classes
 				{
 					if (xmlReader.LocalName == "draveDorMapVersion")
 					{
-						versionMap = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						versionMap = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (xmlReader.LocalName == "draveDorMapName")
 					{
-						mapName = (string)draveDorUtils.LoadValueFromXml(ref xmlReader);
+						mapName = draveDorUtils.LoadValueFromXml(ref xmlReader);
 					}
 					if (mapName != "" && versionMap != "")
 					{

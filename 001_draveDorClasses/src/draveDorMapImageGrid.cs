@@ -69,13 +69,13 @@ namespace draveDor.Classes
 			this.GridAndCursorLocationsFromLocation(p_oLocationPoint, out oLocationPointFromtopLeft, out isOnMap);
 			this.LocationIsOnMap = isOnMap;
 
-			int x = (int)(oLocationPointFromtopLeft.X / draveDorMap.Instance.BitmapPartWidth);
+			int x = oLocationPointFromtopLeft.X / draveDorMap.Instance.BitmapPartWidth;
 			if ((oLocationPointFromtopLeft.X % draveDorMap.Instance.BitmapPartWidth) > 0)
 			{
 				x += 1;
 			}
 
-			int y = (int)(oLocationPointFromtopLeft.Y / draveDorMap.Instance.BitmapPartHeight);
+			int y = oLocationPointFromtopLeft.Y / draveDorMap.Instance.BitmapPartHeight;
 			if ((oLocationPointFromtopLeft.Y % draveDorMap.Instance.BitmapPartHeight) > 0)
 			{
 				y += 1;
@@ -223,8 +223,8 @@ namespace draveDor.Classes
 				double locationLongitude = p_oLocationPoint.Longitude.DegreesValue + 180 - upperLongitude;
 				double locationLatitude = upperLatitude - (p_oLocationPoint.Latitude.DegreesValue + 90);
 
-				double unitPerPixelWidth = mapAreaOnScreenWidth * 1000.0 / (double)draveDorMap.Instance.TotalBitmapWidth;
-				double unitPerPixelHeight = mapAreaOnScreenHeight * 1000.0 / (double)draveDorMap.Instance.TotalBitmapHeight;
+				double unitPerPixelWidth = mapAreaOnScreenWidth * 1000.0 / draveDorMap.Instance.TotalBitmapWidth;
+				double unitPerPixelHeight = mapAreaOnScreenHeight * 1000.0 / draveDorMap.Instance.TotalBitmapHeight;
 
 				int xPixel = (int)(locationLongitude * 1000.0 / unitPerPixelWidth);
 				int yPixel = (int)(locationLatitude * 1000.0 / unitPerPixelHeight);
