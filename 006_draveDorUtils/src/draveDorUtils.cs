@@ -16,8 +16,7 @@ namespace draveDor.Utils
             get
             {
                 // CodeBase is a URI ("file:///..."); its local path is the assembly file.
-                string sRet = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
-                return sRet;
+                return Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
             }
         }
 
@@ -199,11 +198,11 @@ namespace draveDor.Utils
         public draveDorOptimizer()
         {
             Instance = this;
-            FindAllMapsFromsFileSystem();
+            FindAllMapsInFileSystem();
             FindAllLanguagesInFileSystem();
         }
 
-        private void FindAllMapsFromsFileSystem()
+        private void FindAllMapsInFileSystem()
         {
             //List all maps
             MapsInFileSystem = draveDorUtils.FindAllFilesFromExtension(draveDorUtils.ApplicationDirectory, new System.Windows.Forms.TreeNode(), ".map.xml", new System.Collections.ArrayList());
