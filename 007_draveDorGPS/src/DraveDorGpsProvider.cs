@@ -76,15 +76,15 @@ namespace draveDor.GPS
             Devices.DeviceDetectionAttempted += new EventHandler<DeviceEventArgs>(Devices_DeviceDetectionAttempted);
             Devices.DeviceDetectionAttemptFailed += new EventHandler<DeviceDetectionExceptionEventArgs>(Devices_DeviceDetectionAttemptFailed);
 
-            this.interpreter.FixAcquired += new EventHandler(Devices_FixAcquired);
-            this.interpreter.FixLost += new EventHandler(Devices_FixLost);
-            this.interpreter.PositionChanged += new EventHandler<PositionEventArgs>(Devices_PositionChanged);
-            this.interpreter.SpeedChanged += new EventHandler<SpeedEventArgs>(Devices_SpeedChanged);
-            this.interpreter.AltitudeChanged += new EventHandler<DistanceEventArgs>(Devices_AltitudeChanged);
-            this.interpreter.SatellitesChanged += new EventHandler<GeoFramework.Gps.SatelliteListEventArgs>(Devices_SatellitesChanged);
+            this.interpreter.FixAcquired += new EventHandler(Interpreter_FixAcquired);
+            this.interpreter.FixLost += new EventHandler(Interpreter_FixLost);
+            this.interpreter.PositionChanged += new EventHandler<PositionEventArgs>(Interpreter_PositionChanged);
+            this.interpreter.SpeedChanged += new EventHandler<SpeedEventArgs>(Interpreter_SpeedChanged);
+            this.interpreter.AltitudeChanged += new EventHandler<DistanceEventArgs>(Interpreter_AltitudeChanged);
+            this.interpreter.SatellitesChanged += new EventHandler<GeoFramework.Gps.SatelliteListEventArgs>(Interpreter_SatellitesChanged);
         }
 
-        private void Devices_SpeedChanged(object p_oSender, GeoFramework.SpeedEventArgs p_oEventArgs)
+        private void Interpreter_SpeedChanged(object p_oSender, GeoFramework.SpeedEventArgs p_oEventArgs)
         {
             // Empty, infinite or invalid speeds are ignored and raise no event.
             if (!p_oEventArgs.Speed.IsEmpty && !p_oEventArgs.Speed.IsInfinity && !p_oEventArgs.Speed.IsInvalid)
@@ -95,11 +95,11 @@ namespace draveDor.GPS
             }
         }
 
-        private void Devices_SatellitesChanged(object p_oSender, GeoFramework.Gps.SatelliteListEventArgs p_oEventArgs)
+        private void Interpreter_SatellitesChanged(object p_oSender, GeoFramework.Gps.SatelliteListEventArgs p_oEventArgs)
         {
             // The old count is kept so that the event fires only on a real change, for example
             // from 4 to 5 satellites.
-            int numberSatellite = this.NumberOfSatellites;
+            int previousNumberOfSatellites = this.NumberOfSatellites;
             this.NumberOfSatellites = 0;
             foreach (GeoFramework.Gps.Satellite satellite in p_oEventArgs.Satellites)
             {
@@ -109,14 +109,14 @@ namespace draveDor.GPS
                     this.NumberOfSatellites += 1;
                 }
             }
-            if (numberSatellite != this.NumberOfSatellites)
+            if (previousNumberOfSatellites != this.NumberOfSatellites)
             {
                 draveDorGpsLogger.Instance.Text = "New number of satellites: " + this.NumberOfSatellites + "\r\n";
                 this.NumberOfSatellitesChanged(this, new EventArgs());
             }
         }
 
-        private void Devices_PositionChanged(object p_oSender, GeoFramework.PositionEventArgs p_oEventArgs)
+        private void Interpreter_PositionChanged(object p_oSender, GeoFramework.PositionEventArgs p_oEventArgs)
         {
             // Empty or invalid positions leave Position and Altitude as they were, but listeners
             // are still notified below.
@@ -136,7 +136,7 @@ namespace draveDor.GPS
             this.PositionChanged(this, new EventArgs());
         }
 
-        private void Devices_AltitudeChanged(object p_oSender, GeoFramework.DistanceEventArgs p_oEventArgs)
+        private void Interpreter_AltitudeChanged(object p_oSender, GeoFramework.DistanceEventArgs p_oEventArgs)
         {
             // Only a usable distance updates Altitude, but the log line and the event are produced
             // either way.
@@ -148,12 +148,12 @@ namespace draveDor.GPS
             this.AltitudeChanged(this, new EventArgs());
         }
 
-        private void Devices_FixLost(object p_oSender, EventArgs p_oEventArgs)
+        private void Interpreter_FixLost(object p_oSender, EventArgs p_oEventArgs)
         {
             draveDorGpsLogger.Instance.Text = "Fix has been lost\r\n";
         }
 
-        private void Devices_FixAcquired(object p_oSender, EventArgs p_oEventArgs)
+        private void Interpreter_FixAcquired(object p_oSender, EventArgs p_oEventArgs)
         {
             draveDorGpsLogger.Instance.Text = "Fix is acquired\r\n";
         }
