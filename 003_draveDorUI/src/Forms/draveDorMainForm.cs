@@ -46,7 +46,7 @@ namespace draveDor.UI.Forms
 			
 			logoPictureBox = new AlphaPictureBox ();
 			logoPictureBox.Image = AlphaImage.CreateFromFile (draveDorUtils.ApplicationDirectory + @"\Images\draveDorLogo.png");
-			logoPictureBox.Size = new Size (240, 80);
+			logoPictureBox.Size = new Size (draveDorMainFormProperties.DRAVEDOR_LOGO_WIDTH, draveDorMainFormProperties.DRAVEDOR_LOGO_HEIGHT);
 			// Centred horizontally at one tenth of the height. At 480x640 this gives x = 120 and y
 			// = 64.
 			logoPictureBox.Location = new Point ((this.ClientSize.Width - logoPictureBox.Width) / 2, this.ClientSize.Height / 10);
@@ -54,8 +54,8 @@ namespace draveDor.UI.Forms
 			progressBar = new draveDorAlphaProgressBar (draveDorUtils.ApplicationDirectory + @"\Images\progressBarBackground.png" , draveDorUtils.ApplicationDirectory + @"\Images\progressBarForeground.png");
 			// Centres the 400-wide bar at eight tenths of the height. Integer division runs first,
 			// so 640 gives 64 * 8 = 512, and the x is (480 - 400) / 2 = 40.
-			progressBar.Location = new Point ((this.ClientSize.Width - 400) / 2, this.ClientSize.Height / 10 * 8);
-			progressBar.Size = new Size (400, 40);
+			progressBar.Location = new Point ((this.ClientSize.Width - draveDorMainFormProperties.DRAVEDOR_PROGRESS_BAR_WIDTH) / 2, this.ClientSize.Height / 10 * 8);
+			progressBar.Size = new Size (draveDorMainFormProperties.DRAVEDOR_PROGRESS_BAR_WIDTH, draveDorMainFormProperties.DRAVEDOR_PROGRESS_BAR_HEIGHT);
 			progressBar.Value = 5;
 			
 			loadingLabel = new AlphaLabel ();
@@ -91,7 +91,7 @@ namespace draveDor.UI.Forms
 			progressBar.Value = 10;
 		}
 		
-		private void draveDorMainForm_GotFocus (object p_oSender, EventArgs p_oEvenArgs)
+		private void draveDorMainForm_GotFocus (object p_oSender, EventArgs p_oEventArgs)
 		{
 			// Loading runs once: focus coming back later starts no second load.
 			this.GotFocus -= new EventHandler (draveDorMainForm_GotFocus);
@@ -104,7 +104,7 @@ namespace draveDor.UI.Forms
 			backgroundPictureBox.Location = new Point (0, 0);
 			backgroundPictureBox.Size = this.ClientSize;
 			logoPictureBox.Location = new Point ((this.ClientSize.Width - logoPictureBox.Width) / 2, this.ClientSize.Height / 10);
-			progressBar.Location = new Point ((this.ClientSize.Width - 400) / 2, this.ClientSize.Height / 10 * 8);
+			progressBar.Location = new Point ((this.ClientSize.Width - draveDorMainFormProperties.DRAVEDOR_PROGRESS_BAR_WIDTH) / 2, this.ClientSize.Height / 10 * 8);
 			
 			if (this.ClientSize.Width > this.ClientSize.Height) {
 				// Uses the current loadinglabelIndex, so a resize keeps the label at the left
@@ -139,7 +139,7 @@ namespace draveDor.UI.Forms
 				}
 				
 				// Only properties version "0.1" is accepted.
-				if (draveDorProperties.Instance.PropertiesVersion != "0.1") {
+				if (draveDorProperties.Instance.PropertiesVersion != draveDorProperties.CURRENT_GPSMEPROPERTIES_VERSION) {
 					MessageBox.Show (draveDorLanguage.Instance.ErrorPropertiesVersionNotSupportedField);
 					return false;
 				}
@@ -149,7 +149,7 @@ namespace draveDor.UI.Forms
 				loadingLabel.Text = draveDorLanguage.Instance.LoadingDraveDorInterfaceField;
 				progressBar.Value = 50;
 				progressBar.Value = 75;
-				progressBar.Value = progressBar.Value = 100;
+				progressBar.Value = 100;
 				
 				lbool_ReturnValue = true;
 			}
