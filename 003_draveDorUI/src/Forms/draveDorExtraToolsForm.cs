@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using draveDor.Classes;
+using draveDor.Properties;
 
 namespace draveDor.UI.Forms {
 #region Public Classes
@@ -15,7 +16,7 @@ namespace draveDor.UI.Forms {
             InitializeComponent();
 
             //Load version
-            Text = "draveDor v0.3";
+            Text = draveDorProperties.DRAVEDOR_TITLE;
             // Must run after InitializeComponent, or the designer's "Close" would overwrite the
             // localized label.
             closeButton.Text = draveDorLanguage.Instance.CloseLabel;

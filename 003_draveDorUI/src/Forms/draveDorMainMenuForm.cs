@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using AlphaMobileControls;
 using draveDor.Classes;
+using draveDor.Properties;
 using draveDor.Utils;
 using System.Drawing;
 
@@ -25,7 +26,7 @@ namespace draveDor.UI.Forms
 
             InitializeComponent();
             
-            Text = "draveDor v0.3";
+            Text = draveDorProperties.DRAVEDOR_TITLE;
 
             // Resize drives all control placement; no location is set in the constructor, so
             // buttons are only positioned once a resize event fires.
@@ -75,10 +76,10 @@ namespace draveDor.UI.Forms
             exitButton.ActiveBackgroundImage = AlphaImage.CreateFromFile(draveDorUtils.ApplicationDirectory + "\\Images\\exitIcon_pressed.png");
             exitButton.BackgroundImage = AlphaImage.CreateFromFile(draveDorUtils.ApplicationDirectory + "\\Images\\exitIcon.png");
 
-            backgroundPictureBox.Size = new System.Drawing.Size(640, 640);
+            backgroundPictureBox.Size = new System.Drawing.Size(draveDorMainMenuFormProperties.MAIN_MENU_BACKGROUND_WIDTH, draveDorMainMenuFormProperties.MAIN_MENU_BACKGROUND_HEIGHT);
             // 150 is the button edge length; the resize handler's -75 offsets are half of it and
             // must change together with it.
-            System.Drawing.Size buttonSize = new Size(150, 150);
+            System.Drawing.Size buttonSize = new Size(draveDorMainMenuFormProperties.MAIN_MENU_BUTTON_WIDTH, draveDorMainMenuFormProperties.MAIN_MENU_BUTTON_HEIGHT);
             launchNavigationButton.Size = buttonSize;
             changeMapButton.Size = buttonSize;
             extraToolsButton.Size = buttonSize;
@@ -136,7 +137,7 @@ namespace draveDor.UI.Forms
                 new draveDorSettingsForm();
             }
             draveDorSettingsForm.Instance.ShowDialog();
-            draveDorSettingsForm.Instance.Dispose(); ;
+            draveDorSettingsForm.Instance.Dispose();
         }
 
         private void aboutButton_Click(object sender, EventArgs e)

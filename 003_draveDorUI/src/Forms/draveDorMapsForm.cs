@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using draveDor.Classes;
+using draveDor.Properties;
 using draveDor.Utils;
 
 namespace draveDor.UI.Forms
@@ -49,7 +50,7 @@ namespace draveDor.UI.Forms
 			this.InitializeComponent();
 
 			// Setting layout.
-			this.Text = "draveDor v0.3";
+			this.Text = draveDorProperties.DRAVEDOR_TITLE;
 
 			// Copying maps from draveDorOptimizer to ListBox.
 			this.SuspendLayout();
