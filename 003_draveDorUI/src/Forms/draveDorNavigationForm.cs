@@ -127,7 +127,7 @@ namespace draveDor.UI.Forms
             batteryImage = new AlphaPictureBox();
             // Until a valid power reading arrives, the battery shows the no-information image.
             batteryImage.Image = noBatteryImage;
-            batteryImage.Size = new Size(48, 48);
+            batteryImage.Size = new Size(draveDorNavigationFormProperties.BATTERY_LEVEL_WIDTH, draveDorNavigationFormProperties.BATTERY_LEVEL_HEIGHT);
 
             Controls.Add(batteryImage);
 
@@ -139,7 +139,7 @@ namespace draveDor.UI.Forms
             gpsSignalImage = new AlphaPictureBox();
             // The signal icon starts at index 0.
             gpsSignalImage.Image = (AlphaImage)gpsSignalImages[0];
-            gpsSignalImage.Size = new Size(48, 48);
+            gpsSignalImage.Size = new Size(draveDorNavigationFormProperties.GPS_SIGNAL_WIDTH, draveDorNavigationFormProperties.GPS_SIGNAL_HEIGHT);
 
             Controls.Add(gpsSignalImage);
 
@@ -289,7 +289,7 @@ namespace draveDor.UI.Forms
                     BeginInvoke(myMethodInvoker);
 
                     // One-second refresh period for the clock and battery display.
-                    Thread.Sleep(1000);
+                    Thread.Sleep(draveDorNavigationFormProperties.INFO_UPDATE_THREAD_SLEEP);
                 }
             }
             catch
@@ -469,33 +469,33 @@ namespace draveDor.UI.Forms
             }
 
             toolbarImage.Location = new Point(0, 0);
-            toolbarImage.Size = new Size(Width, 64);
+            toolbarImage.Size = new Size(Width, draveDorNavigationFormProperties.TOOLBAR_HEIGHT);
 
-            hourLabelForeground.Location = new Point(Width - 70 - 10, 14);
+            hourLabelForeground.Location = new Point(Width - draveDorNavigationFormProperties.HOUR_LABEL_LEFT - draveDorNavigationFormProperties.TOOLBAR_ELEMENTS_BORDER, draveDorNavigationFormProperties.HOUR_LABEL_TOP);
             // Each background label sits 1 px right and 1 px down from its foreground label,
             // drawing a shadow.
-            hourLabelBackground.Location = new Point(Width - 70 - 10 + 1, 15);
+            hourLabelBackground.Location = new Point(Width - draveDorNavigationFormProperties.HOUR_LABEL_LEFT - draveDorNavigationFormProperties.TOOLBAR_ELEMENTS_BORDER + 1, 15);
             // The battery and signal icons sit to the left of the hour label, 10 px apart and 48
             // px wide.
-            batteryImage.Location = new Point(hourLabelForeground.Left - 10 - 48, 8);
-            gpsSignalImage.Location = new Point(batteryImage.Left - 10 - 48, 8);
+            batteryImage.Location = new Point(hourLabelForeground.Left - draveDorNavigationFormProperties.TOOLBAR_ELEMENTS_BORDER - draveDorNavigationFormProperties.BATTERY_LEVEL_WIDTH, draveDorNavigationFormProperties.BATTERY_LEVEL_TOP);
+            gpsSignalImage.Location = new Point(batteryImage.Left - draveDorNavigationFormProperties.TOOLBAR_ELEMENTS_BORDER - draveDorNavigationFormProperties.GPS_SIGNAL_WIDTH, draveDorNavigationFormProperties.GPS_SIGNAL_TOP);
 
-            altitudeLabelForeground.Location = new Point(10, 0);
+            altitudeLabelForeground.Location = new Point(draveDorNavigationFormProperties.TOOLBAR_ELEMENTS_BORDER, 0);
             // The left labels end 10 px before the signal icon, while the position label ends 10
             // px before the battery icon.
-            altitudeLabelForeground.Size = new Size(gpsSignalImage.Left - 2 * 10 - 1, altitudeLabelForeground.Height);
+            altitudeLabelForeground.Size = new Size(gpsSignalImage.Left - 2 * draveDorNavigationFormProperties.TOOLBAR_ELEMENTS_BORDER - 1, altitudeLabelForeground.Height);
 
             altitudeLabelBackground.Location = new Point(altitudeLabelForeground.Left + 1, altitudeLabelForeground.Top + 1);
             altitudeLabelBackground.Size = altitudeLabelForeground.Size;
 
-            speedLabelForeground.Location = new Point(10, toolbarImage.Height / 3);
-            speedLabelForeground.Size = new Size(gpsSignalImage.Left - 2 * 10 - 1, speedLabelForeground.Height);
+            speedLabelForeground.Location = new Point(draveDorNavigationFormProperties.TOOLBAR_ELEMENTS_BORDER, toolbarImage.Height / 3);
+            speedLabelForeground.Size = new Size(gpsSignalImage.Left - 2 * draveDorNavigationFormProperties.TOOLBAR_ELEMENTS_BORDER - 1, speedLabelForeground.Height);
 
             speedLabelBackground.Location = new Point(speedLabelForeground.Left + 1, speedLabelForeground.Top + 1);
             speedLabelBackground.Size = speedLabelForeground.Size;
 
-            positionLabelForeground.Location = new Point(10, toolbarImage.Height * 2 / 3);
-            positionLabelForeground.Size = new Size(batteryImage.Left - 2 * 10 - 1, positionLabelForeground.Height);
+            positionLabelForeground.Location = new Point(draveDorNavigationFormProperties.TOOLBAR_ELEMENTS_BORDER, toolbarImage.Height * 2 / 3);
+            positionLabelForeground.Size = new Size(batteryImage.Left - 2 * draveDorNavigationFormProperties.TOOLBAR_ELEMENTS_BORDER - 1, positionLabelForeground.Height);
 
             positionLabelBackground.Location = new Point(positionLabelForeground.Left + 1, positionLabelForeground.Top + 1);
             positionLabelBackground.Size = positionLabelForeground.Size;
