@@ -214,18 +214,18 @@ namespace draveDor.UI.Forms
         #region InfoUpdateThreadLoop
         private void InfoUpdateThreadLoop()
         {
-            draveDorUtils.MethodInvoker myMethodInvoker = null;
+            draveDorUtils.MethodInvoker infoUpdateInvoker = null;
 
             try
             {
                 while (true)
                 {
-                    if (myMethodInvoker == null)
+                    if (infoUpdateInvoker == null)
                     {
                         // The delegate is built once and handed to BeginInvoke on every pass, so
                         // each second only queues work on the UI thread. Controls are only ever
                         // touched inside it, never on this background thread.
-                        myMethodInvoker = new draveDorUtils.MethodInvoker(() =>
+                        infoUpdateInvoker = new draveDorUtils.MethodInvoker(() =>
                         {
                             // After a tap hides the form or it is disposed, a queued delegate can
                             // still run, so it must not touch the flag, the labels or the images.
@@ -266,16 +266,16 @@ namespace draveDor.UI.Forms
                                         // BatteryLifePercent maps to one of five images through
                                         // percent / 100 * 4, truncated: 0-24 gives 0, 25-49 gives
                                         // 1, 50-74 gives 2, 75-99 gives 3 and 100 gives 4.
-                                        if (!batteryImage.Image.Equals((AlphaImage)powerImages[(int)((float)pwr.BatteryLifePercent / (float)100 * 4)]))
+                                        if (!batteryImage.Image.Equals(powerImages[(int)((float)pwr.BatteryLifePercent / 100 * 4)]))
                                         {
-                                            batteryImage.Image = (AlphaImage)powerImages[(int)((float)pwr.BatteryLifePercent / (float)100 * 4)];
+                                            batteryImage.Image = (AlphaImage)powerImages[(int)((float)pwr.BatteryLifePercent / 100 * 4)];
                                         }
                                     }
                                     else
                                     {
-                                        if (!batteryImage.Image.Equals((AlphaImage)batteryImages[(int)((float)pwr.BatteryLifePercent / (float)100 * 4)]))
+                                        if (!batteryImage.Image.Equals(batteryImages[(int)((float)pwr.BatteryLifePercent / 100 * 4)]))
                                         {
-                                            batteryImage.Image = (AlphaImage)batteryImages[(int)((float)pwr.BatteryLifePercent / (float)100 * 4)];
+                                            batteryImage.Image = (AlphaImage)batteryImages[(int)((float)pwr.BatteryLifePercent / 100 * 4)];
                                         }
                                     }
                                 }
@@ -286,7 +286,7 @@ namespace draveDor.UI.Forms
 
                     // BeginInvoke throws once the form's handle is gone; the catch below ends the
                     // loop in that case.
-                    BeginInvoke(myMethodInvoker);
+                    BeginInvoke(infoUpdateInvoker);
 
                     // One-second refresh period for the clock and battery display.
                     Thread.Sleep(draveDorNavigationFormProperties.INFO_UPDATE_THREAD_SLEEP);
@@ -393,11 +393,11 @@ namespace draveDor.UI.Forms
             BeginInvoke(new draveDorUtils.MethodInvoker(() =>
             {
                 // 0 to 12 satellites map to the five images 0 to 4 (3 satellites per step).
-                int iPosition = draveDorGpsProvider.Instance.NumberOfSatellites * 4 / 12;
+                int iSignalImageIndex = draveDorGpsProvider.Instance.NumberOfSatellites * 4 / 12;
 
-                if (!gpsSignalImage.Image.Equals(gpsSignalImages[iPosition] as AlphaImage))
+                if (!gpsSignalImage.Image.Equals(gpsSignalImages[iSignalImageIndex] as AlphaImage))
                 {
-                    gpsSignalImage.Image = gpsSignalImages[iPosition] as AlphaImage;
+                    gpsSignalImage.Image = gpsSignalImages[iSignalImageIndex] as AlphaImage;
                 }
             }));
         }
