@@ -172,7 +172,7 @@ namespace draveDor.UI.Forms
             // event can be raised from any thread without touching the text box directly. The
             // logger text is read when the event fired, so each line is queued once.
             string l_sText = draveDorGpsLogger.Instance.Text;
-            this.BeginInvoke(new draveDor.Utils.draveDorUtils.MethodInvoker(new draveDor.Utils.draveDorUtils.MethodInvoker(
+            this.BeginInvoke(new draveDor.Utils.draveDorUtils.MethodInvoker(
                     delegate
                     {
                         // Checked inside the delegate, so a pause clicked before a queued update
@@ -186,7 +186,7 @@ namespace draveDor.UI.Forms
                             // Held until resume so paused text keeps its arrival order.
                             this._pauseTextBuffer += l_sText;
                         }
-                    })));
+                    }));
         }
 
         /// <summary>
