@@ -54,21 +54,21 @@ namespace draveDor.UI.Forms
 
 			// Copying maps from draveDorOptimizer to ListBox.
 			this.SuspendLayout();
-			string l_sMapFileName;
+			string l_sMapName;
 			
 			// For each file in file system create it's map.
-			foreach (object l_sFile in draveDorOptimizer.Instance.MapsInFileSystem)
+			foreach (string l_sFile in draveDorOptimizer.Instance.MapsInFileSystem)
 			{
 				// A null name marks a file that could not be read; it is skipped and gets no entry
 				// in either list.
-				l_sMapFileName = draveDorMap.GetNameFromXml(l_sFile as string);
+				l_sMapName = draveDorMap.GetNameFromXml(l_sFile);
 				// Just ignore errors.
-				if (l_sMapFileName != null)
+				if (l_sMapName != null)
 				{
 					// These two adds stay together so list box index i always matches
 					// _mapFiles[i].
-					this.mapsListBox.Items.Add(l_sMapFileName);
-					this._mapFiles.Add(l_sFile as string);
+					this.mapsListBox.Items.Add(l_sMapName);
+					this._mapFiles.Add(l_sFile);
 				}
 			}
 			// Set rezise events.

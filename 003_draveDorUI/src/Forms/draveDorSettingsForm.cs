@@ -32,13 +32,13 @@ namespace draveDor.UI.Forms
 			this.Text = draveDorProperties.DRAVEDOR_TITLE;
 
 			// Files with no name or another version are left out, as the maps form does.
-			foreach (object l_sFile in draveDorOptimizer.Instance.LanguagesInFileSystem)
+			foreach (string l_sFile in draveDorOptimizer.Instance.LanguagesInFileSystem)
 			{
-				string l_sLanguageName = draveDorLanguage.GetNameFromXml(l_sFile as string);
+				string l_sLanguageName = draveDorLanguage.GetNameFromXml(l_sFile);
 				if (l_sLanguageName != null)
 				{
 					this.languagesListBox.Items.Add(l_sLanguageName);
-					this._languageFiles.Add(l_sFile as string);
+					this._languageFiles.Add(l_sFile);
 				}
 			}
 			if (this.languagesListBox.Items.Count > 0)
