@@ -51,10 +51,8 @@ namespace TouchRC.Custom_Controls
         #region public methods
         public void SetPositions()
         {
-            // The unscaled width is named height and the unscaled height is named width; the
-            // layout below uses them under these names.
-            int height = UnscaleX(this.Width);
-            int width = UnscaleY(this.Height);
+            int width = UnscaleX(this.Width);
+            int height = UnscaleY(this.Height);
 
             int topPaddingAdjust = 0;
 
@@ -66,22 +64,22 @@ namespace TouchRC.Custom_Controls
             }
 
             // With three options the third takes the second row, centred by the rule below.
-            bool hasFourOptions = m_Options.Count > 2;
+            bool hasTwoRows = m_Options.Count > 2;
 
             int buttonDiameter = AppSettings.ButtonDimensions * 2;
 
             int buttonPadding = 10;
 
-            int middlePosition = (height - buttonDiameter) / 2;
+            int middlePosition = (width - buttonDiameter) / 2;
 
             int column1 = buttonPadding;
-            int column2 = height - (buttonDiameter + buttonPadding);
+            int column2 = width - (buttonDiameter + buttonPadding);
 
             int topOfFirstRow = buttonPadding - topPaddingAdjust;
 
-            int topOfSecondRow = width - (buttonDiameter + buttonPadding) - topPaddingAdjust;
+            int topOfSecondRow = height - (buttonDiameter + buttonPadding) - topPaddingAdjust;
 
-            int topRowOption = ((width - buttonDiameter) / 2) - topPaddingAdjust;
+            int topRowOption = ((height - buttonDiameter) / 2) - topPaddingAdjust;
 
             int positionCount = 0;
 
@@ -99,7 +97,7 @@ namespace TouchRC.Custom_Controls
                 else
                     positionOnX = column2;
 
-                if (hasFourOptions)
+                if (hasTwoRows)
                 {
                     if (positionCount < 2)
                         positionOnY = topOfFirstRow;
