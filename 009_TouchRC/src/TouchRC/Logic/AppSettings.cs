@@ -24,11 +24,11 @@ namespace TouchRC.Logic
         { 
             get
             {
-                return m_TempHack;
+                return m_ScreenResolution;
             }
             set 
             { 
-                m_TempHack = value; 
+                m_ScreenResolution = value; 
             }
         }
 
@@ -64,10 +64,10 @@ namespace TouchRC.Logic
 
             // This query is lazy and runs at FirstOrDefault. Only the first UserSettings element
             // is used.
-            IEnumerable<XmlSettings> config = from UserSettings in xmlDoc.Descendants("UserSettings")
+            IEnumerable<XmlSettings> config = from userSettings in xmlDoc.Descendants("UserSettings")
                                               select new XmlSettings{
-                                                  BacklightAlwaysOn = GetBoolFromXElement(UserSettings.Element("BacklightAlwaysOn"), defaultBacklight),
-                                                  Logger = GetBoolFromXElement(UserSettings.Element("Log"), defaultLog)
+                                                  BacklightAlwaysOn = GetBoolFromXElement(userSettings.Element("BacklightAlwaysOn"), defaultBacklight),
+                                                  Log = GetBoolFromXElement(userSettings.Element("Log"), defaultLog)
                                               };
 
             // With no UserSettings element, the field defaults below give the same result as
@@ -75,7 +75,7 @@ namespace TouchRC.Logic
             XmlSettings settings = config.FirstOrDefault() ?? new XmlSettings();
 
             BacklightAlwaysOn = settings.BacklightAlwaysOn;
-            Log = settings.Logger;
+            Log = settings.Log;
         }
 
         private static bool GetBoolFromXElement(XElement element, bool defaultValue)
@@ -99,10 +99,10 @@ namespace TouchRC.Logic
             /// path agrees.
             /// </summary>
             public bool BacklightAlwaysOn = true;
-            public bool Logger = false;
+            public bool Log = false;
         }
 
-        private static Rectangle m_TempHack = new Rectangle(0,0,240,400);
+        private static Rectangle m_ScreenResolution = new Rectangle(0,0,240,400);
 
         public static int BaseControlHeight = 35;
         public static int ButtonDimensions = 35;

@@ -36,7 +36,7 @@ namespace TouchRC.Logic
                                                                             RemotePort = GetIntFromXElement(connectionElement.Element("RemotePort")),
                                                                             ListeningPort = GetIntFromXElement(connectionElement.Element("ListenerPort")),
                                                                             Id = GetIntFromXElement(connectionElement.Element("Id")),
-                                                                            MetadataCacheDir = GetFileInfoFromElement(connectionElement.Element("MetadataCacheDir")),
+                                                                            MetadataCacheDir = GetDirectoryInfoFromElement(connectionElement.Element("MetadataCacheDir")),
                                                                         });
                     
 
@@ -65,7 +65,7 @@ namespace TouchRC.Logic
         /// An empty or invalid path yields null instead of throwing, which keeps one bad entry from
         /// dropping the whole list.
         /// </summary>
-        private static DirectoryInfo GetFileInfoFromElement(XElement xElement)
+        private static DirectoryInfo GetDirectoryInfoFromElement(XElement xElement)
         {
             DirectoryInfo di = null;
             try

@@ -12,9 +12,9 @@ namespace TouchRC.Logic
         /// Every remote shares one static client, so creating a remote retargets all of them at
         /// this computer.
         /// </summary>
-        public VmcControllerRemote(ComputerListBoxItem compy)
+        public VmcControllerRemote(ComputerListBoxItem computer)
         {
-            AsynchronousClient.Init(compy);
+            AsynchronousClient.Init(computer);
         }
 
         public void ChangeVolume(RemoteCommands.VolumeOptions command)
@@ -41,9 +41,8 @@ namespace TouchRC.Logic
 
 		public VmcCMetaData GetCurrentlyPlayingMetaData()
 		{
-			var retVal = AsynchronousClient.OpenAndSendRequest("mediametadata");
-			var metaData = ListenerLogic.ParseMetaDataValue(retVal);
-			return metaData;
+			var reply = AsynchronousClient.OpenAndSendRequest("mediametadata");
+			return ListenerLogic.ParseMetaDataValue(reply);
 		}
 
         /// <summary>
