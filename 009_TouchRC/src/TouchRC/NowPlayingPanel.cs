@@ -43,7 +43,7 @@ namespace TouchRC
         volatile bool m_WorkerThreadDone = false;
         // Each start hands its worker a new number; a worker whose number is no longer current
         // leaves its loop, so a hide and show never leaves two workers polling.
-        volatile int m_Worker = 0;
+        volatile int m_WorkerNumber = 0;
         bool m_IsAlreadyVisible = false;
         IMediaSummary m_MediaSummary = null;
 
@@ -252,9 +252,7 @@ namespace TouchRC
 
         public override List<BarOption> GetBarOptions()
         {
-            List<BarOption> l = new List<BarOption>();
-            
-            return l;
+            return new List<BarOption>();
         }
 
         public override void Back()
@@ -368,7 +366,7 @@ namespace TouchRC
                             {
                                 //query the total track time, which also updates the title.  This is done on it's own
                                 //thread so that it won't bog down this UI thread
-                                ThreadPool.QueueUserWorkItem(new WaitCallback(TotalTime));
+                                ThreadPool.QueueUserWorkItem(new WaitCallback(QueryTotalTime));
                             }
                             else
                             {
@@ -380,7 +378,7 @@ namespace TouchRC
                                 // The movie metadata lookup runs only for video and only when a
                                 // cache folder exists.
                                 if (MainMenuPanel.CurrentComputer.MetadataCacheDir != null && Directory.Exists(MainMenuPanel.CurrentComputer.MetadataCacheDir.FullName))
-                                    ThreadPool.QueueUserWorkItem(new WaitCallback(MyMovie), m_DisplayedTitle);
+                                    ThreadPool.QueueUserWorkItem(new WaitCallback(QueryMovieSummary), m_DisplayedTitle);
                             }
                         }
 
@@ -402,7 +400,7 @@ namespace TouchRC
             // Defaults are shown before the first poll result arrives.
             SetDefaultValues();
             m_WorkerThreadDone = false;
-            ThreadPool.QueueUserWorkItem(new WaitCallback(MyMedia), ++m_Worker);
+            ThreadPool.QueueUserWorkItem(new WaitCallback(PollMedia), ++m_WorkerNumber);
         }
 
         void StopAsyncListening()
@@ -420,33 +418,33 @@ namespace TouchRC
         /// until the UI thread has applied each item. Sleep(0) only yields, so the pace is set by
         /// OpenAndReceive.
         /// </summary>
-        private void MyMedia(object stateInfo)
+        private void PollMedia(object stateInfo)
         {
             UpdateMedia updateDelegate = UpdateMediaMethod;
 
             AsynchronousClient.Init(MainMenuPanel.CurrentComputer);
-            while (!m_WorkerThreadDone && (int)stateInfo == m_Worker)
+            while (!m_WorkerThreadDone && (int)stateInfo == m_WorkerNumber)
             {
-                MediaBase m;
-                string rtn;
+                MediaBase media;
+                string reply;
                 try
                 {
-                    rtn =  AsynchronousClient.OpenAndReceive();
+                    reply =  AsynchronousClient.OpenAndReceive();
                     // A reply starting with "ERROR" ends polling and hands the text to the
                     // password form.
-                    if (rtn.StartsWith("ERROR"))
+                    if (reply.StartsWith("ERROR"))
                     {
                         m_WorkerThreadDone = true;
 
                         //display the password dialog
                         PasswordForm.DisplayError displayMethod = PasswordForm.Instance.DisplayErrorMethod;
-                        PasswordForm.Instance.Invoke(displayMethod, rtn);
+                        PasswordForm.Instance.Invoke(displayMethod, reply);
                     }
                     else
                     {
-                        m = ListenerLogic.ParseReturnValue(rtn);
+                        media = ListenerLogic.ParseReturnValue(reply);
 
-                        PasswordForm.Instance.Invoke(updateDelegate, m);
+                        PasswordForm.Instance.Invoke(updateDelegate, media);
                     }
                 }
                 catch (Exception e)
@@ -476,16 +474,16 @@ namespace TouchRC
 
                 if ((summary.Poster != null) && (File.Exists(summary.Poster.FullName)))
                 {
-                    IImagingFactory f = ImagingFactory.GetImaging();
+                    IImagingFactory factory = ImagingFactory.GetImaging();
                     IImage img;
-                    f.CreateImageFromFile(summary.Poster.FullName, out img);
+                    factory.CreateImageFromFile(summary.Poster.FullName, out img);
                     m_Image.Image = img;
                 }
 
                 // If no total time is known yet, it is queried again on a worker.
                 if (m_DisplayedTotalTime == TimeSpan.Zero)
                 {
-                    ThreadPool.QueueUserWorkItem(new WaitCallback(TotalTime));
+                    ThreadPool.QueueUserWorkItem(new WaitCallback(QueryTotalTime));
                 }
             }
         }
@@ -494,7 +492,7 @@ namespace TouchRC
         /// Runs on a worker. The lookup uses the title the item had when it was queued, and
         /// m_MediaSummary is set on the UI thread.
         /// </summary>
-        private void MyMovie(object stateInfo)
+        private void QueryMovieSummary(object stateInfo)
         {
             UpdateMovieSummary updateDelegate = UpdateMovieMethod;
 
@@ -518,7 +516,7 @@ namespace TouchRC
                 m_DisplayedTitle = metadata.Title;
         }
 
-        private void TotalTime(object stateInfo)
+        private void QueryTotalTime(object stateInfo)
         {
             UpdateTotalPlayingTime updateTotalPlayingTimeDelegate = UpdateTotalTimeMethod;
             VmcControllerRemote remote = new VmcControllerRemote(MainMenuPanel.CurrentComputer);
