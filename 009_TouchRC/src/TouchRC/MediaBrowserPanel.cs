@@ -52,7 +52,7 @@ namespace TouchRC
                 listboxWidth, ScreenHeight - (BaseControlHeight * 2));
 
             int paneheight = AppSettings.ScreenResolution.Height - AppSettings.BaseControlHeight;
-            int alphaLeft = m_Listbox.Left + (int)m_Listbox.Width;
+            int alphaLeft = m_Listbox.Left + m_Listbox.Width;
             m_RightAlphabet.Bounds = new Rectangle(alphaLeft, 0, alphabetWidth, m_RightAlphabet.ScaleY(AppSettings.ScreenResolution.Height));
             m_RightAlphabet.SetButtonPositions();
 
@@ -272,35 +272,35 @@ namespace TouchRC
                 {
                     int index = m_Memory[i];
                     List<IMediaName> newList = null;
-                    IMediaName file = null;
+                    IMediaName headerItem = null;
 
                     IMediaName item = list[index];
                     // Items of any other type leave the list and header as they were.
                     if (item is VirtualCache)
                     {                        
                         newList = (List<IMediaName>)(VirtualCache)item;
-                        file = (VirtualCache)item;
+                        headerItem = item;
                     }
                     else if (item is TvShowSummary)
                     {
                         TvShowSummary tvShow = item as TvShowSummary;
                         newList = (List<IMediaName>)tvShow.Seasons;
-                        file = (TvShowSummary)item;
+                        headerItem = item;
                     }
                     else if (item is SeasonSummary)
                     {
                         SeasonSummary season = item as SeasonSummary;
                         newList = (List<IMediaName>)season.Episodes;
-                        file = (SeasonSummary)item;
+                        headerItem = item;
                     }   
                     
                     if (newList != null)
                     {
                         list = newList;
                     }
-                    if (file != null)
+                    if (headerItem != null)
                     {
-                        headerString = file.Name;
+                        headerString = headerItem.Name;
                     }
 
                     

@@ -135,13 +135,13 @@ namespace TouchRC
             m_TitleLabel.MinHeight = AppSettings.BaseControlHeight;
             m_TitleLabel.BaseHeight = 5;
             // Tapping the title closes the panel.
-            m_TitleLabel.Click += new EventHandler(m_DescriptionPanel_BackClick);
+            m_TitleLabel.Click += new EventHandler(m_TitleLabel_Click);
             m_TitleLabel.Text = "Unknown Title";
 
             m_DescriptionPanel.Text = "No Description";
         }
 
-        void m_DescriptionPanel_BackClick(object sender, EventArgs e)
+        void m_TitleLabel_Click(object sender, EventArgs e)
         {
             CloseMetadata();
         }
@@ -155,9 +155,9 @@ namespace TouchRC
         {
             if (m_CurrentMedia is MovieSummary)
             {
-                MovieSummary s = m_CurrentMedia as MovieSummary;
+                MovieSummary movie = m_CurrentMedia as MovieSummary;
                 VmcControllerRemote controller = new VmcControllerRemote(MainMenuPanel.CurrentComputer);
-                controller.SendFilesToQueue(s.AssociatedFiles.ToArray());
+                controller.SendFilesToQueue(movie.AssociatedFiles.ToArray());
             }
             CloseMetadata();
         }
@@ -189,13 +189,12 @@ namespace TouchRC
         /// </summary>
         private void DrawBackgroundImage(FluidPaintEventArgs e, FileInfo file) 
         {
-            IImagingFactory img = ImagingFactory.GetImaging();
+            IImagingFactory factory = ImagingFactory.GetImaging();
             IImage backImage;
-            img.CreateImageFromFile(file.FullName, out backImage);
+            factory.CreateImageFromFile(file.FullName, out backImage);
             ImageInfo info;
             backImage.GetImageInfo(out info);
-            Rectangle mTargetRect = GetBackgroundImageDimensions(info, e.ControlBounds);
-            e.Graphics.DrawImageAlphaChannel(backImage, mTargetRect);
+            e.Graphics.DrawImageAlphaChannel(backImage, GetBackgroundImageDimensions(info, e.ControlBounds));
             if (System.Runtime.InteropServices.Marshal.IsComObject(backImage))
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(backImage);
         }
@@ -212,18 +211,18 @@ namespace TouchRC
             int x = 0; //x offset, start at zero
             int y = 0; //y offset, start at zero
 
-            double heightRatio = (double)img.Height / (double)height;
-            double widthRatio = (double)img.Width / (double)width;
+            double heightRatio = (double)img.Height / height;
+            double widthRatio = (double)img.Width / width;
 
             double ratio;
             if (heightRatio < widthRatio)
             {
-                ratio = (double)img.Height / (double)img.Width;
+                ratio = (double)img.Height / img.Width;
                 height = (int)(width * ratio);
             }
             else
             {
-                ratio = (double)img.Width / (double)img.Height;
+                ratio = (double)img.Width / img.Height;
                 width = (int)(height * ratio);
             }
 
