@@ -95,13 +95,9 @@ namespace TouchRC
         /// </summary>
         private int GetYPos(int rank, bool isTextBox)
         {
-            int position = 0;
-            int baseH = this.BaseControlHeight;
             int baseSpace = this.ScaleX(5);
 
-            position = baseH + ((rank - 1) * (this.BaseControlHeight + baseSpace));
-
-            return position;
+            return this.BaseControlHeight + ((rank - 1) * (this.BaseControlHeight + baseSpace));
         }
 
         public override void SetControlPositions(TouchRC.Classes.ScreenOrientation screenOrientation)
@@ -179,8 +175,7 @@ namespace TouchRC
 
         public override List<BarOption> GetBarOptions()
         {
-            List< BarOption> options = new List< BarOption>();
-            return options;
+            return new List<BarOption>();
         }
 
         public override void Back()

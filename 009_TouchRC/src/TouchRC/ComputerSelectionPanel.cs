@@ -55,7 +55,7 @@ namespace TouchRC
             editComputers.Click += new System.EventHandler<System.EventArgs>( editComputers_Click );
             BarOption addComputer = new BarOption();
             addComputer.Image = ImageFactory.GetBitmap( ImageTypes.Plus );
-            addComputer.Click += new System.EventHandler<System.EventArgs>( m_AddButton_Click );
+            addComputer.Click += new System.EventHandler<System.EventArgs>( addComputer_Click );
             
             options.Add( editComputers );
             options.Add( addComputer );
@@ -77,7 +77,7 @@ namespace TouchRC
         /// <summary>
         /// Hides the options bar before the new-computer config panel slides in from the bottom.
         /// </summary>
-        private void m_AddButton_Click( object sender, System.EventArgs e )
+        private void addComputer_Click( object sender, System.EventArgs e )
         {
             HideOptionsBar();
             ComputerConfigPanel panel = new ComputerConfigPanel( ComputerConfigState.New );

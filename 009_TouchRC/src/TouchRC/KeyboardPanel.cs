@@ -286,9 +286,7 @@ namespace TouchRC
 
         public override List<BarOption> GetBarOptions()
         {
-            List<BarOption> barOptions = new List<BarOption>();
-
-            return barOptions;
+            return new List<BarOption>();
         }
 
         public override void Back()
