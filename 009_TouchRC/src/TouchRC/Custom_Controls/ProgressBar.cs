@@ -26,20 +26,20 @@ namespace TouchRC.Custom_Controls
             this.Refresh();
         }
 
-        private int GetWidth()
+        private int GetFillWidth()
         {
-            int l_leftMove = 0;
-            double l_ratio;
+            int fillWidth = 0;
+            double ratio;
 
             // With no total time the fill stays empty, which also avoids dividing by zero.
             if (m_TotalTime.TotalSeconds <= 0)
-                return l_leftMove;
+                return fillWidth;
 
-            l_ratio = m_CurrentTime.TotalSeconds / m_TotalTime.TotalSeconds;   
+            ratio = m_CurrentTime.TotalSeconds / m_TotalTime.TotalSeconds;   
             // E.g. 30 of 120 seconds on a 200-wide bar gives a 50-pixel fill.
-            l_leftMove = (int)((Width) * l_ratio);
+            fillWidth = (int)((Width) * ratio);
 
-            return l_leftMove;
+            return fillWidth;
         }
         #endregion
 
@@ -50,7 +50,7 @@ namespace TouchRC.Custom_Controls
             {
                 e.Graphics.FillRectangle(white, Bounds.X, Bounds.Y, Width, Height);
                 e.Graphics.FillRectangle(black, Bounds.X + 1, Bounds.Y + 1, Width - 2, Height - 2);
-                e.Graphics.FillRectangle(white, Bounds.X, Bounds.Y, GetWidth(), Height);
+                e.Graphics.FillRectangle(white, Bounds.X, Bounds.Y, GetFillWidth(), Height);
             }
         }
 
@@ -68,7 +68,7 @@ namespace TouchRC.Custom_Controls
         /// </summary>
         public override bool OnClick(PointEventArgs e)
         {
-            double ratio = (double)e.X / (double)Width;
+            double ratio = (double)e.X / Width;
 
             // Truncated to whole seconds.
             TimeSpan ts = TimeSpan.FromSeconds((int)(ratio * m_TotalTime.TotalSeconds));

@@ -86,13 +86,13 @@ namespace TouchRC.Custom_Controls
                 // 100x100 box gives ratios 1 and 2, so width stays 100 and height becomes 50.
                 if (heightRatio < widthRatio)
                 {
-                    double fRatio = (double) imageInfo.Height/(double) imageInfo.Width;
-                    locatePictureHeight = (int) (locatePictureWidth*fRatio);
+                    double ratio = (double) imageInfo.Height/imageInfo.Width;
+                    locatePictureHeight = (int) (locatePictureWidth*ratio);
                 }
                 else
                 {
-                    double fRatio = (double) imageInfo.Width/(double) imageInfo.Height;
-                    locatePictureWidth = (int) (locatePictureHeight*fRatio);
+                    double ratio = (double) imageInfo.Width/imageInfo.Height;
+                    locatePictureWidth = (int) (locatePictureHeight*ratio);
                 }
 
                 //Now locates picture in the center of the frame
