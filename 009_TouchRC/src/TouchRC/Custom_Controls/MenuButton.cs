@@ -29,15 +29,15 @@ namespace TouchRC.Custom_Controls
         ///<inheritdoc/>
         public override bool OnClick(PointEventArgs e)
         {
-            // Each branch that handles its option sets ok. Any option left with ok false gets the
-            // not-implemented message.
+            // Each branch that handles its option sets handled. Any option left with handled false
+            // gets the not-implemented message.
             VmcControllerRemote remote;
-            bool ok = false;
+            bool handled = false;
             if (m_MenuItemOption == MenuItemOption.DVD)
             {
                 remote = new VmcControllerRemote(MainMenuPanel.CurrentComputer);
                 remote.PressButton(ButtonCommands.Dvdmenu);
-                ok = true;
+                handled = true;
             }
             else if (
                 m_MenuItemOption == MenuItemOption.MusicLibrary ||
@@ -51,13 +51,13 @@ namespace TouchRC.Custom_Controls
             {
                 NowPlayingPanel nowPlaying = new NowPlayingPanel();
                 nowPlaying.ShowNowPlaying();
-                ok = true;
+                handled = true;
             }
             else if (m_MenuItemOption == MenuItemOption.TvLive)
             {
                 remote = new VmcControllerRemote(MainMenuPanel.CurrentComputer);
                 remote.GoToScreen(GoToPlaces.LiveTV);
-                ok = true;
+                handled = true;
             }
             else if (m_MenuItemOption == MenuItemOption.VideoLibrary)
             {
@@ -65,15 +65,15 @@ namespace TouchRC.Custom_Controls
                 // collection.
                 Cursor.Current = Cursors.WaitCursor;
 
-                MetadataCollection col = MainMenuPanel.CurrentComputer.MetadataCollection;
+                MetadataCollection collection = MainMenuPanel.CurrentComputer.MetadataCollection;
                 
                 Cursor.Current = Cursors.Default;
 
                 // An empty collection names the cache folder in a message instead of opening an
                 // empty browser.
-                if (col.Count > 0)
+                if (collection.Count > 0)
                 {
-                    MediaBrowserPanel browser = new MediaBrowserPanel(col);
+                    MediaBrowserPanel browser = new MediaBrowserPanel(collection);
                     browser.ShowMaximized();
                 }
                 else
@@ -83,10 +83,10 @@ namespace TouchRC.Custom_Controls
                 }
                 // Counts as handled even when nothing was found, so the not-implemented message is
                 // skipped.
-                ok = true;
+                handled = true;
             }
 
-            if (!ok)
+            if (!handled)
             {
                 MessageDialog.Show(string.Format("Not Implemented {0} Yet", m_MenuItemOption), "Ok", null);
             }
