@@ -22,8 +22,7 @@ namespace TouchRC.BarManagers
             float screenWidth = AppSettings.ScreenResolution.Width;
             int width = (int)(screenWidth / this.ScaleFactor.Width);
 
-            float bDim = AppSettings.ButtonDimensions;
-            int buttonDim = (int)(bDim * this.ScaleFactor.Width);
+            int buttonDim = (int)(AppSettings.ButtonDimensions * this.ScaleFactor.Width);
 
             int totalCount = options.Count + 1;
 
@@ -32,13 +31,13 @@ namespace TouchRC.BarManagers
             int left = leftMargin;
 
             // The close button always comes first, at the left margin and 5 from the top.
-            FluidButton backButton = new FluidButton(string.Empty, left, 5, buttonDim, buttonDim);
-            backButton.BackColor = Color.Empty;
-            backButton.Shape = ButtonShape.Flat;
-            backButton.Image = ImageFactory.GetBitmap(ImageTypes.Cross);
-            backButton.Click += new EventHandler(closeButton_Click);
-            backButton.Visible = true;
-            m_Buttons.Add(backButton);
+            FluidButton closeButton = new FluidButton(string.Empty, left, 5, buttonDim, buttonDim);
+            closeButton.BackColor = Color.Empty;
+            closeButton.Shape = ButtonShape.Flat;
+            closeButton.Image = ImageFactory.GetBitmap(ImageTypes.Cross);
+            closeButton.Click += new EventHandler(closeButton_Click);
+            closeButton.Visible = true;
+            m_Buttons.Add(closeButton);
 
             if (options.Count > 0) //If there are options
             {
