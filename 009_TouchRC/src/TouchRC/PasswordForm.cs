@@ -124,7 +124,7 @@ namespace TouchRC
 
             int height = Screen.PrimaryScreen.Bounds.Height;
             int width = Screen.PrimaryScreen.Bounds.Width;
-            double aspectRatio = ((double) height/(double) width);
+            double aspectRatio = ((double) height/width);
 
             // Exact ratios only: 480x800 gives 0.6, 800x480 gives 1.666.... Any other ratio leaves
             // IsWidescreen unchanged.

@@ -69,7 +69,6 @@ namespace TouchRC.Custom_Controls
             if (screenOrientation == ScreenOrientation.Landscape)
             {
                 var buttons = m_Buttons.OrderBy(b => b.LandscapePos).ToList();
-                var panelWidth = UnscaleX(Bounds.Width);
 
                 const int incr = 5;
                 var buttonSize = AppSettings.ButtonDimensions + incr;

@@ -39,8 +39,7 @@ namespace TouchRC.ListBoxes
                 // the items.
                 m_MaxHeightFromBottom = AppSettings.ScreenResolution.Height - UnscaleY(value.Y + value.Height);
 
-                Rectangle newBounds = new Rectangle(value.X, value.Y, value.Width, Height);
-                base.Bounds = newBounds;
+                base.Bounds = new Rectangle(value.X, value.Y, value.Width, Height);
 
                 UpdateHeight();
             }

@@ -70,8 +70,7 @@ namespace TouchRC.Logic
         /// </summary>
         public static Bitmap GetBitmap(ImageTypes image)
         {
-            Bitmap test = new Bitmap(GetBitmapLocation(image));
-            return test;
+            return new Bitmap(GetBitmapLocation(image));
         }
 
         /// <summary>
@@ -100,10 +99,10 @@ namespace TouchRC.Logic
         /// </summary>
         public static IImage GetIImageImageType(ImageTypes image) 
         {
-            IImage bitmap;
+            IImage myImage;
             IImagingFactory factory = ImagingFactory.GetImaging();
-            factory.CreateImageFromFile(Path.Combine(gfxPath, image.ToString()+".png"), out bitmap);
-            return bitmap;
+            factory.CreateImageFromFile(Path.Combine(gfxPath, image.ToString()+".png"), out myImage);
+            return myImage;
         }
     }
 }

@@ -158,8 +158,7 @@ namespace TouchRC.Logic
                     }
                     else
                     {
-                        double d = Double.Parse(s);
-                        returnValue = TimeSpan.FromSeconds(d);
+                        returnValue = TimeSpan.FromSeconds(Double.Parse(s));
                     }
                     break;
                 case ("DateTime"):
@@ -177,14 +176,12 @@ namespace TouchRC.Logic
                     returnValue = s;
                     break;
                 case ("Int32"):
-                    int i = Int32.Parse(s);
-                    returnValue = i;
+                    returnValue = Int32.Parse(s);
                     break;
                 case ("Boolean"):
                     // Boolean.Parse accepts only "true" or "false" in any case; anything else
                     // throws.
-                    bool b = Boolean.Parse(s);
-                    returnValue = b;
+                    returnValue = Boolean.Parse(s);
                     break;
                 // Any other T gets the raw string, so the cast below only works when T is string
                 // or object.
