@@ -7,13 +7,12 @@ namespace TouchRC.MetadataCaching
 		/// Converts to a new list of the IMediaName interface, sorted by Name; the source
 		/// collection keeps its order.
 		/// </summary>
-		public static implicit operator List<IMediaName>(EpisodeCollection seasonList)
+		public static implicit operator List<IMediaName>(EpisodeCollection episodeList)
 		{
 			List<IMediaName> retVal = new List<IMediaName>();
-			foreach (EpisodeSummary episodeSummary in seasonList)
+			foreach (EpisodeSummary episodeSummary in episodeList)
 			{
-				var added = (IMediaName)episodeSummary;
-				retVal.Add(added);
+				retVal.Add(episodeSummary);
 			}
 			retVal.Sort((a,b)=>a.Name.CompareTo(b.Name));
 			return retVal;

@@ -79,9 +79,8 @@ namespace TouchRC.MetadataCaching
             List<IMediaName> returnValue = new List<IMediaName>();
             foreach(var named in cacheList)
             {
-                IMediaName ret = named;
-                if (ret != null)
-                    returnValue.Add(ret);
+                if (named != null)
+                    returnValue.Add(named);
             }
             // List.Sort is unstable, so caches with equal names may come out in any order.
             returnValue.Sort(delegate (IMediaName a, IMediaName b)

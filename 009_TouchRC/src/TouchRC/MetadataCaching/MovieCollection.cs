@@ -13,8 +13,7 @@ namespace TouchRC.MetadataCaching
         {
             List<IMediaName> temp = new List<IMediaName>();
             foreach (MovieSummary movie in movieList) {
-                IMediaName tempMedia = movie;
-                temp.Add(tempMedia);
+                temp.Add(movie);
             }
             temp.Sort((a, b) => a.Name.CompareTo(b.Name));
             return temp;

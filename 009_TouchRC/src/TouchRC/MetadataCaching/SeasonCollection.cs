@@ -13,8 +13,7 @@ namespace TouchRC.MetadataCaching
         {
             List<IMediaName> temp = new List<IMediaName>();
             foreach (SeasonSummary season in seasonList) {
-                    IMediaName tempMedia = season;
-                    temp.Add(tempMedia);
+                    temp.Add(season);
                 }
             temp.Sort((a, b) => a.Name.CompareTo(b.Name));
             return temp;

@@ -12,10 +12,9 @@ namespace TouchRC.MetadataCaching
         public static implicit operator List<IMediaName>(TvShowCollection tvList)
         {
             List<IMediaName> temp = new List<IMediaName>();
-            foreach (TvShowSummary movie in tvList)
+            foreach (TvShowSummary tvShow in tvList)
             {
-                IMediaName tempMedia = movie;
-                temp.Add(tempMedia);
+                temp.Add(tvShow);
             }
             temp.Sort((a, b) => a.Name.CompareTo(b.Name));
             return temp;

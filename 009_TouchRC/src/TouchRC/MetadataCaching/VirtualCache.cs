@@ -46,13 +46,11 @@ namespace TouchRC.MetadataCaching
             List<IMediaName> genericCache = new List<IMediaName>();
             foreach ( MovieSummary movie in cache.Movies )
             {
-                IMediaName iName = movie;
-                genericCache.Add( iName );
+                genericCache.Add( movie );
             }
             foreach ( TvShowSummary tvShow in cache.TvShows )
             {
-                IMediaName iName = tvShow;
-                genericCache.Add( iName );
+                genericCache.Add( tvShow );
             }
             // Uses a culture-aware string comparison. Throws if the first item's Name is null, and
             // List.Sort does not keep the order of equal names.
