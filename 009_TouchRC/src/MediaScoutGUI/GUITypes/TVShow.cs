@@ -96,14 +96,14 @@ namespace MediaScoutGUI.GUITypes
         /// </summary>
         public TVShow(DirectoryInfo filepath)
         {
-            FileInfo tvshow = filepath.GetTvSeriesXml();
-            if (File.Exists(tvshow.FullName))
+            FileInfo seriesXml = filepath.GetTvSeriesXml();
+            if (File.Exists(seriesXml.FullName))
             {
                 m_Filepath = filepath;
                 m_Name = filepath.Name;
                 m_HasMetadata = true;
                 XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.Load(tvshow.FullName);
+                xmlDoc.Load(seriesXml.FullName);
                 XmlNode node = xmlDoc.DocumentElement;
                 // The id and SeriesName elements are required: a missing one throws, as does a
                 // non-numeric id. Overview is the only optional element.
@@ -121,8 +121,8 @@ namespace MediaScoutGUI.GUITypes
                     // a season, whatever its name.
                     if (di.Name != "metadata")
                     {
-                        Season s = new Season(di.FullName, di.Name, this);
-                        m_Seasons.Add(s);
+                        Season season = new Season(di.FullName, di.Name, this);
+                        m_Seasons.Add(season);
                     }
                 }
 

@@ -186,13 +186,13 @@ namespace TouchRC.MetadataCaching
 
             if (tvShow.HasMetadata)
             {
-                var metadatDir = new DirectoryInfo(Path.Combine(tv.FullName, tvShow.Id.ToString()));
-                metadatDir.CheckDirectoryCreation();
+                var metadataDir = new DirectoryInfo(Path.Combine(tv.FullName, tvShow.Id.ToString()));
+                metadataDir.CheckDirectoryCreation();
 
                 // Show XML sits in a folder named by the show id, while its poster and backdrop go
                 // to the shared TV\Images folder below; WriteSummary builds the same paths, so
                 // both must change together.
-                CacheMetadata(tvShow.Filepath.GetTvSeriesXml(), CachedFileName(metadatDir.FullName, tvShow.Id.ToString(), CacheType.Xml));
+                CacheMetadata(tvShow.Filepath.GetTvSeriesXml(), CachedFileName(metadataDir.FullName, tvShow.Id.ToString(), CacheType.Xml));
 
                 if (tvShow.HasPoster)
                 {
@@ -224,7 +224,7 @@ namespace TouchRC.MetadataCaching
 
                         // Episode XML is stored per season folder under the show's id folder,
                         // keyed by episode id, matching the EpisodeMetadata path in the summary.
-                        var seasonDir = new DirectoryInfo(Path.Combine(metadatDir.FullName, season.Name));
+                        var seasonDir = new DirectoryInfo(Path.Combine(metadataDir.FullName, season.Name));
                         seasonDir.CheckDirectoryCreation();
 
                         foreach (Episode episode in season.Episodes)
@@ -462,7 +462,7 @@ namespace TouchRC.MetadataCaching
                                                                            MetadataFile = GetCacheFileInfoFromXElement(summaryFile.Directory, movie.Element("Metadata")),
                                                                            Poster = GetCacheFileInfoFromXElement(summaryFile.Directory, movie.Element("Poster")),
                                                                            Backdrop = GetCacheFileInfoFromXElement(summaryFile.Directory, movie.Element("Backdrop")),
-                                                                           AssociatedFiles = GetAssocFilesFromVar(movie)
+                                                                           AssociatedFiles = GetAssocFilesFromElement(movie)
                                                                        });
 
                 foreach (MovieSummary movie in movieSummaries)
@@ -495,10 +495,10 @@ namespace TouchRC.MetadataCaching
             return virtualCache;
         }
 
-        private List<FileInfo> GetAssocFilesFromVar(XElement movies)
+        private List<FileInfo> GetAssocFilesFromElement(XElement movie)
         {
             var list = new List<FileInfo>();
-            IEnumerable<FileInfo> files = from fileAssoc in movies.Descendants("AssociatedMediaFiles").Elements("File")
+            IEnumerable<FileInfo> files = from fileAssoc in movie.Descendants("AssociatedMediaFiles").Elements("File")
                                           select GetFileInfoFromElement(fileAssoc);
             foreach (FileInfo file in files)
                 list.Add(file);
