@@ -93,7 +93,7 @@ namespace TouchRC.Custom_Controls
 
             //if you make it here, then we didn't have it all set up yet...
             if(!handled)
-                MessageDialog.Show(string.Format("Not Implemented {0} Yet", m_Enum), "Ok", (string)null);
+                MessageDialog.Show(string.Format("Not Implemented {0} Yet", m_Enum), "Ok", null);
 
             // Returns false whether or not the command was handled.
             return false;
