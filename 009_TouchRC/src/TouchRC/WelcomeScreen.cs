@@ -78,10 +78,9 @@ namespace TouchRC
         protected override void OnSizeChanged(Size oldSize, Size newSize)
         {
             base.OnSizeChanged(oldSize, newSize);
-            int w = Width;
             // Anchoring does not re-centre the button, so Left is recomputed. For width 320, Left
             // = (320 - 100) / 2 = 110.
-            okBtn.Left = (w - okBtn.Width) / 2;
+            okBtn.Left = (Width - okBtn.Width) / 2;
 
         }
 
