@@ -156,7 +156,7 @@ namespace QuarterMile
                         if (kmhUnterschied < startkmh)
                         {
                             double schaetz2 = (diff / kmhUnterschied * pos.kmh);
-                            realstart = (int)(start - ((diff * 2 + schaetz2) / (3)));
+                            realstart = (int)(start - ((diff * 2 + schaetz2) / 3));
                         }
                         else
                         {
@@ -271,9 +271,7 @@ namespace QuarterMile
 
             double corrigiertTime = deltaTime / deltaDistance * corrigiert;
 
-            int tickcount = (int)(pos.time - corrigiertTime);
-
-            return tickcount;
+            return (int)(pos.time - corrigiertTime);
         }
 
         /// <summary>
@@ -289,9 +287,7 @@ namespace QuarterMile
 
             int tickCount = (int)(pos.time - corrigiertTime);
 
-            double diff = ((tickCount - (double)realstart) / 1000.0);
-
-            return diff;
+            return (tickCount - (double)realstart) / 1000.0;
         }
 
         private double Distance(Position p1, Position p2)
