@@ -64,9 +64,9 @@ namespace QuarterMile
                 sr = new StreamReader(fileName);
 
                 int lastcall = 0;
-                int lastcall2 = 0;
+                int replaystart = 0;
                 // Starts at -2 so the first RMC line moves it to -1 and the second to 0, which
-                // gives the first paced line an offset of zero from lastcall2.
+                // gives the first paced line an offset of zero from replaystart.
                 int sec = -2;
                 while (sr.Peek() != -1 && run)
                 {
@@ -82,14 +82,14 @@ namespace QuarterMile
                         {
                             int now = Environment.TickCount;
                             // Replay pacing: each RMC sentence is due 200 ms after the previous
-                            // one, measured from lastcall2, the moment replay began. With sec = 3
-                            // and now - lastcall2 = 500 ms, the wait is 200 - (500 - 600) = 300
+                            // one, measured from replaystart, the moment replay began. With sec = 3
+                            // and now - replaystart = 500 ms, the wait is 200 - (500 - 600) = 300
                             // ms, so early sentences wait and late ones run at once.
-                            int waittime = 200 - (now - (lastcall2 + sec * 200));
+                            int waittime = 200 - (now - (replaystart + sec * 200));
                             if (waittime > 0)
                             {
                                 System.Threading.Thread.Sleep(waittime);
-                                int realtime = Environment.TickCount - lastcall2;
+                                int realtime = Environment.TickCount - replaystart;
                                 System.Diagnostics.Debug.WriteLine("Wait : " + waittime + " / time = " + realtime.ToString());
                             }
                             lastcall = Environment.TickCount;
@@ -100,7 +100,7 @@ namespace QuarterMile
                             // that all later pacing is measured against.
                             System.Threading.Thread.Sleep(950);
                             lastcall = Environment.TickCount;
-                            lastcall2 = lastcall;
+                            replaystart = lastcall;
                         }
 
 
@@ -191,19 +191,19 @@ namespace QuarterMile
             if (!IsValid(line))
                 return;
 
-            string[] temp = line.Split(',');
+            string[] fields = line.Split(',');
 
             if (line.StartsWith("$GPGGA,"))
             {
-                if (temp.Length > 7)
+                if (fields.Length > 7)
                 {
                     
                     // Fix quality field: only "1" updates the satellite count and HDOP; any other
                     // value reports zero satellites.
-                    if (temp[6] == "1")
+                    if (fields[6] == "1")
                     {
-                        Satteliten = int.Parse(temp[7], CI);
-                        hdop = double.Parse(temp[8], CI);
+                        Satteliten = int.Parse(fields[7], CI);
+                        hdop = double.Parse(fields[8], CI);
                         calc.SetDOP(hdop);
                     }
                     else
@@ -213,9 +213,9 @@ namespace QuarterMile
             else
                 if (line.StartsWith("$GPRMC,"))
                 {
-                    if (temp.Length > 7)
+                    if (fields.Length > 7)
                     {
-                        if (temp[2] == "A")
+                        if (fields[2] == "A")
                         {
                             try
                             {
@@ -224,20 +224,20 @@ namespace QuarterMile
                                 Position p = new Position();
                                 
                                 string sm = "0";
-                                string header = temp[1];
+                                string timefield = fields[1];
                                 // The fraction part of hhmmss.ss goes into sm; without a '.' it
                                 // stays "0".
-                                int i = header.IndexOf(".");
+                                int i = timefield.IndexOf(".");
                                 if (i > 0)
                                 {
-                                    sm = temp[1].Substring (i + 1) ;
+                                    sm = fields[1].Substring (i + 1) ;
                                 }
 
                                 // Retrieve Time, degree, latitude, Direction
                                 Int32 time = 0;
-                                Int32 hour = Convert.ToInt32(header.Substring(0, 2)); //hour
-                            Int32 minute = Convert.ToInt32(header.Substring(2, 2)); //minute
-                            Int32 second = Convert.ToInt32(header.Substring(4, 2)); //second
+                                Int32 hour = Convert.ToInt32(timefield.Substring(0, 2)); //hour
+                            Int32 minute = Convert.ToInt32(timefield.Substring(2, 2)); //minute
+                            Int32 second = Convert.ToInt32(timefield.Substring(4, 2)); //second
                                 Int32 dec_second1 = Convert.ToInt32(sm.Substring(0, 1));//tenth of a second
 
                             Int32 dec_second2 = 0;
@@ -256,11 +256,11 @@ namespace QuarterMile
                                 time += hour * 60 * 60 * 1000 ;
                                 p.time = time;
                                 // Calculated Lat coordinate -> WGS84
-                                p.lat = GetWGS84(temp[3]);
+                                p.lat = GetWGS84(fields[3]);
                                 // Calculated Lng coordinate -> WGS84
-                                p.lng = GetWGS84(temp[5]);
+                                p.lng = GetWGS84(fields[5]);
                                 // Retrieved speed
-                                p.kmh = double.Parse(temp[7], CI) * 1.85169186465;
+                                p.kmh = double.Parse(fields[7], CI) * 1.85169186465;
                                 calc.NewPos (p ); 
                             }
                             catch (Exception ex)
@@ -278,19 +278,19 @@ namespace QuarterMile
         /// <summary>
         /// Function for converting common GPS to WGS84
         /// </summary>
-        private double GetWGS84(string temp)
+        private double GetWGS84(string coordinate)
         {
-            int i = temp.IndexOf(".");
+            int i = coordinate.IndexOf(".");
 
             // ddmm.mmmm or dddmm.mmmm: everything before the last two digits ahead of the '.' is
             // degrees, e.g. 4807.038 gives 48 + 7.038/60. The hemisphere field is not applied, so
             // the result is always positive.
-            string h = temp.Substring(0, i - 2);
-            string m = temp.Substring(i - 2);
+            string deg = coordinate.Substring(0, i - 2);
+            string min = coordinate.Substring(i - 2);
 
-            double hours = double.Parse(h, CI);
-            double minutes = double.Parse(m, CI);
-            return hours + minutes / 60;
+            double degrees = double.Parse(deg, CI);
+            double minutes = double.Parse(min, CI);
+            return degrees + minutes / 60;
         }
 
         private void RefreshLables(Calc calc)
