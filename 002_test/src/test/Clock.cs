@@ -121,15 +121,15 @@ namespace test
         /// </summary>
         void PaintZeiger(Graphics g, Pen mypen, double sek, int x, int y)
         {
-            const int halfsec = 6;
+            const int gradprosek = 6;
             // Example: sek = 15 gives 90 degrees, plus 26 gives 116.
-            double angle = sek * halfsec; //(sek/60) * 360;
+            double angle = sek * gradprosek; //(sek/60) * 360;
             angle += startgrad;
-            int real = base.ScaleY(58);
+            int laenge = base.ScaleY(58);
             // Cos feeds the vertical part and is subtracted from the centre, so 0 degrees points
             // up and angles grow clockwise.
-            int v = (int)(Math.Cos(angle * Math.PI / 180) * real);
-            int h = (int)(Math.Sin(angle * Math.PI / 180) * real);
+            int v = (int)(Math.Cos(angle * Math.PI / 180) * laenge);
+            int h = (int)(Math.Sin(angle * Math.PI / 180) * laenge);
             int ycenter = y + base.ScaleY(117);
             int xcenter = x + base.ScaleX(70);
             int newy = ycenter - v;
