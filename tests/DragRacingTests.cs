@@ -151,8 +151,8 @@ namespace Tests
                 foreach (Fluid.Controls.MessageDialog dialog in ((List<Fluid.Controls.FluidPanel>)typeof(Fluid.Controls.FluidHost).GetField("panels", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host)).OfType<Fluid.Controls.MessageDialog>().ToList())
                     dialog.Close();
                 // The second tap waits in the queue: the Stop's DoEvents takes it in.
-                host.BeginInvoke(new Action(() => Tap(host, messung.okBtn)));
-                Tap(host, messung.okBtn);
+                host.BeginInvoke(new Action(() => Tap(host, messung.startStopBtn)));
+                Tap(host, messung.startStopBtn);
                 System.Windows.Forms.Application.DoEvents();
 
                 // Taken in while the button was off, the second tap went nowhere (not to the

@@ -15,7 +15,7 @@ namespace test
         Clock stoppuhr;
         public FluidLabel labelGeschwindigkeit;
         double tcorrect = 0;
-        public FluidButton okBtn = new FluidButton();
+        public FluidButton startStopBtn = new FluidButton();
         Brush brWhite = new SolidBrush(Color.White);
         protected override void InitControl()
         {
@@ -27,8 +27,8 @@ namespace test
             Controls.Add(stoppuhr);
 
             FluidButton btn = new FluidButton(Language.GetString("Start"), 90, 268, 100, 32);
-            okBtn = btn;
-            btn.Click += new EventHandler(okBtn_Click);
+            startStopBtn = btn;
+            btn.Click += new EventHandler(startStopBtn_Click);
             btn.ForeColor = Color.White;
             btn.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
 
@@ -98,16 +98,15 @@ namespace test
             stoppuhr.Invalidate();
         }
 
-        private void okBtn_Click(object sender, EventArgs e)
+        private void startStopBtn_Click(object sender, EventArgs e)
         {
             if (Continue != null) Continue(this, e);
         }
         protected override void OnSizeChanged(Size oldSize, Size newSize)
         {
             base.OnSizeChanged(oldSize, newSize);
-            int width = base.Width;
             // Keeps the Start button horizontally centred after a resize.
-            okBtn.Left = (width - okBtn.Width) / 2;
+            startStopBtn.Left = (base.Width - startStopBtn.Width) / 2;
         }
         /// <summary>
         /// Showing the measurement page focuses the stopwatch, which hides the menu.

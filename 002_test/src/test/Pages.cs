@@ -141,7 +141,7 @@ namespace test
             {
                 messungStart = true;
                 messung.StartTimer();
-                messung.okBtn.Text = Language.GetString("Stop");
+                messung.startStopBtn.Text = Language.GetString("Stop");
                 // A fresh NMEAData for each run, so satellite count, calc and log start from
                 // scratch.
                 nmea = new QuarterMile.NMEAData();
@@ -160,7 +160,7 @@ namespace test
                 Cursor.Current = Cursors.WaitCursor;
                 // A second tap while DoEvents below repaints the results must not stop (and save)
                 // the run again.
-                messung.okBtn.Enabled = false;
+                messung.startStopBtn.Enabled = false;
                 try
                 {
                     // Stop clears run so the reader thread and handlers leave off, then closes the
@@ -212,7 +212,7 @@ namespace test
                     auswertungListBox.dbid = dbid;
 
                     messungStart = false;
-                    messung.okBtn.Text = Language.GetString("Start");
+                    messung.startStopBtn.Text = Language.GetString("Start");
                     // The measurement's timer is dropped as well, and StartTimer sets up a new one
                     // on the next start.
                     messung.timer.Enabled = false;
@@ -223,7 +223,7 @@ namespace test
                 }
                 finally
                 {
-                    messung.okBtn.Enabled = true;
+                    messung.startStopBtn.Enabled = true;
                     Cursor.Current = Cursors.Default;
                 }
             }
