@@ -8,7 +8,7 @@ namespace test
 {
     class Hauptmenu : FluidPanel
     {
-        FluidButton okBtn2 = null;
+        FluidButton btnStart = null;
         FluidButton btnAktivierung = null;
 
         protected override void InitControl()
@@ -40,28 +40,28 @@ namespace test
             btnConf.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
             base.Controls.Add(btnConf);
 
-            okBtn2 = new FluidButton(Language.GetString("Start"), 20, 150, 200, 32);
-            okBtn2.Click += new EventHandler(onButton_Start);
-            okBtn2.ForeColor = Color.White;
-            okBtn2.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
+            btnStart = new FluidButton(Language.GetString("Start"), 20, 150, 200, 32);
+            btnStart.Click += new EventHandler(onButton_Start);
+            btnStart.ForeColor = Color.White;
+            btnStart.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
             // Start stays disabled until a COM port is configured. Focus checks this each time the
             // panel is shown, so returning from the settings can enable it.
-            okBtn2.Enabled = false;
-            base.Controls.Add(okBtn2);
+            btnStart.Enabled = false;
+            base.Controls.Add(btnStart);
 
-            FluidButton btn2 = new FluidButton(Language.GetString("Beenden"), 20, 190, 200, 32);
-            btn2.Click += new EventHandler(onButton_beenden);
-            btn2.ForeColor = Color.White;
-            btn2.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
-            base.Controls.Add(btn2);
+            FluidButton btnBeenden = new FluidButton(Language.GetString("Beenden"), 20, 190, 200, 32);
+            btnBeenden.Click += new EventHandler(onButton_beenden);
+            btnBeenden.ForeColor = Color.White;
+            btnBeenden.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
+            base.Controls.Add(btnBeenden);
 
-            FluidLabel txt3 = new FluidLabel(Language.GetString("Service.php") + "\nhttp://www.service-portal.example/service.php", 3, 225, 228, 50);
-            txt3.LineAlignment = StringAlignment.Near;
-            txt3.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
-            txt3.Font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
-            txt3.ForeColor = Color.SteelBlue;
+            FluidLabel txtService = new FluidLabel(Language.GetString("Service.php") + "\nhttp://www.service-portal.example/service.php", 3, 225, 228, 50);
+            txtService.LineAlignment = StringAlignment.Near;
+            txtService.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
+            txtService.Font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
+            txtService.ForeColor = Color.SteelBlue;
 
-            base.Controls.Add(txt3);
+            base.Controls.Add(txtService);
         }
 
         void btnAktivierung_Click(object sender, EventArgs e)
@@ -73,7 +73,7 @@ namespace test
         {
             base.Focus();
             // This panel only ever enables the button; nothing here disables it again.
-            if (Config.instance.comport.Length > 0) okBtn2.Enabled = true;
+            if (Config.instance.comport.Length > 0) btnStart.Enabled = true;
 
             // Uses the uncached activation check, unlike the clock screen, so a fresh activation
             // hides the button straight away.
