@@ -5,7 +5,6 @@ using Fluid.Controls;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Resources;
-using test;
 
 namespace test
 {
@@ -81,9 +80,9 @@ namespace test
             messung.Continue += new EventHandler(messung_Continue);
 
 
-            FluidButton FSrtButton = new FluidButton(Language.GetString("Start"));
-            FSrtButton.Click += new EventHandler(StartQuarterMile_Click);
-            detailPage.Buttons.Add(FSrtButton);
+            FluidButton startBtn = new FluidButton(Language.GetString("Start"));
+            startBtn.Click += new EventHandler(StartQuarterMile_Click);
+            detailPage.Buttons.Add(startBtn);
 
             FluidButton auswBtn = new FluidButton(Language.GetString("WeiterKl"));
             auswBtn.Click +=new EventHandler(AuswertungBtn_Click);
@@ -208,8 +207,7 @@ namespace test
 
                     // Saves under the vehicle picked on the detail page; 0 there means a new
                     // entry.
-                    int dbid = test.DataLayer.SaveFahrt(nmea.calc, detailListBox.DBfahrzeugid);
-                    auswertungListBox.dbid = dbid;
+                    auswertungListBox.dbid = DataLayer.SaveFahrt(nmea.calc, detailListBox.DBfahrzeugid);
 
                     messungStart = false;
                     messung.startStopBtn.Text = Language.GetString("Start");
@@ -230,13 +228,13 @@ namespace test
         }
         void timerLabelUpdate_Tick(object sender, EventArgs e)
         {
-            string ret = "";
+            string text = "";
             // On a failed port open the timer is disposed after one message, so the message is not
             // shown again every 250 ms.
             if (nmea.OpenComportFailed)
             {
                 messung.labelGeschwindigkeit.BackColor = System.Drawing.Color.Red;
-                ret = Language.GetString("ÖffneVerbindung");
+                text = Language.GetString("ÖffneVerbindung");
 
                 MessageDialog.Show(Language.GetString("NoConnection") + "\r\n", "OK", "");
 
@@ -248,29 +246,29 @@ namespace test
             }
             else if (nmea.Satteliten == -1)
             {
-                ret = Language.GetString("ÖffneVerbindung");
+                text = Language.GetString("ÖffneVerbindung");
                 messung.labelGeschwindigkeit.BackColor = System.Drawing.Color.Red;
             }
             else if (nmea.Satteliten < 4)
             {
-                ret = Language.GetString("WarteGps") + nmea.Satteliten.ToString() ;
+                text = Language.GetString("WarteGps") + nmea.Satteliten.ToString() ;
                 messung.labelGeschwindigkeit.BackColor = System.Drawing.Color.Yellow;
             }
             else
             {
-                ret = "Sat: " + nmea.Satteliten.ToString();
+                text = "Sat: " + nmea.Satteliten.ToString();
                 if (nmea.calc != null && nmea.calc.lastpos != null)
                 {
                     // calc.distance is in kilometres; it is shown in metres.
                     double dist = nmea.calc.distance * 1000;
-                    ret += " / " + FormatKmh(nmea.calc.lastpos.kmh) + " / D: " + dist.ToString("0") + "m / DOP:" + nmea.hdop.ToString("0.0") ;
+                    text += " / " + FormatKmh(nmea.calc.lastpos.kmh) + " / D: " + dist.ToString("0") + "m / DOP:" + nmea.hdop.ToString("0.0") ;
 
                     // Average DOP is shown only once a run has started, and hdopcount > 0 guards
                     // the division.
                     if (nmea.calc.start > 0 && nmea.calc.hdopcount > 0.0)
                     {
                         double avgDop = nmea.calc.hdopsum / nmea.calc.hdopcount ;
-                        ret += " Ø:" + avgDop.ToString("0.0");
+                        text += " Ø:" + avgDop.ToString("0.0");
                     }
 
                     // Green while no distance has been covered yet; white once the car has moved.
@@ -281,7 +279,7 @@ namespace test
 
                 }
             }
-            messung.labelGeschwindigkeit.Text = ret;
+            messung.labelGeschwindigkeit.Text = text;
         }
         #endregion
 
