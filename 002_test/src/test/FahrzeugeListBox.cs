@@ -88,7 +88,7 @@ namespace test
             NavigateForward();
         }
         
-        public int GetSelectedDBFahrzeugIdBD()
+        public int GetSelectedDBFahrzeugId()
         {
             // Returns 0 for the new-vehicle row, the header or no selection. IDENTITY(1,1) never
             // hands out 0, so 0 cannot be mistaken for a vehicle.

@@ -315,8 +315,8 @@ namespace test
             }
             else
             {
-                System.Diagnostics.Debug.WriteLine("Eintrag Laden " + fahrzeugeListBox.GetSelectedDBFahrzeugIdBD().ToString());
-                detailListBox.DBfahrzeugid = fahrzeugeListBox.GetSelectedDBFahrzeugIdBD();
+                System.Diagnostics.Debug.WriteLine("Eintrag Laden " + fahrzeugeListBox.GetSelectedDBFahrzeugId().ToString());
+                detailListBox.DBfahrzeugid = fahrzeugeListBox.GetSelectedDBFahrzeugId();
                 detailListBox.Load();
             }
             Forward();
