@@ -26,7 +26,7 @@ namespace test
             pages.SelectedIndexChanged += new EventHandler<ChangedEventArgs<int>>(pages_SelectedIndexChanged);
             pages.Bounds = new Rectangle(0, 0, this.Width, this.Height);
             pages.Anchor = AnchorStyles.None;
-            this.Controls.Add((FluidControl)pages);
+            this.Controls.Add(pages);
             this.Refresh();
         }
 
