@@ -155,8 +155,8 @@ namespace test
 
             g.Clear(Color.White);
 
-            Pen p1 = new Pen(Color.Black, 2);
-            Pen p2 = new Pen(Color.Gray, 1);
+            Pen framePen = new Pen(Color.Black, 2);
+            Pen gridPen = new Pen(Color.Gray, 1);
 
             Pen p = null;
 
@@ -174,7 +174,7 @@ namespace test
                 double l =  endey - starty;
                 double y = (l / 5) * i;
                 y += starty;
-                if (i == 0 || i == 5) p = p1; else p = p2;
+                if (i == 0 || i == 5) p = framePen; else p = gridPen;
                 g.DrawLine(p, startx - Ueberhang, (int)y, endex, (int)y);  //Horizontalen Hilfslinien
 
                 string s = ((maxkmh / 5) * (5 - i)).ToString();
@@ -194,7 +194,7 @@ namespace test
                 double l =  (endex - startx);
                 double x = (l / 5) * i;
                 x += startx;
-                if (i == 0 || i == 5) p = p1; else p = p2;
+                if (i == 0 || i == 5) p = framePen; else p = gridPen;
 
                 g.DrawLine(p, (int)x, starty, (int)x, endey + Ueberhang); //Vertikale Hilfslinien
 
@@ -228,29 +228,28 @@ namespace test
                 double dtickcount = tickcount / 1000.0;
                 double kmh = (double)r["kmh"];
 
-                Point pt = new Point(GetX(dtickcount), GetY(kmh));
-                points[z] = pt;
+                points[z] = new Point(GetX(dtickcount), GetY(kmh));
                 z++;
             }
-            Pen p5;
+            Pen curvePen;
 
             // Four passes, 4 px wide down to 1 px and shading from red toward orange, give the
             // curve a soft edge.
-            p5 = new Pen(Color.FromArgb(255, 0, 0), 4);
-            g.DrawLines(p5, points);
+            curvePen = new Pen(Color.FromArgb(255, 0, 0), 4);
+            g.DrawLines(curvePen, points);
 
-            p5.Dispose();
-            p5 = new Pen(Color.FromArgb(255, 20, 0), 3);            
-            g.DrawLines(p5, points);
+            curvePen.Dispose();
+            curvePen = new Pen(Color.FromArgb(255, 20, 0), 3);            
+            g.DrawLines(curvePen, points);
             
-            p5.Dispose();
-            p5 = new Pen(Color.FromArgb(255, 40, 0), 2);            
-            g.DrawLines(p5, points);
+            curvePen.Dispose();
+            curvePen = new Pen(Color.FromArgb(255, 40, 0), 2);            
+            g.DrawLines(curvePen, points);
 
-            p5.Dispose();
-            p5 = new Pen(Color.FromArgb(255, 60, 0), 1);            
-            g.DrawLines(p5, points);
-            p5.Dispose();
+            curvePen.Dispose();
+            curvePen = new Pen(Color.FromArgb(255, 60, 0), 1);            
+            g.DrawLines(curvePen, points);
+            curvePen.Dispose();
 
 
             foreach (DataRow r in calc.dtStrecke.Rows)
@@ -272,11 +271,11 @@ namespace test
                 stringformat.Alignment = StringAlignment.Center;
                 // The notice sits 40 px above the 80 km/h line at 320 px height, scaled with the
                 // bitmap height.
-                g.DrawString(global::test.Language.GetString("Demoversion!"), f, b, (endex - startx) / 2 + startx, GetY(80) - 40 * height / 320, stringformat);
+                g.DrawString(Language.GetString("Demoversion!"), f, b, (endex - startx) / 2 + startx, GetY(80) - 40 * height / 320, stringformat);
                 f.Dispose();
             }
-            p1.Dispose();
-            p2.Dispose();
+            framePen.Dispose();
+            gridPen.Dispose();
             b.Dispose();
             font.Dispose();
             g.Dispose();
@@ -285,7 +284,7 @@ namespace test
 
         void DrawDistance(Graphics g, double sec, double meter)
         {
-            Pen p5 = new Pen(Color.Blue, 2);
+            Pen markPen = new Pen(Color.Blue, 2);
             Brush b = new SolidBrush(Color.Blue);
 
 
@@ -294,7 +293,7 @@ namespace test
 
             // Without activation only the 201 m mark gets a vertical line. Labels exist for 201,
             // 402 and 1000 m; any other distance draws an empty string.
-            if (meter == 201.0 || DeviceID.DeviceID.AktiviertCached()) g.DrawLine(p5, GetX(sec), starty - Ueberhang, GetX(sec), endey);
+            if (meter == 201.0 || DeviceID.DeviceID.AktiviertCached()) g.DrawLine(markPen, GetX(sec), starty - Ueberhang, GetX(sec), endey);
 
             string s = "";
             if (meter == 201.0) s = "1/8 mi";
@@ -302,7 +301,7 @@ namespace test
             else if (meter == 1000.0) s = "1 km";
 
             g.DrawString(s, font, b, GetX(sec), 0, stringformat);
-            p5.Dispose();
+            markPen.Dispose();
             b.Dispose();
         }          
 
