@@ -28,12 +28,9 @@ namespace test
             {
                 if (_NextButton == null)
                 {
-                    Assembly thisExe;
-                    thisExe = System.Reflection.Assembly.GetExecutingAssembly();
+                    Assembly thisExe = Assembly.GetExecutingAssembly();
                     Stream file = thisExe.GetManifestResourceStream("test.Resourcen.next.bmp");
-                    Bitmap bm = new global::System.Drawing.Bitmap(file);
-
-                    _NextButton = bm;
+                    _NextButton = new Bitmap(file);
                 }
                 return _NextButton;
             }
@@ -92,11 +89,11 @@ namespace test
 
         protected override void OnBindValue(object value)
         {
-            string pwItem = value as string;
+            string text = value as string;
 
-            if (pwItem != null)
+            if (text != null)
             {
-                this.nameLabel.Text = pwItem;
+                this.nameLabel.Text = text;
             }
             else
             {
