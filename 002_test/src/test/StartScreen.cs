@@ -86,8 +86,7 @@ namespace test
         {
             h1.Text = Language.GetString("Achtung");
             okBtn.Text = Language.GetString("Weiter");
-            string s = Language.GetMultilineString("InfoText");
-            infoLabel.Text = s;
+            infoLabel.Text = Language.GetMultilineString("InfoText");
         }
 
         #endregion
@@ -129,8 +128,7 @@ namespace test
                 {
                     System.Reflection.Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
                     Stream strm_img = asm.GetManifestResourceStream("test.Resourcen.de.gif");
-                    Bitmap bmp = new Bitmap(strm_img);
-                    _ImageDeGif = bmp;
+                    _ImageDeGif = new Bitmap(strm_img);
                 }
                 return _ImageDeGif;
             }
@@ -144,8 +142,7 @@ namespace test
                 {
                     System.Reflection.Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
                     Stream strm_img = asm.GetManifestResourceStream("test.Resourcen.en.gif");
-                    Bitmap bmp = new Bitmap(strm_img);
-                    _ImageEnGif = bmp;
+                    _ImageEnGif = new Bitmap(strm_img);
                 }
                 return _ImageEnGif;
             }
@@ -170,10 +167,9 @@ namespace test
             base.OnSizeChanged(oldSize, newSize);
 
             // move Continue button to center
-            int w = Width;
             // Keeps the Continue button horizontally centred after a resize; its anchor alone
             // would not do this.
-            okBtn.Left = (w - okBtn.Width) / 2;
+            okBtn.Left = (Width - okBtn.Width) / 2;
         }
     }
 }
