@@ -117,7 +117,7 @@ namespace test
 		public void BindData()
 		{
 
-			base.Bind(((this.Parent as DetailListBox).SelectedItemIndex));
+			base.Bind((this.Parent as DetailListBox).SelectedItemIndex);
 		}
 	}
 }
