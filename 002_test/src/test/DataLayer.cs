@@ -83,9 +83,7 @@ namespace test
         {
             get
             {
-                string name = "DragRacing.sdf";
-                
-                return Path.Combine(Form1.StartFolder, name);
+                return Path.Combine(Form1.StartFolder, "DragRacing.sdf");
             }
         }
 
