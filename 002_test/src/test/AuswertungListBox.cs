@@ -121,12 +121,12 @@ namespace test
         /// </summary>
         private string[] CreateRow(string id, string Title, string value)
         {
-            string[] str = new string[3];
-            str[0] = id;
-            str[1] = Title;
-            str[2] = value;
+            string[] row = new string[3];
+            row[0] = id;
+            row[1] = Title;
+            row[2] = value;
             
-            return str;
+            return row;
         }
         /// <summary>
         /// A fresh NMEAData and Calc are put into Pages.nmea, so later readers of Pages.nmea.calc,
@@ -373,8 +373,7 @@ namespace test
             // sum of 6.0 over 4 readings gives 1.5.
             if (Pages.nmea.calc.hdopcount > 0)
             {
-                double durchschnitt = 0;
-                durchschnitt = Pages.nmea.calc.hdopsum / Pages.nmea.calc.hdopcount;
+                double durchschnitt = Pages.nmea.calc.hdopsum / Pages.nmea.calc.hdopcount;
                 data += "&maxdop=" + Uri.EscapeDataString(Pages.nmea.calc.hdopmax.ToString(CI));
                 data += "&ddop=" + Uri.EscapeDataString(durchschnitt.ToString(CI));
             }
