@@ -64,12 +64,12 @@ namespace test
             return s;
         }
 
-        new public static string GetString(string name)
+        public static string GetString(string name)
         {
             return GetString(name, null );
         }
         
-        new public static string GetString(string name, CultureInfo ci)
+        public static string GetString(string name, CultureInfo ci)
         {
             // A missing key, an empty text or an exception all give "", never null.
             string s = "";
