@@ -29,20 +29,20 @@ namespace MediaBaseMobile.UI
             this.Bounds = new Rectangle(0, 0, 240, 40);
 
             {
-                FluidTextBox label = new FluidTextBox("", 3, 17, 228, 24);
-                label.LineAlignment = StringAlignment.Near;
-                label.Alignment = StringAlignment.Near;
-                label.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-                label.Font = new Font(FontFamily.GenericSansSerif, 10.0f, FontStyle.Bold);
-                label.ShowBorder = false;
-                label.BackColor = Color.Transparent;
+                FluidTextBox textBox = new FluidTextBox("", 3, 17, 228, 24);
+                textBox.LineAlignment = StringAlignment.Near;
+                textBox.Alignment = StringAlignment.Near;
+                textBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+                textBox.Font = new Font(FontFamily.GenericSansSerif, 10.0f, FontStyle.Bold);
+                textBox.ShowBorder = false;
+                textBox.BackColor = Color.Transparent;
                 // Every text change writes back through PWNameValue.Value, which marks the list
                 // modified.
-                label.TextChanged += new EventHandler(tb_TextChanged);
-                label.FocusChanged += new EventHandler(tb_FocusChanged);
-                label.Bind += new EventHandler(tb_Bind);
-                this.valueTb = label;
-                this.Controls.Add(label);
+                textBox.TextChanged += new EventHandler(tb_TextChanged);
+                textBox.FocusChanged += new EventHandler(tb_FocusChanged);
+                textBox.Bind += new EventHandler(tb_Bind);
+                this.valueTb = textBox;
+                this.Controls.Add(textBox);
             }
 
             {
@@ -166,7 +166,7 @@ namespace MediaBaseMobile.UI
         public void InsertKey(KeyPressEventArgs e)
         {
             // Enter is ignored here because OnKeyDown already handles Return.
-            if(e.KeyChar == (char) 13)
+            if(e.KeyChar == '\r')
                 return;
 
             if (this.ItemIndex != SelectedItemIndex)
