@@ -11,7 +11,7 @@ namespace test
     /// </summary>
     public class DetailListBox : ListBoxBase
     {
-        private DetailTemplate detail;
+        private DetailTemplate template;
         private NotifyList details;
 
         public int DBfahrzeugid = 0;
@@ -23,8 +23,8 @@ namespace test
         protected override void InitControl()
         {
             base.InitControl();
-            this.detail = new DetailTemplate();
-            this.Template = this.detail;
+            this.template = new DetailTemplate();
+            this.Template = this.template;
             // Must follow the template assignment, because the row height is read from that
             // template.
             ItemHeight = this.Template.Height;
@@ -148,8 +148,8 @@ namespace test
                 case Keys.Enter:
                     // Enter opens the selected row for editing. Handled is set before base runs,
                     // so the base list receives the key already marked as consumed.
-                    detail.Bind(SelectedItemIndex);
-                    detail.Focus();
+                    template.Bind(SelectedItemIndex);
+                    template.Focus();
                     e.Handled = true;
                     break;
             }
@@ -169,7 +169,7 @@ namespace test
                     break;
                 default:
                     // Any other character goes to the bound detail row.
-                    detail.InsertKey(e);
+                    template.InsertKey(e);
                     break;
             }
             base.OnKeyPress( e );
