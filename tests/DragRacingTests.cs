@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Drag Racing Mobile (002_test): one test a job through the program's own classes, and the
+    /// Drag Racing Mobile (test/): one test a job through the program's own classes, and the
     /// rules the jobs rest on. All in one class, so they run one after another over one database in
     /// a temp folder (Form1.StartFolder, set before anything reads it).
     /// </summary>

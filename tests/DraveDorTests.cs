@@ -259,7 +259,7 @@ namespace Tests
         {
             string properties = Path.Combine(draveDorUtils.ApplicationDirectory, "properties.xml");
             // The shipped file, so a run stopped while the app folder held another version leaves no trace.
-            string original = File.ReadAllText(Path.Combine(Data, "../../../003_draveDorUI/data/properties.xml"));
+            string original = File.ReadAllText(Path.Combine(Data, "../../../draveDor/UI/data/properties.xml"));
             File.WriteAllText(properties, original);
             draveDorLanguage.Instance.LoadLanguage(Path.Combine(Path.Combine(draveDorUtils.ApplicationDirectory, "Languages"), "english.language.xml"));
             // Answers each message box as a user would.

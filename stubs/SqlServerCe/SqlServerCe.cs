@@ -1,5 +1,5 @@
 // Replacement for System.Data.SqlServerCe (SQL Server Compact), which does not exist outside Windows.
-// Only the members 002_test calls. The work is handed on to SQLite through Mono.Data.Sqlite; the SQL
+// Only the members Drag Racing Mobile calls. The work is handed on to SQLite through Mono.Data.Sqlite; the SQL
 // the program gives is translated where SQLite differs (IDENTITY columns, @@identity,
 // INFORMATION_SCHEMA), and parameters are matched to the SQL's names without regard to case.
 using System.Collections.Generic;

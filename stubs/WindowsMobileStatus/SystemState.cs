@@ -1,5 +1,5 @@
 // Replacement for Microsoft.WindowsMobile.Status, the Windows Mobile device state library.
-// Only the members 002_test reads: the owner's name and e-mail address. A phone keeps these in its
+// Only the members Drag Racing Mobile reads: the owner's name and e-mail address. A phone keeps these in its
 // owner information; on this machine they come from the logged-in user and the EMAIL variable.
 using System;
 

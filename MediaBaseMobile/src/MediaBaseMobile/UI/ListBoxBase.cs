@@ -1,4 +1,4 @@
-// Copy of 002_test/src/test/ListBoxBase.cs, changed only in its namespace, so that it reads this program's Theme.Current.
+// Copy of test/src/test/ListBoxBase.cs, changed only in its namespace, so that it reads this program's Theme.Current.
 using System.Drawing;
 using System.Windows.Forms;
 using Fluid.Controls;

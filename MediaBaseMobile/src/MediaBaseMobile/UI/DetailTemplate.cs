@@ -1,4 +1,4 @@
-// Copy of 002_test/src/test/DetailTemplate.cs, changed only in its namespace, so that it binds this program's PWNameValue and DetailListBox.
+// Copy of test/src/test/DetailTemplate.cs, changed only in its namespace, so that it binds this program's PWNameValue and DetailListBox.
 using System;
 using System.Windows.Forms;
 using Fluid.Controls;

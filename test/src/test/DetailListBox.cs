@@ -1,4 +1,4 @@
-// Copied from 004_MediaBaseMobile's MediaBaseMobile.UI.DetailListBox (the list and keys), changed only here: namespace test, Template for ItemTemplate, and the vehicle record (fahrzeug table) it edits.
+// Copied from MediaBaseMobile.UI.DetailListBox (the list and keys), changed only here: namespace test, Template for ItemTemplate, and the vehicle record (fahrzeug table) it edits.
 namespace test
 {
     using System;
